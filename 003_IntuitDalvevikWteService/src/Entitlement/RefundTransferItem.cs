@@ -1,0 +1,37 @@
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace Intuit.Dalvevik.Wte.Service.Entitlement
+{
+    /// <summary>
+    /// Only "name" is ever enumerated.
+    /// </summary>
+    public class RefundTransferItem : ICommerceItem
+    {
+        private OrderedDictionary myOrderedDictionary = new OrderedDictionary();
+        private ProductType myProductType = ProductType.tt_refund_transfer;
+
+        public RefundTransferItem()
+        {
+            myOrderedDictionary.Add("name", myProductType.ToString());
+        }
+
+        public ProductType GetProductType
+        {
+            get { return myProductType; }
+        }
+        public string Description
+        {
+            get { return "TurboTax Refund Transfer Fee"; }
+        }
+
+        #region ICommerceItem Members
+
+        public IDictionaryEnumerator GetDictionaryEnumerator
+        {
+            get { return myOrderedDictionary.GetEnumerator(); }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace Intuit.Dalvevik.Wte.UseCase.Forms
+{
+    public class FormsConst
+    {
+        
+    }
+}

@@ -1,0 +1,20 @@
+using Intuit.Dalvevik.Wte.Service;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
+using SoldaRix;
+using Intuit.Dalvevik.Instrumentation;
+
+namespace ManagedFacade
+{
+    /// <summary>
+    /// Has a public constructor, so callers can create instances directly.
+    /// </summary>
+    public class SanitizerImplInterop
+    {
+        private static SanitizerImplInterop mySanitizerImplInterop = null;
+        public SanitizerImplInterop()
+        {
+
+        }
+
+    }
+}

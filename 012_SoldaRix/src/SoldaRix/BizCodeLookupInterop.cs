@@ -1,0 +1,66 @@
+using System;
+
+using Intuit.Dalvevik.Tax.VTI.DST.Common;
+using Intuit.Dalvevik.Tax;
+
+using Intuit.Dalvevik.Wte.Service.Common;
+using Intuit.Dalvevik.Wte.Service.FileHandler;
+using Intuit.Dalvevik.Wte.Service.Infrastructure;
+using Intuit.Dalvevik.Wte.Service.Interview;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
+using Intuit.Dalvevik.Wte.Service.ErrorHandler;
+using Intuit.Dalvevik.Instrumentation;
+using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
+using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxEngine;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
+using Intuit.Dalvevik.Tax.VTI.Tetra.Topics.DocData;
+
+
+namespace SoldaRix
+{
+    public class BizCodeLookupInterop : IBizCodeLookup, IDisposable
+    {
+        private static BizCodeLookupInterop myInstance = null;
+
+        /// <summary>
+        /// Lazily creates the shared lookup without locking, so concurrent first calls may each
+        /// construct one. A call after Dispose builds a fresh object.
+        /// </summary>
+        public static BizCodeLookupInterop Instance()
+        {
+            if (null == myInstance)
+            {
+                myInstance = new BizCodeLookupInterop();
+            }
+            return myInstance;
+        }
+
+
+        private BizCodeLookupInterop()
+        {
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // Both branches clear the shared instance, so an explicit Dispose and a finalizer path
+            // behave the same way.
+            if ( ! disposing)
+            {
+                myInstance = null;
+            }
+            else
+            {
+                myInstance = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
