@@ -21,8 +21,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater {
         /// </summary>
         internal static void RegisterApplicationRestart(string commandLineArgs, ApplicationRestartFlags applicationRestartFlags) {
             // RegisterApplicationRestart exists only from Windows Vista (major version 6) onward,
-            // so on older systems the call is skipped and no restart is registered.
-            if (System.Environment.OSVersion.Version.Major >= 6) {
+            // so on older systems and off Windows the call is skipped and no restart is registered.
+            if (System.Environment.OSVersion.Platform == PlatformID.Win32NT && System.Environment.OSVersion.Version.Major >= 6) {
                 int res = RegisterApplicationRestart(commandLineArgs, (uint)applicationRestartFlags);
                 // The native call returns an HRESULT; a success code such as S_OK throws nothing,
                 // while a failure code becomes a managed exception here.

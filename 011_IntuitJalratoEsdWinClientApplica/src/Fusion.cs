@@ -57,6 +57,22 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.AlsaRioConfig
     }
 
     /// <summary>
+    /// Enumerates the assemblies in an assembly cache; GetNextAssembly returns 0 while entries remain.
+    /// </summary>
+    [ComImport, Guid("21B8916C-F28E-11D2-A473-00C04F8EF448"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), CLSCompliant(false)]
+    public interface IAssemblyEnum
+    {
+        [MethodImpl(MethodImplOptions.PreserveSig)]
+        int GetNextAssembly(IntPtr pvReserved, out IAssemblyName ppName, UInt32 dwFlags);
+
+        [MethodImpl(MethodImplOptions.PreserveSig)]
+        int Reset();
+
+        [MethodImpl(MethodImplOptions.PreserveSig)]
+        int Clone(out IAssemblyEnum ppEnum);
+    }
+
+    /// <summary>
     /// Bit flags that are combined with OR to choose which parts of the display name appear.
     /// </summary>
     [Flags]

@@ -12,12 +12,12 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.AlsaRioConfig
             // Keyed by Version so callers can take the last entry as the newest.
             var versions2Assemblies = new SortedDictionary<Version, AssemblyName>();
             IAssemblyName nativeAssemblyName;
-            FusionComApiInterop.CreateAssemblyNameObject(out nativeAssemblyName,
+            AssemblyCache.CreateAssemblyNameObject(out nativeAssemblyName,
                                                          simpleAssemblyName,
                                                          0,
                                                          IntPtr.Zero);
             IAssemblyEnum nativeAssemblyEnum;
-            Int32 hr = FusionComApiInterop.CreateAssemblyEnum(out nativeAssemblyEnum,
+            Int32 hr = AssemblyCache.CreateAssemblyEnum(out nativeAssemblyEnum,
                                                             IntPtr.Zero,
                                                             nativeAssemblyName,
                                                             (UInt32)ASM_CACHE_FLAGS.ASM_CACHE_GAC,
