@@ -67,9 +67,9 @@ public class TTWinBarcodeImageGenerator : BarcodeImageGenerator
                     // The folder is created once and cached; later calls reuse barcodeLogDir.
                     if (String.IsNullOrEmpty(barcodeLogDir))
                     {
-                        String deskTopFolderPath = Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory) + "\\FpsVerboseLogging";
+                        String deskTopFolderPath = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory), "FpsVerboseLogging");
                         System.IO.Directory.CreateDirectory(deskTopFolderPath);
-                        barcodeLogDir = deskTopFolderPath + "\\";
+                        barcodeLogDir = deskTopFolderPath + Path.DirectorySeparatorChar;
                     }
                     logFile = barcodeLogDir + barFilePrefix + "_BarcodeText"+".txt";
                     File.AppendAllText(logFile, "createBarcodeImage Request,  Type: " + typeName + " Text: " + content + "\n");

@@ -12,65 +12,65 @@ using TVM;
 
 partial class Module1
 {
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void delete(void* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void delete(void* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void FreeBlock(void* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void FreeBlock(void* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void FreeBlockSized(void* p0, ulong p1);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void FreeBlockSized(void* p0, ulong p1);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void delete(void* p0, ulong p1);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void delete(void* p0, ulong p1);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseString(zpString* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseString(zpString* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseArrayList(zpArrayList* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseArrayList(zpArrayList* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseFormSetInfo(zefFormSetInfo* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseFormSetInfo(zefFormSetInfo* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseArrayListItems(zpArrayList* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseArrayListItems(zpArrayList* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseCommandTarget(CCmdTarget* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseCommandTarget(CCmdTarget* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseTreeParser(xml.tree_parser* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseTreeParser(xml.tree_parser* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseStylesheet(xslt.stylesheet* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseStylesheet(xslt.stylesheet* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseXmlNode(XmlNode* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseXmlNode(XmlNode* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ReleaseXmlDocument(xml.document* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void ReleaseXmlDocument(xml.document* p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void UpdateDocumentView(ztfDocument* p0, short p1, short p2);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void UpdateDocumentView(ztfDocument* p0, short p1, short p2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void RefreshDocumentView(zafDocument* p0, short p1, short p2);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void RefreshDocumentView(zafDocument* p0, short p1, short p2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe short GetDocumentState(ztfDocument* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial short GetDocumentState(ztfDocument* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void AfxThrowMemoryException();
+    [SuppressUnmanagedCodeSecurity]
+    internal static partial void AfxThrowMemoryException();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void AfxThrowOleException(int p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static partial void AfxThrowOleException(int p0);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void SetNamedFieldValue(zccFormSet* p0, zctFormSet.NamedFieldAddressType p1, zpString* p2, zpString* p3, [MarshalAs(UnmanagedType.U1)] bool p4, ushort p5, ushort p6);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial void SetNamedFieldValue(zccFormSet* p0, zctFormSet.NamedFieldAddressType p1, zpString* p2, zpString* p3, [MarshalAs(UnmanagedType.U1)] bool p4, ushort p5, ushort p6);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe zouOutlineItem* GetOutlineItem(zouVisibleOutlineIterator* p0);
+    [SuppressUnmanagedCodeSecurity]
+    internal static unsafe partial zouOutlineItem* GetOutlineItem(zouVisibleOutlineIterator* p0);
 
     /// <summary>
     /// The first 8 bytes of the handle hold the block pointer that is freed.

@@ -29,6 +29,11 @@ namespace Intuit.Dalvevik.Wte.Service.Authentication
       /// <summary>
       /// We got something we didn't expect. Needs someone to do something about it.
       /// </summary>
-      Unknown
+      Unknown,
+
+      /// <summary>
+      /// No password attempt made yet
+      /// </summary>
+      None
    }
 }

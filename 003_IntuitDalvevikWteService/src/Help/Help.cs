@@ -24,7 +24,14 @@ namespace Intuit.Dalvevik.Wte.Service.Help
         HotTopicsHelpType = 10,
         QuickAnswersHelpType = 11,
         CrossReferenceHelpType = 12,
-        StaticHtmlPageHelpType = 13
+        StaticHtmlPageHelpType = 13,
+        User = 14,
+        Online = 15,
+        Context = 16,
+        Trm = 17,
+        Interview = 18,
+        WhyAmIBeingAsked = 19,
+        SmartLink = 20
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
         void InitializeControl();
     }
 
-    public enum UnreachableTypes
+    public enum UnreachableItemTypes
     {
         DiagnosticItem = 0,
         DiagnosticAction = 1,

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Intuit.Dalvevik.Wte.Service.Properties;
 
 namespace Intuit.Dalvevik.Wte.Service.Print
 {

@@ -77,6 +77,11 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
             get { return myTransferYearOverYear; }
             set { myTransferYearOverYear = value; }
         }
+
+        /// <summary>
+        /// Reads the file to transfer; the transfer service hands the context to it.
+        /// </summary>
+        public ITransferHelper TransferHelper { get; set; }
         #endregion
     }
 

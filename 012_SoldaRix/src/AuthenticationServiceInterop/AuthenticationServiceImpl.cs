@@ -1,6 +1,4 @@
 using AuthenticationServiceInterop;
-using Intuit.Dalvevik.Ipc;
-using Intuit.Dalvevik.Instrumentation;
 
 using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.CommandHandler;

@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Intuit.Dalvevik.Wte.Service.Core;
-using Intuit.Dalvevik.Wte.Service.Forms.Events;
-using Intuit.Dalvevik.Wte.Service.Forms.Events.Args;
 using Intuit.Dalvevik.Wte.Service.Forms.RenderModel;
 using Intuit.Dalvevik.Wte.Service.Forms;
 

@@ -16,15 +16,10 @@ using System.Windows.Resources;
 using System.Windows.Shapes;
 using System.Windows;
 using Intuit.Dalvevik.Wte.Service;
-using Intuit.Dalvevik.Wte.Service.Core;
 using Intuit.Dalvevik.Wte.Service.Forms.RenderModel;
 using Intuit.Dalvevik.Wte.Service.Forms;
 using Path = System.IO.Path;
-using Intuit.Dalvevik.Wte.Service.Forms.Events.Args;
-using Intuit.Dalvevik.Wte.Service.Forms.Events;
 using Intuit.Dalvevik.Wte.Service.Forms;
-using Intuit.Dalvevik.Wte.Service.Forms.Events;
-using Intuit.Dalvevik.Wte.Service.Forms.Events;
 using System.Runtime.InteropServices;
 
 namespace BrataNix

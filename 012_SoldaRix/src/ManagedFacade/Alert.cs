@@ -1,18 +1,11 @@
 using System.Windows.Forms;
 
-using Intuit.Dalvevik.Wte.Service.Common;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;      
 using Intuit.Dalvevik.Wte.Service.Experimentation;
-using Intuit.Dalvevik.Wte.Service.Localization;
-using Intuit.Dalvevik.Wte.Service.Outline;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using ManagedFacade;
 
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxEngine;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
 
 namespace ManagedFacade
 {

@@ -1,5 +1,4 @@
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
-using Intuit.Dalvevik.Instrumentation;
 
 namespace ManagedFacade
 {
@@ -20,6 +19,23 @@ namespace ManagedFacade
         public BinaryTransferHelperImpl()
         {
 
+        }
+
+        /// <summary>
+        /// Copies the prior-year file's values into the open return; false when it had none.
+        /// </summary>
+        public virtual bool TransferReturn(TransferTaxReturnProjectContext context)
+        {
+            return TaxEngine.EngineApp.Current.TransferFrom(context.FileNameToTransfer, null) > 0;
+        }
+
+        /// <summary>
+        /// The form set (template) of a return file; a protected file needs the password of credentials.
+        /// </summary>
+        public virtual string GetFormsetIDFromFile(string filename, Intuit.Dalvevik.Wte.Service.Authentication.AuthenticationCredentialsData credentials)
+        {
+            TaxEngine.EngineApp engine = TaxEngine.EngineApp.Current;
+            return TaxEngine.TaxReturn.Load(filename, engine.Data, credentials == null ? null : credentials.Password).Template.Id;
         }
     }
 }

@@ -3,7 +3,7 @@ using Intuit.Dalvevik.Wte.Service.DeductionValuation;
 
 namespace ManagedFacade
 {
-	public class DeductionsValuationImpl : IDeductionsValuationInterface
+	public partial class DeductionsValuationImpl : IDeductionsValuationInterface
 	{
 		/// <summary>
 		/// Holds the dialog launcher given by the host; null until a handler is registered.

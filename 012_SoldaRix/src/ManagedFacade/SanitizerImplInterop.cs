@@ -1,7 +1,6 @@
 using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using SoldaRix;
-using Intuit.Dalvevik.Instrumentation;
 
 namespace ManagedFacade
 {

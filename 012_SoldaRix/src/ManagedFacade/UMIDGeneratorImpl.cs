@@ -1,24 +1,11 @@
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
-using Intuit.Dalvevik.Wte.Service.ErrorHandler;
-using Intuit.Dalvevik.Wte.Service.CommonUtils;
 
 
 using Intuit.Dalvevik.Wte.Service.Reporter;
-using Intuit.Dalvevik.Wte.Service.Common;
 using System.Windows.Forms;
-using Intuit.Dalvevik.Wte.Service.Outline;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;
 using System.Windows;
 using ManagedFacade;
-using Intuit.Dalvevik.Wte.Service.Localization;
-using Intuit.Dalvevik.Wte.Service.Export;
-using Intuit.Dalvevik.Wte.Service.Reporter.Prompt;
-using Intuit.Dalvevik.Wte.Service.Reporter.Prompt.StdPrompt;
-using Intuit.Dalvevik.Wte.Service.Reporter.Prompt.StdPrompt.SubPrompt;
-using Intuit.Dalvevik.Wte.Service.Interview.SmartScan;
 
 namespace ManagedFacade
 {

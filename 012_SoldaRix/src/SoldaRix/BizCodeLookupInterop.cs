@@ -1,21 +1,11 @@
 using System;
 
-using Intuit.Dalvevik.Tax.VTI.DST.Common;
-using Intuit.Dalvevik.Tax;
 
-using Intuit.Dalvevik.Wte.Service.Common;
-using Intuit.Dalvevik.Wte.Service.FileHandler;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
-using Intuit.Dalvevik.Wte.Service.ErrorHandler;
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxEngine;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
-using Intuit.Dalvevik.Tax.VTI.Tetra.Topics.DocData;
 
 
 namespace SoldaRix

@@ -1,12 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
 
-using Intuit.Dalvevik.Tax.VTI.DST.Common;
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
 
 namespace SoldaRix
 {
@@ -26,6 +24,22 @@ namespace SoldaRix
 
         private DebugMenu()
         {
+        }
+
+        /// <summary>
+        /// The names of the engine's debug tools.
+        /// </summary>
+        public virtual ICollection<string> DebugMenuItemList
+        {
+            get { return TaxEngine.EngineApp.DebugTools.Select(t => t.Value).ToList(); }
+        }
+
+        /// <summary>
+        /// Posts the command of the debug tool at index; it runs on the next idle pass.
+        /// </summary>
+        public virtual void GotoDebugMenuItem(int index)
+        {
+            AppManager.Instance().PostCommandMessage(TaxEngine.EngineApp.DebugTools[index].Key);
         }
 
         [HandleProcessCorruptedStateExceptions]

@@ -1,29 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
-using BaseAddressData = Intuit.Dalvevik.Wte.Service.TaxDataModel.BaseAddressData;
 
-using Intuit.Dalvevik.Wte.Service.AddressbookService;
-using Intuit.Dalvevik.Wte.Service.Common;
-using Intuit.Dalvevik.Wte.Service.ErrorHandler;
-using Intuit.Dalvevik.Wte.Service.Export;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;
-using Intuit.Dalvevik.Wte.Service.Outline;
-using Intuit.Dalvevik.Wte.Service.Rules;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxEngine;
-using Intuit.Dalvevik.Tax.VTI.DST.Common;
 using Intuit.Dalvevik.Wte.Service.Reporter;
-using Intuit.Dalvevik.Wte.Service.Reporter.Prompt;
-using Intuit.Dalvevik.Wte.Service.Interview.SmartScan;
-using Intuit.Dalvevik.Wte.BetweenLayerServices.ProductModelService;
-using Intuit.Dalvevik.WteInterface.TaxFrame.Foundation;
 using Intuit.Dalvevik.Wte.Service.Authentication;
-using Intuit.Dalvevik.Wte.Service.FileHandler;
-using Intuit.Dalvevik.Ipc;
 
 namespace SoldaRix
 {

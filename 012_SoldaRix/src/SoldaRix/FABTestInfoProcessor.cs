@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
 
 using Intuit.Dalvevik.Wte.Service.Experimentation;
 using Intuit.Dalvevik.ServiceManagerInterop;

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Intuit.Dalvevik.Wte.Service.Core.ValidationResult;
-using Intuit.Dalvevik.Wte.Service.Forms.Delivery;
 using Intuit.Dalvevik.Wte.Service.Forms.Interact;
 using Intuit.Dalvevik.Wte.Service.Forms;
 

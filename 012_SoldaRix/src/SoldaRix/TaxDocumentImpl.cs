@@ -1,13 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.TaxApp;
-using Intuit.Dalvevik.Tax.VTI.DST.Common;
-using Intuit.Dalvevik.Wte.Service.CommonUtils;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;
-using Intuit.Dalvevik.Tax.VTI.DST.Common.AppError;
 
 
 namespace SoldaRix

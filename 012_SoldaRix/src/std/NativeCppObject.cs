@@ -1,6 +1,4 @@
 using System.Runtime.CompilerServices;
-using Intuit.Dalvevik.WteCoreBase.TaxFrame.AppSupport;
-using Intuit.Dalvevik.WteCoreBase.TaxFrame.ViewModel;
 using SoldaRix;
 
 namespace std

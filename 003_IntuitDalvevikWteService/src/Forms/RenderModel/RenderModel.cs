@@ -5,8 +5,6 @@ using System.Windows.Controls;
 
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 
-using WContainer = Intuit.Dalvevik.Wte.Service.TaxDataModel.Container;
-using WField = Intuit.Dalvevik.Wte.Service.TaxDataModel.Field;
 
 namespace Intuit.Dalvevik.Wte.Service.Forms.RenderModel
 {

@@ -22,7 +22,17 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens
         LargeBoldLink = 2,
         SmallLink = 3,
         SmallBoldLink = 4,
-        Small = 5
+        Small = 5,
+        BackOnly = 6,
+        ExplainOnly = 7,
+        HelpOnly = 8,
+        PrintOnly = 9,
+        QuickZoom = 10,
+        Spell = 11,
+        Whatif = 12,
+        HomePageOnly = 13,
+        RelatedLinksOnly = 14,
+        Default = 15
     }
 
     [Serializable]

@@ -1,16 +1,10 @@
-using Intuit.Dalvevik.Instrumentation;
-using Intuit.Dalvevik.Wte.Service.AddressbookService;
-using Intuit.Dalvevik.Wte.Service.Database;
 using Intuit.Dalvevik.Wte.Service.Infrastructure;
-using Intuit.Dalvevik.Wte.Service.Localization;
-using Intuit.Dalvevik.Wte.Service.Printer;
-using Intuit.Dalvevik.Wte.Service.Rules;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using SoldaRix;
 
 namespace Intuit.Dalvevik.ServiceManagerInterop
 {
-    public class ServiceManager
+    public partial class ServiceManager
     {
         /// <summary>
         /// Passes the stored provider pointer to the native unregister call, then resets it to null

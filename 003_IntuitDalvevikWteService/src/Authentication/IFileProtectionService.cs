@@ -1,0 +1,10 @@
+namespace Intuit.Dalvevik.Wte.Service.Authentication
+{
+    public interface IFileProtectionService
+    {
+        /// <summary>
+        /// Removes the password of the open return.
+        /// </summary>
+        void RemoveCredentials();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Intuit.Dalvevik.Wte.Service.Filing
+{
+    public interface IElectronicFilingInterop
+    {
+    }
+
+    public interface IFilingPrintInterop
+    {
+    }
+}

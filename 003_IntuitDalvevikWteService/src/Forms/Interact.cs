@@ -1,0 +1,10 @@
+namespace Intuit.Dalvevik.Wte.Service.Forms.Interact
+{
+    public interface IFormsAvailability
+    {
+    }
+
+    public interface IFormsAvailabilityInterop
+    {
+    }
+}
