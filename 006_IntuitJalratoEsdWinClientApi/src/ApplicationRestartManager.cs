@@ -3,11 +3,11 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core;
 using Intuit.Jalrato.Esd.Core.Portable.Exceptions;
 using Intuit.Jalrato.Esd.Core.Specific.RestartManager;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api
 {

@@ -6,14 +6,11 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Xml;
 
-using Intuit.Jalrato.Esd.Client.Common.Installation;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core;
 using Intuit.Jalrato.Esd.Core.Portable.Exceptions;
 using Intuit.Jalrato.Esd.Core.Specific;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
-using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;

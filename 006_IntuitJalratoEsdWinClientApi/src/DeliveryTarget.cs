@@ -6,6 +6,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
     using System.Reflection;
     using Intuit.Jalrato.Esd.Client.Common.Utilities;
     using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
+    using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
     /// <summary>
     /// Represents an Active Monitoring logical entity: Program, Feature,

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using System.Globalization;

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Reflection;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using IData = System.Xml;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api

@@ -5,10 +5,9 @@ using System.Reflection;
 using System.Xml;
 
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core;
 using Intuit.Jalrato.Esd.Core.Portable.Exceptions;
-using Intuit.Jalrato.Esd.Core.Specific.Obsolete.Data;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api
 {

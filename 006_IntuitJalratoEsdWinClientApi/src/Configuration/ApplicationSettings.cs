@@ -6,7 +6,6 @@ using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
@@ -117,7 +116,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
                     // does not cancels pending jobs first, so no download or install carries on
                     // under a setting that no longer allows it.
                     if ((oldSetting == AutomaticUpdateSetting.AutoDownload || oldSetting == AutomaticUpdateSetting.AutoInstall) &&
-                        (value == AutomaticUpdateSetting.AutoCheck || value == AutomaticUpdateSetting.AskUserToCheck || value == AutomaticUpdateSetting.NoAutoCheck))
+                        (value == AutomaticUpdateSetting.AutoCheck || value == AutomaticUpdateSetting.AskUserToCheck || value == AutomaticUpdateSetting.Disabled))
                     {
                         // This runs before the new setting is saved. CancelJobs looks at component
                         // AutoUpdateSetting values, and a component with no value of its own falls
@@ -127,13 +126,13 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
 
                     mDeliveryTargetDataAccessor.SetAutomaticUpdateSetting(this.ApplicationId, value);
 
-                    // The elevated helper is called only when going from off (NoAutoCheck or
+                    // The elevated helper is called only when going from off (Disabled or
                     // AskUserToCheck) to on. Changes between two "on" modes, or from on to off,
                     // skip it.
-                    if (oldSetting == AutomaticUpdateSetting.NoAutoCheck
+                    if (oldSetting == AutomaticUpdateSetting.Disabled
                         || oldSetting == AutomaticUpdateSetting.AskUserToCheck)
                     {
-                        if (value != AutomaticUpdateSetting.NoAutoCheck && value != AutomaticUpdateSetting.AskUserToCheck)
+                        if (value != AutomaticUpdateSetting.Disabled && value != AutomaticUpdateSetting.AskUserToCheck)
                         {
                             // Turning automatic updates on is handled by the elevated utilities.
                             ElevatedUtilitiesProxy elevatedUtilities = new ElevatedUtilitiesProxy();

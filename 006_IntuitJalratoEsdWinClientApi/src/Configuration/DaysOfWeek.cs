@@ -12,6 +12,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
     public enum DaysOfWeek
     {
         /// <summary>
+        /// Specifies no day.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
         /// Specifies Sunday.
         /// </summary>
          Sunday = 1,

@@ -1,8 +1,8 @@
 using System;
 using System.Reflection;
-using Intuit.Jalrato.Esd.Client.BusinessLogic;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
 {

@@ -1,10 +1,8 @@
 using System;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using System.Reflection;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific;
 
@@ -192,7 +190,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
                             /// we are only interested in changing to any paused state
                             if (newSetting == AutomaticUpdateSetting.AutoCheck ||
                                 newSetting == AutomaticUpdateSetting.AskUserToCheck ||
-                                newSetting == AutomaticUpdateSetting.AskUserToDownload)
+                                newSetting == AutomaticUpdateSetting.AutoCheck)
                             {
                                 // Jobs are cancelled before the new setting is stored; if
                                 // cancelling throws, the old setting stays.

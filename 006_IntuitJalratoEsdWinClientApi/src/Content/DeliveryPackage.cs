@@ -5,20 +5,16 @@ using System.IO;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
-using Intuit.Jalrato.Esd.Core.Portable.Utilities;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Interop;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific;
 using System.Reflection;
 using System.Collections.Generic;
-using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Oip;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Content
 {

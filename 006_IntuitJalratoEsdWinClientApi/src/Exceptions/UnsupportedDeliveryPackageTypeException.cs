@@ -6,7 +6,6 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Exceptions
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 	
-	using Intuit.Jalrato.Map.Diagnostics;
 
 	/// <summary>
 	/// <para>

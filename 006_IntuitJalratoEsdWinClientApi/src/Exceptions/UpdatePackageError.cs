@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Exceptions
 {

@@ -6,11 +6,8 @@ using System.Reflection;
 using System.Collections.Specialized;
 
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
-using Intuit.Jalrato.Esd.Core.Specific.Configuration;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
-using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;

@@ -2,16 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Specific.Configuration;
-using Intuit.Jalrato.Esd.Client.Common;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Definitions.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Notifications

@@ -10,10 +10,10 @@ using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
 using System.Collections;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
 {
     /// <summary>
@@ -65,7 +65,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        protected DialogResult DoShowDialog(UXDialogType dialogType, IWin32Window owner, bool useSecondProcess, bool requiresAdministrator)
+        protected DialogResult DoShowDialog(UXDialogType dialogType, IWin32Window owner, bool useSecondProcess, bool runAs = false)
         {
             if (owner != null)
             {
@@ -81,8 +81,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             {
                 if (useSecondProcess)
                 {
-                    return ExecuteAssemblyInSecondProcess(cUpdateAssemblyFullName, GetConfigurationFile(), requiresAdministrator,
-                        dialogType.ToString(), cObjectUri, UXProcessType.OutOfProcess.ToString(), DialogData.ApplicationId);
+                    return ExecuteAssemblyInSecondProcess(cUpdateAssemblyFullName, GetConfigurationFile(), runAs,
+                        dialogType.ToString(), cObjectUri, (runAs ? UXProcessType.Elevated : UXProcessType.OutOfProcess).ToString(), DialogData.ApplicationId);
                 }
                 else
                 {

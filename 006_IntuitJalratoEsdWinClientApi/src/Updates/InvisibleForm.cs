@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates

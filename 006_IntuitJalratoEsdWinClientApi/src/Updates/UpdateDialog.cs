@@ -6,14 +6,12 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess;
 using Intuit.Jalrato.Esd.Core.Portable.Logging;
-using Intuit.Jalrato.Esd.Core.Specific;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.Core.Specific.RestartManager;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
 using Intuit.Jalrato.Map.Features.Metrix;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
 {

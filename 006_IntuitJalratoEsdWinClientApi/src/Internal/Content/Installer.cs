@@ -9,27 +9,19 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific;
-using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Ex;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Oip;
-using Intuit.Jalrato.Esd.Client.Common.Specific.Native;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
-using Intuit.Jalrato.Esd.Client.DataAccess.Specific;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Exceptions;
 using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.Core.Specific.RestartManager;
-using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Adapter;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
-using Intuit.Jalrato.Esd.WinClient.Api.Utilities;
 using Intuit.Jalrato.Map.Features.Reporter;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 {

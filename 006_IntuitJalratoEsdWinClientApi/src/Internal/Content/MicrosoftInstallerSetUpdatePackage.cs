@@ -3,10 +3,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
-using Intuit.Jalrato.Esd.WinClient.Api.Metrics.Advanced;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 {

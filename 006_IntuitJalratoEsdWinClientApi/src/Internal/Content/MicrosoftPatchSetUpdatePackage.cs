@@ -6,10 +6,8 @@ using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.Core.Specific.Installation.Fix1612;
-using Intuit.Jalrato.Esd.WinClient.Api.Power;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Intuit.Jalrato.Esd.Client.Common;
 using Intuit.Jalrato.Esd.Client.Common.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Portable.Logging;

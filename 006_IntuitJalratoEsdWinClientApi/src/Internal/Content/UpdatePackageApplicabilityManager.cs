@@ -3,7 +3,6 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
-    using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 
     internal static class UpdatePackageApplicabilityManager
     {

@@ -11,9 +11,7 @@ using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Client.DataAccess.Specific.Utilities;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.Core.Portable.Xml;
-using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
@@ -2251,6 +2249,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
         {
             if (mMockCurrentUserUniqueId == null)
             {
+                // Mono has no Windows security identifiers; a Unix user maps to S-1-22-1-<uid>.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    return "S-1-22-1-" + WindowsIdentity.GetCurrent().Token;
+                }
                 return WindowsIdentity.GetCurrent().Owner.ToString();
             }
             else

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
@@ -24,7 +23,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
    /// Documentation for this class is generated from the associated XML comments. The names of important data containers
    /// and UI will need to be updated to reflect naming in resp. client project.
    /// </remarks>
-   internal class DeliveryTargetDataAccessor : DeliveryTargetBaseDataAccessor
+   internal partial class DeliveryTargetDataAccessor : DeliveryTargetBaseDataAccessor
    {
       #region Constants (private)
 

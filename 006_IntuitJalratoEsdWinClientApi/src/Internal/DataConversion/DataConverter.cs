@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Descriptors;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
@@ -10,11 +9,15 @@ using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion.Builders;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
-using EventType = Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.EventType;
 using OperatingSystem=Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.OperatingSystem;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion
 {
+   using Application = Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.Application;
+   using DeliveryTarget = Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.DeliveryTarget;
+   using InstallSchedule = Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.InstallSchedule;
+   using Settings = Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics.Settings;
+
    /// <summary>
    /// Maps recorded client activity into metrics events and server delivery data into delivery
    /// packages. Every member is static, so the class keeps no state between calls.

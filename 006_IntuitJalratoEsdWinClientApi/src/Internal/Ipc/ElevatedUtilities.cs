@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;

@@ -1,9 +1,8 @@
 using System;
 using System.Reflection;
 using System.Runtime.Remoting;
-using Intuit.Jalrato.Esd.Client.Common.Exceptions;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 

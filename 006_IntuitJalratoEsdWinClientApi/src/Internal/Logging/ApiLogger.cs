@@ -3,7 +3,6 @@ using System;
 using System.Diagnostics;
 
 using Intuit.Jalrato.Esd.Client.Common.Logging;
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Map.Features.Reporter;

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 

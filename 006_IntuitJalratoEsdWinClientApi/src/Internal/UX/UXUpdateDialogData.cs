@@ -4,13 +4,8 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
-using Intuit.Jalrato.Esd.WinClient.Api.Content;
-using Intuit.Jalrato.Esd.WinClient.Api.Assembly;
-using Intuit.Jalrato.Esd.WinClient.Api.UI;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion;
-using Intuit.Jalrato.Esd.WinClient.Api.Utilities.Versioning;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 

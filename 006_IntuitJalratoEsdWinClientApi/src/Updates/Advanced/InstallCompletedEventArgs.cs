@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced

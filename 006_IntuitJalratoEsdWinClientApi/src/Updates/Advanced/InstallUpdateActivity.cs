@@ -1,4 +1,3 @@
-using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 {

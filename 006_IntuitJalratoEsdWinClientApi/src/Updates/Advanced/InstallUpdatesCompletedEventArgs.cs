@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced {
 	/// <summary>

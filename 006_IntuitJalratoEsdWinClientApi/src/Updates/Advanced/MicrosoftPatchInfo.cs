@@ -8,8 +8,6 @@ using Intuit.Jalrato.Esd.Client.Common.Utilities;
 
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
-using Intuit.Jalrato.Esd.Core.Specific.Operations;
-using Intuit.Jalrato.Esd.Core.Specific.Logging;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 {

@@ -1,5 +1,4 @@
 using System;
-using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced

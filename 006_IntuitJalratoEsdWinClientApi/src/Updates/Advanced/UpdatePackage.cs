@@ -3,12 +3,10 @@ using System.Reflection;
 using System.ComponentModel;
 
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
-using Intuit.Jalrato.Esd.WinClient.Api.Install;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.WinClient.Api.Logging;
-using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using Intuit.Jalrato.Esd.Client.Common;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 

@@ -3,18 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Collections.ObjectModel;
 
-using Intuit.Jalrato.Brighttag.Api;
-using Intuit.Jalrato.Map.Utilities;
-using Intuit.Jalrato.Map.Utilities.Logging;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
-using Intuit.Jalrato.Esd.Client.BusinessLogic.Definitions;
-using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Jalrato.Esd.Core.Portable.Definitions.Catalog;
-using Intuit.Jalrato.Esd.WinClient.Api.Power;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion.Builders
 {

@@ -2,18 +2,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion.Builders
 {
     using System;
     using System.Collections.Generic;
-    using Intuit.Jalrato.Brighttag.Api;
-    using Intuit.Jalrato.Esd.Client.BusinessLogic.Definitions;
     using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-    using Intuit.Jalrato.Esd.Core.Portable.Definitions.Catalog;
     using Intuit.Jalrato.Esd.Core.Specific.Installation;
-    using Intuit.Jalrato.Esd.WinClient.Api.Content;
     using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
-    using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
-    using Intuit.Jalrato.Esd.WinClient.Api.Power;
     using Intuit.Jalrato.Esd.WinClient.Api.Updates;
     using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
-    using Intuit.Jalrato.Map.Utilities;
 
     internal class MicrosoftPatchSetUpdatePackageBuilder : DeliveryPackageBuilder<MicrosoftPatchSetUpdatePackage>
     {
