@@ -247,6 +247,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.ConfigUX
         private void serverUdpPortMaskedTextBox_TextChanged(object sender, EventArgs e)
         {
             RegisterValueModified(true);
+            mSharedDownloadsSettingModified = true;
         }
 
         /// <summary>
