@@ -25,5 +25,17 @@ namespace Intuit.Dalvevik.Wte.UseCase
         /// Split View of Interview view and Forms view
         /// </summary>
         Split = 4,
+        /// <summary>
+        /// A newly created return
+        /// </summary>
+        NewReturn = 5,
+        /// <summary>
+        /// The return's data was updated (transfer)
+        /// </summary>
+        UpdatedData = 6,
+        /// <summary>
+        /// Topic list view mode
+        /// </summary>
+        TopicList = 7,
     }
 }

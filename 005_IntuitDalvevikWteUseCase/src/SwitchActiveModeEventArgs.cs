@@ -82,7 +82,11 @@ namespace Intuit.Dalvevik.Wte.UseCase
             /// <summary>
             /// This Contain the value for Tax Return Management View
             /// </summary>
-            TRM = 3
+            TRM = 3,
+            /// <summary>
+            /// The return was closed; no view is active
+            /// </summary>
+            Closed = 4
         }
         #endregion
 

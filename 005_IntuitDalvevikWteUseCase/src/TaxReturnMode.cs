@@ -18,6 +18,16 @@ namespace Intuit.Dalvevik.Wte.UseCase
         /// <summary>
         /// Extend tax return mode
         /// </summary>
-        Extend
+        Extend,
+
+        /// <summary>
+        /// EasyStep interview mode
+        /// </summary>
+        EasyStep,
+
+        /// <summary>
+        /// Full return (review) mode
+        /// </summary>
+        FullReturn
     }
 }

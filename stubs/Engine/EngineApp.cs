@@ -55,6 +55,8 @@ namespace TaxEngine
         private readonly Dictionary<uint, Action> myHandlers = new Dictionary<uint, Action>();
         private string myPassword;
         private bool myCalcsPending;
+        private InterviewEngine myInterview;
+        private bool myAutoSavePending;
 
         /// <summary>The engine of this process; made on first use over the default data folder.</summary>
         public static EngineApp Current
@@ -96,11 +98,18 @@ namespace TaxEngine
         public Dictionary<string, int> Parameters { get; private set; }
         /// <summary>The A/B test assignments the engine runs with (test name to variant).</summary>
         public Dictionary<string, string> ABTestInfo { get; private set; }
+        /// <summary>The step-by-step interview over the active return.</summary>
+        public InterviewEngine Interview
+        {
+            get { return myInterview ?? (myInterview = new InterviewEngine(this)); }
+        }
         /// <summary>What the engine's trace window shows: one line per command it ran.</summary>
         public List<string> Log { get; private set; }
         /// <summary>The amount the refund monitor shows (negative means owed).</summary>
         public decimal RefundMonitorAmount { get; private set; }
         public event EventHandler RefundMonitorUpdated;
+        /// <summary>Raised when pending calculations of the active return have run.</summary>
+        public event EventHandler CalculationsCompleted;
 
         public void SendToRefundMonitor(decimal amount)
         {
@@ -128,6 +137,38 @@ namespace TaxEngine
             return r;
         }
 
+        /// <summary>
+        /// Opens the recovery copy left by a session that ended without closing its return: the
+        /// return belongs to its original file again and keeps its unsaved changes.
+        /// </summary>
+        public TaxReturn OpenRecovery(string password)
+        {
+            ReturnFileInfo info = TaxReturn.ReadInfo(RecoveryPath, Data);
+            TaxReturn r = TaxReturn.Load(RecoveryPath, Data, password);
+            r.FilePath = string.IsNullOrEmpty(info.Original) ? null : info.Original;
+            r.Modified = true;
+            SetActive(r, password);
+            File.Delete(RecoveryPath);
+            return r;
+        }
+
+        /// <summary>The auto-saved copy of the open return; it outlives a session that ends without closing it.</summary>
+        public string RecoveryPath
+        {
+            get { return Path.Combine(DataFolder, "recovery.xml"); }
+        }
+
+        /// <summary>Writes the recovery copy when the return changed since the last one (unless auto-save is off).</summary>
+        public void AutoSave()
+        {
+            int disabled;
+            if (myAutoSavePending && ActiveReturn != null && !(Parameters.TryGetValue("ProductModel.autoSaveDisabled", out disabled) && disabled != 0))
+            {
+                ActiveReturn.SaveRecovery(RecoveryPath);
+                myAutoSavePending = false;
+            }
+        }
+
         /// <summary>Saves the active return to path, or to its own file when path is null.</summary>
         public void SaveReturn(string path)
         {
@@ -136,6 +177,8 @@ namespace TaxEngine
             if (path == null) throw new InvalidOperationException("The return has no file yet.");
             Progress("Saving " + Path.GetFileName(path), 0, 1);
             ActiveReturn.Save(path);
+            File.Delete(RecoveryPath);
+            myAutoSavePending = false;
             AddToRecentFiles(path);
             Progress("Saving " + Path.GetFileName(path), 1, 1);
         }
@@ -155,6 +198,9 @@ namespace TaxEngine
         private void SetActive(TaxReturn r, string password)
         {
             if (ActiveReturn != null) ActiveReturn.FieldChanged -= OnFieldChanged;
+            // Closing or replacing a return ends its session: its recovery copy goes.
+            if (ActiveReturn != null) File.Delete(RecoveryPath);
+            myAutoSavePending = false;
             ActiveReturn = r;
             myPassword = password;
             if (r != null)
@@ -167,6 +213,7 @@ namespace TaxEngine
         private void OnFieldChanged(object sender, FieldChangedEventArgs e)
         {
             myCalcsPending = true;
+            myAutoSavePending = true;
         }
 
         private void Progress(string prompt, int current, int total)
@@ -190,6 +237,36 @@ namespace TaxEngine
             files.RemoveAll(f => string.Equals(f, path, StringComparison.OrdinalIgnoreCase));
             files.Insert(0, path);
             File.WriteAllLines(Path.Combine(DataFolder, "recent.txt"), files.Take(MaxRecentFiles).ToArray());
+            List<string> known = KnownReturns.ToList();
+            known.RemoveAll(f => string.Equals(f, path, StringComparison.OrdinalIgnoreCase));
+            known.Insert(0, path);
+            File.WriteAllLines(Path.Combine(DataFolder, "returns.txt"), known.ToArray());
+        }
+
+        /// <summary>Every return file this engine opened or saved, the most recently used first.</summary>
+        public IList<string> KnownReturns
+        {
+            get
+            {
+                string file = Path.Combine(DataFolder, "returns.txt");
+                return File.Exists(file) ? File.ReadAllLines(file).Where(l => l.Length > 0).ToList() : new List<string>();
+            }
+        }
+
+        /// <summary>Drops a return from the engine's lists (recent files, known returns); true when it was listed.</summary>
+        public bool ForgetReturn(string path)
+        {
+            path = Path.GetFullPath(path);
+            bool listed = false;
+            foreach (string name in new[] { "recent.txt", "returns.txt" })
+            {
+                string file = Path.Combine(DataFolder, name);
+                if (!File.Exists(file)) continue;
+                List<string> files = File.ReadAllLines(file).ToList();
+                listed |= files.RemoveAll(f => string.Equals(f, path, StringComparison.OrdinalIgnoreCase)) > 0;
+                File.WriteAllLines(file, files.ToArray());
+            }
+            return listed;
         }
         #endregion
 
@@ -220,10 +297,11 @@ namespace TaxEngine
             Add(CommandIds.EFileTransmitted, withReturn, () => ActiveReturn.Properties["EFile.Transmitted"] = "true");
             Add(CommandIds.EFilePotentiallyFiled, withReturn, () => ActiveReturn.Properties["EFile.PotentiallyFiled"] = "true");
             // The engine's own views: they need a return.
-            foreach (uint id in new uint[] { CommandIds.FinalReview, CommandIds.ViewTaxSummary, CommandIds.ViewHistory })
+            foreach (uint id in new uint[] { CommandIds.ViewTaxSummary, CommandIds.ViewHistory })
             {
                 Add(id, withReturn, () => { });
             }
+            Add(CommandIds.FinalReview, withReturn, () => Interview.FinalReview());
             // The engine's debug tools: they need a return and only show in the trace.
             foreach (KeyValuePair<uint, string> tool in DebugTools)
             {
@@ -297,6 +375,7 @@ namespace TaxEngine
             {
                 CompleteCalculations();
             }
+            AutoSave();
         }
 
         /// <summary>Runs the calculations a change left pending; the host hears when they are done.</summary>
@@ -306,6 +385,8 @@ namespace TaxEngine
             {
                 myCalcsPending = false;
                 if (Host != null) Host.CalculationsDone();
+                EventHandler handler = CalculationsCompleted;
+                if (handler != null) handler(this, EventArgs.Empty);
             }
         }
 

@@ -22,6 +22,11 @@ namespace TaxEngine
         public byte Type;
         public byte SubType;
         public string Role;
+        /// <summary>An empty required field is a form error.</summary>
+        public bool Required;
+        /// <summary>A calculated field: the sum of these "form.field" values, or their text joined by spaces.</summary>
+        public string[] Sum;
+        public string[] Join;
         /// <summary>-1 for a plain field, else the index of the table whose column it is.</summary>
         public int Table = -1;
     }
@@ -45,6 +50,8 @@ namespace TaxEngine
         public string Id;
         public string Name;
         public int Year;
+        /// <summary>The agency of the return: Federal, State or City.</summary>
+        public string Scope;
         public bool IsDefault;
         public List<FormTemplate> Forms = new List<FormTemplate>();
 
@@ -102,6 +109,7 @@ namespace TaxEngine
                     Id = (string)t.Attribute("id"),
                     Name = (string)t.Attribute("name"),
                     Year = (int)t.Attribute("year"),
+                    Scope = (string)t.Attribute("scope") ?? "Federal",
                     IsDefault = (bool?)t.Attribute("default") ?? false
                 };
                 foreach (XElement fe in t.Elements("Form"))
@@ -119,6 +127,9 @@ namespace TaxEngine
                             Type = (byte)(int)fi.Attribute("type"),
                             SubType = (byte)(int)fi.Attribute("subtype"),
                             Role = (string)fi.Attribute("role"),
+                            Required = (bool?)fi.Attribute("required") ?? false,
+                            Sum = Names(fi.Attribute("sum")),
+                            Join = Names(fi.Attribute("join")),
                             Table = (int?)fi.Attribute("table") ?? -1
                         });
                     }
@@ -134,6 +145,11 @@ namespace TaxEngine
                 foreach (XElement i in c.Elements("Item")) data.Valuations.Add(Valuation(i, (int)c.Attribute("id")));
             }
             return data;
+        }
+
+        private static string[] Names(XAttribute a)
+        {
+            return a == null ? null : a.Value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private static ValuationItem Valuation(XElement e, int parent)

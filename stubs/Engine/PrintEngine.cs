@@ -1,5 +1,6 @@
-// Stand-in for the native tax engine's print system: the print list of a return's form markup
-// and the PDF job that prints the listed forms (one page per form, field names and values).
+// Stand-in for the native tax engine's print system: the print list of a return's form markup,
+// the PDF job that prints the listed forms (one page per form, field names and values) and the
+// printer the job goes to (a queue folder per printer).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,6 +53,27 @@ namespace TaxEngine
                 pages.Add(lines);
             }
             return WritePdf(pages);
+        }
+
+        /// <summary>
+        /// Sends a print job to a printer: the stand-in of the device puts the job's pages (the
+        /// PDF) once for each copy into the printer's queue folder, &lt;folder&gt;/&lt;printer&gt;/.
+        /// Returns the files of the job.
+        /// </summary>
+        public static IList<string> Print(string folder, string printer, int copies, byte[] pdf)
+        {
+            if (string.IsNullOrEmpty(printer)) throw new ArgumentException("No printer was chosen.");
+            string queue = Path.Combine(folder, string.Join("_", printer.Split(Path.GetInvalidFileNameChars())));
+            Directory.CreateDirectory(queue);
+            List<string> files = new List<string>();
+            string job = DateTime.Now.ToString("yyyyMMdd-HHmmss-fff", CultureInfo.InvariantCulture);
+            for (int copy = 1; copy <= Math.Max(1, copies); copy++)
+            {
+                string file = Path.Combine(queue, job + "-" + copy + ".pdf");
+                File.WriteAllBytes(file, pdf);
+                files.Add(file);
+            }
+            return files;
         }
 
         private static byte[] WritePdf(List<List<string>> pages)

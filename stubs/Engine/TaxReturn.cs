@@ -49,6 +49,22 @@ namespace TaxEngine
         }
     }
 
+    public sealed class ReturnFileInfo
+    {
+        public string TemplateId;
+        /// <summary>Null when the engine has no such template.</summary>
+        public ReturnTemplate Template;
+        /// <summary>For a recovery copy: the file the return belongs to ("" when it had none).</summary>
+        public string Original;
+        public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
+        internal string PasswordHash;
+
+        public bool Accepts(string password)
+        {
+            return TaxReturn.PasswordMatches(PasswordHash, password);
+        }
+    }
+
     public sealed class TaxReturn
     {
         private string myPasswordHash;
@@ -88,6 +104,11 @@ namespace TaxEngine
         {
             myPasswordHash = string.IsNullOrEmpty(password) ? null : Hash(password);
             Modified = true;
+        }
+
+        internal static bool PasswordMatches(string hash, string password)
+        {
+            return hash == null || (password != null && Hash(password) == hash);
         }
 
         private static string Hash(string text)
@@ -228,6 +249,13 @@ namespace TaxEngine
         public int TransferFrom(TaxReturn source)
         {
             int copied = 0;
+            // The return remembers its source and last year's totals (the year-to-year comparison).
+            Properties["Transfer.Source"] = source.FilePath ?? string.Empty;
+            Properties["Transfer.Forms"] = string.Join(",", source.Forms.Select(f => f.Template.Title).ToArray());
+            foreach (string role in PriorYearRoles)
+            {
+                Properties["PriorYear." + role] = source.Total(role).ToString(CultureInfo.InvariantCulture);
+            }
             foreach (FormCopy from in source.Forms)
             {
                 FormTemplate target = Template.FindForm(from.Address);
@@ -248,19 +276,25 @@ namespace TaxEngine
         /// <summary>The sum of the fields whose role is "refund" (negative means owed).</summary>
         public decimal Refund
         {
-            get
-            {
-                decimal total = 0;
-                foreach (FormCopy form in Forms)
-                    for (int i = 0; i < form.Template.Fields.Count; i++)
-                    {
-                        decimal v;
-                        if (form.Template.Fields[i].Role == "refund" && decimal.TryParse(GetValue(form.Address, i, 0), NumberStyles.Any, CultureInfo.InvariantCulture, out v))
-                            total += v;
-                    }
-                return total;
-            }
+            get { return Total("refund"); }
         }
+
+        /// <summary>The sum of the fields with the given role (income, deduction, withholding, tax, refund).</summary>
+        public decimal Total(string role)
+        {
+            decimal total = 0;
+            foreach (FormCopy form in Forms)
+                for (int i = 0; i < form.Template.Fields.Count; i++)
+                {
+                    decimal v;
+                    if (form.Template.Fields[i].Role == role && decimal.TryParse(GetValue(form.Address, i, 0), NumberStyles.Any, CultureInfo.InvariantCulture, out v))
+                        total += v;
+                }
+            return total;
+        }
+
+        /// <summary>The roles whose prior-year totals a transfer keeps in the return.</summary>
+        public static readonly string[] PriorYearRoles = { "income", "deduction", "withholding", "tax", "refund" };
 
         /// <summary>The return's forms and values as the form markup the print engine reads.</summary>
         public string ToFormML()
@@ -283,7 +317,24 @@ namespace TaxEngine
 
         public void Save(string path)
         {
+            Write(path, null);
+            FilePath = path;
+            Modified = false;
+        }
+
+        /// <summary>
+        /// Writes a recovery copy (the auto-save): the return's state stays as it is and the copy
+        /// names the file it belongs to.
+        /// </summary>
+        public void SaveRecovery(string path)
+        {
+            Write(path, FilePath ?? string.Empty);
+        }
+
+        private void Write(string path, string original)
+        {
             XElement root = new XElement("TaxReturn", new XAttribute("template", Template.Id), new XAttribute("id", Id));
+            if (original != null) root.Add(new XAttribute("original", original));
             if (myPasswordHash != null) root.Add(new XAttribute("password", myPasswordHash));
             foreach (KeyValuePair<string, string> p in Properties) root.Add(new XElement("Property", new XAttribute("name", p.Key), p.Value));
             foreach (FormCopy form in Forms)
@@ -295,8 +346,34 @@ namespace TaxEngine
                 root.Add(fe);
             }
             new XDocument(root).Save(path);
-            FilePath = path;
-            Modified = false;
+        }
+
+        /// <summary>
+        /// What a return file tells without its password (as the return list shows it): template,
+        /// engine properties, protection and, for a recovery copy, the file it belongs to.
+        /// </summary>
+        public static ReturnFileInfo ReadInfo(string path, EngineData data)
+        {
+            XElement root;
+            try
+            {
+                root = XDocument.Load(path).Root;
+            }
+            catch (System.Xml.XmlException e)
+            {
+                throw new InvalidDataException("Not a tax return file: " + path, e);
+            }
+            if (root.Name != "TaxReturn")
+            {
+                throw new InvalidDataException("Not a tax return file: " + path);
+            }
+            ReturnFileInfo info = new ReturnFileInfo();
+            info.TemplateId = (string)root.Attribute("template");
+            info.Template = data.FindTemplate(info.TemplateId);
+            info.Original = (string)root.Attribute("original");
+            info.PasswordHash = (string)root.Attribute("password");
+            foreach (XElement p in root.Elements("Property")) info.Properties[(string)p.Attribute("name")] = p.Value;
+            return info;
         }
 
         /// <summary>Opens a saved return. A protected return needs its password.</summary>
@@ -319,7 +396,7 @@ namespace TaxEngine
             TaxReturn r = new TaxReturn(template);
             r.Id = (string)root.Attribute("id") ?? r.Id;
             r.myPasswordHash = (string)root.Attribute("password");
-            if (r.myPasswordHash != null && (password == null || Hash(password) != r.myPasswordHash))
+            if (!PasswordMatches(r.myPasswordHash, password))
             {
                 throw new PasswordRequiredException(path);
             }

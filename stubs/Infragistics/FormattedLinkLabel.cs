@@ -10,6 +10,20 @@ namespace Infragistics.Win.FormattedLinkLabel
     public class UltraFormattedLinkLabel : LinkLabel
     {
         private object value;
+        private Infragistics.Win.Appearance appearance;
+
+        public Infragistics.Win.Appearance Appearance
+        {
+            get { return appearance; }
+            set
+            {
+                appearance = value;
+                if (value != null)
+                {
+                    value.ApplyTo(this);
+                }
+            }
+        }
 
         public object Value
         {
@@ -21,5 +35,12 @@ namespace Infragistics.Win.FormattedLinkLabel
                 this.LinkArea = new LinkArea(0, 0);
             }
         }
+    }
+
+    /// <summary>
+    /// Data of a click on a link of the formatted text.
+    /// </summary>
+    public class LinkClickedEventArgs : System.EventArgs
+    {
     }
 }

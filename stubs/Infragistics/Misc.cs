@@ -1,4 +1,4 @@
-// Stand-in for Infragistics.Win.Misc (group box), on the WinForms GroupBox.
+// Stand-in for Infragistics.Win.Misc (group box, label, button), on the WinForms GroupBox, Label and Button.
 namespace Infragistics.Win.Misc
 {
     using System.ComponentModel;
@@ -7,7 +7,8 @@ namespace Infragistics.Win.Misc
     public enum GroupBoxBorderStyle
     {
         Default,
-        RectangularControl
+        RectangularControl,
+        Rounded4
     }
 
     /// <summary>
@@ -25,7 +26,7 @@ namespace Infragistics.Win.Misc
                 appearance = value;
                 if (value != null)
                 {
-                    this.BackColor = value.BackColor;
+                    value.ApplyTo(this);
                 }
             }
         }
@@ -38,6 +39,47 @@ namespace Infragistics.Win.Misc
 
         public void EndInit()
         {
+        }
+    }
+
+    /// <summary>
+    /// A label whose Appearance sets its colours, background image, font size and text alignment.
+    /// </summary>
+    public class UltraLabel : Label
+    {
+        private Infragistics.Win.Appearance appearance;
+
+        public Infragistics.Win.Appearance Appearance
+        {
+            get { return appearance; }
+            set
+            {
+                appearance = value;
+                if (value != null)
+                {
+                    value.ApplyTo(this);
+                    this.TextAlign = value.TextAlign;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A push button; ShowOutline and StyleSetName only choose its look.
+    /// </summary>
+    public class UltraButton : Button
+    {
+        public bool ShowOutline { get; set; }
+
+        public string StyleSetName { get; set; }
+
+        /// <summary>
+        /// Space between the border and the text: Width on the left and right, Height above and below.
+        /// </summary>
+        public new System.Drawing.Size Padding
+        {
+            get { return new System.Drawing.Size(base.Padding.Left, base.Padding.Top); }
+            set { base.Padding = new System.Windows.Forms.Padding(value.Width, value.Height, value.Width, value.Height); }
         }
     }
 }

@@ -31,9 +31,19 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
             Undefined, 
 
             /// <summary>
+            /// Trial (try before buying).
+            /// </summary>
+            EditionTrialWorkInt = 1,
+
+            /// <summary>
             /// Basic
             /// </summary>
             Basic = 2, 
+
+            /// <summary>
+            /// Year over year (prior-year transfer needs an upgrade).
+            /// </summary>
+            YearOverYear = 4,
 
             /// <summary>
             /// Premier.

@@ -46,7 +46,19 @@ namespace Intuit.Dalvevik.Wte.Service.Filing
          /// <summary>
          /// This value is summation of EF types
          /// </summary>
-         Electronic = 2 + 4 + 8
+         Electronic = 2 + 4 + 8,
+         FIR1040 = 16,
+         FIR1120 = 32,
+         FIR1120S = 64,
+         /// <summary>
+         /// No filing type: resets the first reported filing.
+         /// </summary>
+         Invalid = 128,
+         IRSEFile = 256,
+         IRSPrintFile = 512,
+         StateEFile = 1024,
+         StatePrint = 2048,
+         StatePrintFile = 4096
       }
 
       AgencyFilingTypes myFilings;

@@ -20,7 +20,9 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
     {
         Normal = 0,
         Amend = 1,
-        Extend = 2
+        Extend = 2,
+        EasyStep = 3,
+        FullReturn = 4
     }
 
     /// <summary>
@@ -43,7 +45,8 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
         Button9 = 1015,
         Button10 = 1016,
         Button15 = 1021,
-        McuiDeleteButton = 2001
+        McuiDeleteButton = 2001,
+        HomePage = 2002
     }
 
     /// <summary>

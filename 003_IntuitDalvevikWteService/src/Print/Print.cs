@@ -38,7 +38,9 @@ namespace Intuit.Dalvevik.Wte.Service.Print
         /// <summary>The user wants to save the PDF to a specified file name</summary>
         Save,
         /// <summary>The user wants to both save the PDF to disk and view the resultant document in Adobe Reader after saving</summary>
-        SaveAndView
+        SaveAndView,
+        /// <summary>The user wants the document printed</summary>
+        Print
     }
 
     /// <summary>

@@ -22,7 +22,8 @@ namespace Intuit.Dalvevik.Wte.Service.Reporter
         {
             Help,
             NavBar,
-            GuideMe
+            GuideMe,
+            SearchResults
         }
         /// <summary>
         /// This initializer is always overwritten by the constructor.

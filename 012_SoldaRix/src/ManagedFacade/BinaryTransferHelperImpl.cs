@@ -26,7 +26,8 @@ namespace ManagedFacade
         /// </summary>
         public virtual bool TransferReturn(TransferTaxReturnProjectContext context)
         {
-            return TaxEngine.EngineApp.Current.TransferFrom(context.FileNameToTransfer, null) > 0;
+            string password = context.Credentials == null || string.IsNullOrEmpty(context.Credentials.Password) ? null : context.Credentials.Password;
+            return TaxEngine.EngineApp.Current.TransferFrom(context.FileNameToTransfer, password) > 0;
         }
 
         /// <summary>

@@ -227,6 +227,7 @@ namespace SoldaRix
             public unsafe void CalculationsDone()
             {
                 Module1.SendRefundMonitorReset(null, 0);
+                Module1.RaiseRefreshFormErrors(null);
             }
         }
     }

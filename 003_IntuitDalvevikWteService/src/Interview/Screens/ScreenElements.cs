@@ -5,7 +5,9 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
 
     // The schema classes of the interview screen xsd that Screen and Cell name. Shapes follow the
     // enums of the same xsd output (Screens.2.cs): If/Else choices, Grid of Cells, EngineButtons,
-    // LandingTable, MultiColumnUI, RadioGroup and TextBox attributes.
+    // LandingTable, MultiColumnUI, RadioGroup and TextBox attributes. The engine's control id
+    // (CoreControlId, as on Button and CheckBox) is on every control the interview reads or sets;
+    // an institution list holds its institutions, external content names its control.
 
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
@@ -193,6 +195,10 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
         /// <remarks/>
         [XmlIgnore]
         public bool TypeSpecified { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public int CoreControlId { get; set; }
     }
 
     /// <remarks/>
@@ -258,6 +264,10 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
         /// <remarks/>
         [XmlAttribute()]
         public RadioGroupOrientation Orientation { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public int CoreControlId { get; set; }
     }
 
     /// <remarks/>
@@ -281,6 +291,10 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
         /// <remarks/>
         [XmlElement("ListItem")]
         public ListItem[] ListItem { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public int CoreControlId { get; set; }
     }
 
     /// <remarks/>
@@ -290,6 +304,29 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
     [XmlType(AnonymousType = true)]
     [XmlRoot(Namespace = "", IsNullable = false)]
     public class ExternalContent {
+        /// <remarks/>
+        [XmlAttribute()]
+        public string Assembly { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public string ControlName { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public string SystemName { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public string FileName { get; set; }
+
+        /// <remarks/>
+        [XmlText()]
+        public string Content { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public int CoreControlId { get; set; }
     }
 
     /// <remarks/>
@@ -326,6 +363,28 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
     [XmlType(AnonymousType = true)]
     [XmlRoot(Namespace = "", IsNullable = false)]
     public class FIListControl {
+        /// <remarks/>
+        [XmlElement("Institution")]
+        public FIListControlInstitution[] Institution { get; set; }
+
+        /// <remarks/>
+        [XmlAttribute()]
+        public int CoreControlId { get; set; }
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [DesignerCategory("code")]
+    [XmlType(AnonymousType = true)]
+    public class FIListControlInstitution {
+        /// <remarks/>
+        [XmlAttribute()]
+        public string Id { get; set; }
+
+        /// <remarks/>
+        [XmlText()]
+        public string Value { get; set; }
     }
 
     /// <remarks/>

@@ -26,6 +26,9 @@ namespace Intuit.Dalvevik.ServiceManagerInterop
             Ioc.Register(SoldaRix.FormsAvailabilityInterop.Instance());
             Ioc.Register(SoldaRix.ElectronicFilingInterop.Instance());
             Ioc.Register(SoldaRix.FilingPrintInterop.Instance());
+            Ioc.Register(SoldaRix.Interview.Instance());
+            Ioc.Register(SoldaRix.FormsImpl.Instance());
+            Ioc.Register(new BrataNix.TpsFormInteractionModel());
             if (ManagedFacadeBaseFunctions.myTkePropertyMapProvider == null)
             {
                 ManagedFacadeBaseFunctions.myTkePropertyMapProvider = (void*)NativeHeap.Alloc(8);

@@ -1,0 +1,64 @@
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms.Integration;
+using Intuit.Dalvevik.Wte.Service.Interview.Interview.ViewModel;
+
+namespace Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF
+{
+    /// <summary>
+    /// The WPF interview view: the step's title over its screen (the WinForms screen view, hosted),
+    /// following the InterviewViewModel that is its data context.
+    /// </summary>
+    public class InterviewViewUC : UserControl
+    {
+        private readonly TextBlock myTitle = new TextBlock { FontSize = 16, FontWeight = FontWeights.Bold, Margin = new Thickness(8) };
+        private readonly WindowsFormsHost myHost = new WindowsFormsHost();
+        private InterviewViewModel myModel;
+        private InterviewScreenView myScreen;
+
+        public InterviewViewUC()
+        {
+            myTitle.SetBinding(TextBlock.TextProperty, "Title");
+            DockPanel.SetDock(myTitle, Dock.Top);
+            DockPanel panel = new DockPanel();
+            panel.Children.Add(myTitle);
+            panel.Children.Add(myHost);
+            Content = panel;
+            DataContextChanged += OnDataContextChanged;
+        }
+
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (myModel != null)
+            {
+                myModel.PropertyChanged -= OnModelChanged;
+            }
+            if (myScreen != null)
+            {
+                myHost.Child = null;
+                myScreen.Dispose();
+                myScreen = null;
+            }
+            myModel = DataContext as InterviewViewModel;
+            if (myModel != null && myModel.Interview != null)
+            {
+                myScreen = new InterviewScreenView(myModel.Interview);
+                myHost.Child = myScreen;
+                myModel.PropertyChanged += OnModelChanged;
+                if (myModel.Screens != null)
+                {
+                    myScreen.ShowScreens(myModel.Screens);
+                }
+            }
+        }
+
+        private void OnModelChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "Screens" && myModel.Screens != null)
+            {
+                myScreen.ShowScreens(myModel.Screens);
+            }
+        }
+    }
+}
