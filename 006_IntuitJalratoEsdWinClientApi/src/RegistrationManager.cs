@@ -43,8 +43,15 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
                     accessor.RegisterDeliveryTarget(applicationDescriptor);
                 }
                 CachedApplicationId = applicationId;
+                Configuration.ApplicationSettings settings = new Configuration.ApplicationSettings(applicationId);
+                // Whether the application's activities go to the metrics server is drawn once, with
+                // its sample percent as the chance.
+                if (settings.IsMetricsSender == null)
+                {
+                    settings.IsMetricsSender = new Random().Next(100) < settings.SamplePercent;
+                }
                 new DeliveryPackageDataAccessor(directory).LogRegistrationActivity(applicationId, start, DateTime.Now,
-                    new Configuration.ApplicationSettings(applicationId).IsMetricsSender);
+                    settings.IsMetricsSender);
             }
             catch (Exception ex)
             {

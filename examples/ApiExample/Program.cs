@@ -2,6 +2,9 @@
 //   mono ApiExample.exe        registers "ExampleApp", changes its settings, adds a notification
 //                              to its catalog and marks it read, then prints what the store holds
 //   mono ApiExample.exe show   prints what the store holds (run it as a second process)
+//   mono ApiExample.exe dialog <type> [<update server folder>]   opens an update dialog from a host
+//                              window (DialogHost.cs)
+//   mono ApiExample.exe update <server folder>   checks for, downloads and installs updates (UpdateRun.cs)
 // The store lives under ESD_DATA_DIR (default: ~/.local/share/Esd).
 using System;
 using System.IO;
@@ -17,12 +20,22 @@ using Intuit.Jalrato.Esd.WinClient.Api.Notifications;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 using Mono.Data.Sqlite;
 
-static class Program
+static partial class Program
 {
     const string AppId = "ExampleApp";
 
     static void Main(string[] args)
     {
+        if (args.Length == 2 && args[0] == "update")
+        {
+            Update(args[1]);
+            return;
+        }
+        if (args.Length >= 2 && args[0] == "dialog")
+        {
+            ShowUpdateDialog(args[1], args.Length > 2 ? args[2] : null);
+            return;
+        }
         if (args.Length == 0)
         {
             HostUpdateService();
@@ -40,6 +53,7 @@ static class Program
     {
         ChannelServices.RegisterChannel(new IpcChannel(NetworkUtilities.IpcPipeName), false);
         RemotingConfiguration.RegisterWellKnownServiceType(typeof(ElevatedUtilities), ElevatedUtilitiesProxy.Uri, WellKnownObjectMode.Singleton);
+        ElevatedUtilities.UpdateSettingUpdated += (sender, e) => Console.WriteLine("Update service: the update setting of {0} changed", e.ApplicationId);
     }
 
     static void Register()

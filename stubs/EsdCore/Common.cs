@@ -72,7 +72,7 @@ namespace Intuit.Jalrato.Esd.Client.Common.Utilities
     }
 
     /// Facts about this computer, read from the runtime.
-    public static class OSUtilities
+    public static partial class OSUtilities
     {
         public static string OSEdition { get { return Environment.OSVersion.VersionString; } }
         public static string OSArchitecture { get { return Environment.Is64BitOperatingSystem ? "x64" : "x86"; } }
@@ -204,7 +204,7 @@ namespace Intuit.Jalrato.Esd.Client.Common.Logging
     using Intuit.Jalrato.Esd.Core.Portable.Logging;
     using Intuit.Jalrato.Esd.Client.Common.Utilities;
 
-    public class ClientLogger : DotNetLogger
+    public partial class ClientLogger : DotNetLogger
     {
         public ClientLogger(string name) : base(name) { }
 

@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
@@ -94,6 +95,32 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             }
             sequence.Sort((a, b) => (a.UpdatedVersion ?? new Version()).CompareTo(b.UpdatedVersion ?? new Version()));
             return sequence;
+        }
+
+        /// Records the product as installed in the given version.
+        public static void RecordProduct(string productCode, string version)
+        {
+            var lines = new List<string>();
+            foreach (string[] record in Records("products.txt"))
+            {
+                if (!SameCode(record[0], productCode)) lines.Add(string.Join("|", record));
+            }
+            lines.Add(productCode + "|" + version);
+            Directory.CreateDirectory(Path.GetDirectoryName(StoreFile("products.txt")));
+            File.WriteAllLines(StoreFile("products.txt"), lines.ToArray());
+        }
+
+        /// Records the patch as installed (its file kept in the installer's cache) and its product
+        /// at the patch's updated version.
+        public static void RecordPatch(MsiPatchMetaInfo patch, string file)
+        {
+            string cache = Path.Combine(Path.Combine(Path.GetDirectoryName(StoreFile("patches.txt")), "Cache"), patch.PatchCode.Trim('{', '}') + ".msp");
+            Directory.CreateDirectory(Path.GetDirectoryName(cache));
+            File.Copy(file, cache, true);
+            File.AppendAllText(StoreFile("patches.txt"), string.Join("|", new[] { patch.PatchCode, patch.ProductCode,
+                Path.GetFileNameWithoutExtension(patch.FileName), DateTime.Now.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture),
+                cache, "", "1" }) + Environment.NewLine);
+            if (patch.UpdatedVersion != null) RecordProduct(patch.ProductCode, patch.UpdatedVersion.ToString());
         }
 
         /// A property of an installed patch; patches.txt holds them after the two codes, in the
@@ -279,10 +306,35 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
         bool Install(IntPtr ownerWindowHandle, out bool userCanceled);
     }
 
-    /// Installs the product or patches from the package's files folder. The install itself belongs to
-    /// the update-engine stand-in (see the notes of folder 006).
+    /// A failed install, with the Windows Installer error code it stands for.
+    [Serializable]
+    public class MsiInstallException : Exception, Intuit.Jalrato.Map.Features.Reporter.IReportErrorOverride
+    {
+        public MsiInstallException(int errorCode, string message) : base(message)
+        {
+            ErrorCode = errorCode;
+        }
+
+        protected MsiInstallException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+
+        public int ErrorCode { get; set; }
+        public bool Handled { get; set; }
+        public string ProductName { get; set; }
+        public string SubProductName { get; set; }
+        public string Release { get; set; }
+        public string Version { get; set; }
+    }
+
+    /// Installs the product (with its patches) or the patches from the package's files folder into
+    /// the installer record files: each file must be there and match its signature (a SHA-256 or
+    /// other digest in hex); a patch needs its target product installed and brings it to the
+    /// patch's updated version.
     public class MsiInstallProvider : IInstallProvider
     {
+        private readonly ManualResetEvent mResumed = new ManualResetEvent(true);
+        private volatile bool mCancel;
+        private string mLogFile;
+
         public MsiInstallProvider(string filesDirectory)
         {
             FilesDirectory = filesDirectory;
@@ -296,14 +348,89 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
         public event EventHandler<InstallProgressChangedEventArgs> ProgressChanged;
         public event EventHandler<FilesInUseDetectedEventArgs> FilesInUseDetected;
 
-        public void EnableInstallLogging(InstallLoggingMode mode, string logFile) { }
-        public void PauseAsync() { }
-        public void ResumeAsync() { }
-        public void CancelAsync() { }
+        public void EnableInstallLogging(InstallLoggingMode mode, string logFile)
+        {
+            bool logging = mode == InstallLoggingMode.VerboseFailureLogging || mode == InstallLoggingMode.Normal || mode == InstallLoggingMode.Verbose;
+            mLogFile = logging ? logFile : null;
+        }
+
+        public void PauseAsync() { mResumed.Reset(); }
+        public void ResumeAsync() { mResumed.Set(); }
+        public void CancelAsync() { mCancel = true; }
 
         public bool Install(IntPtr ownerWindowHandle, out bool userCanceled)
         {
-            throw new NotSupportedException("Windows Installer is not available on this host.");
+            userCanceled = false;
+            List<MsiPatchMetaInfo> patches = Product != null ? Product.Patches : Patches ?? new List<MsiPatchMetaInfo>();
+            int steps = patches.Count + (Product != null ? 1 : 0);
+
+            // The process that the update was asked to end holds the program's files.
+            int? holder = RestartManager.ApplicationRecovery.ProcessToExitWhenUpdating;
+            if (holder.HasValue && holder.Value != Process.GetCurrentProcess().Id && FilesInUseDetected != null)
+            {
+                try
+                {
+                    FilesInUseDetected(this, new FilesInUseDetectedEventArgs(new Collection<Process> { Process.GetProcessById(holder.Value) }));
+                }
+                catch (ArgumentException)
+                {
+                    // That process has already ended.
+                }
+            }
+
+            for (int step = 0; step < steps; step++)
+            {
+                mResumed.WaitOne();
+                if (mCancel)
+                {
+                    userCanceled = true;
+                    return false;
+                }
+                bool isProduct = Product != null && step == 0;
+                MsiPatchMetaInfo patch = isProduct ? null : patches[step - (Product != null ? 1 : 0)];
+                string file = Path.Combine(FilesDirectory, isProduct ? Product.InstallerFileName : patch.FileName);
+                Report(step * 100 / steps, "Installing " + Path.GetFileName(file));
+                Verify(file, isProduct ? Product.Signature : patch.Signature);
+                if (isProduct)
+                {
+                    MsiHelper.RecordProduct(Product.ProductCode, Product.ProductVersion);
+                }
+                else
+                {
+                    if (!MsiHelper.IsProductInstalled(patch.ProductCode))
+                    {
+                        throw new MsiInstallException(1642, "The product that " + patch.FileName + " patches is not installed.");
+                    }
+                    MsiHelper.RecordPatch(patch, file);
+                }
+            }
+            Report(100, "Installed");
+            return false;
+        }
+
+        private void Report(int percent, string description)
+        {
+            if (mLogFile != null) File.AppendAllText(mLogFile, description + Environment.NewLine);
+            var handler = ProgressChanged;
+            if (handler != null) handler(this, new InstallProgressChangedEventArgs(percent, description, false));
+        }
+
+        private static void Verify(string file, SignatureData signature)
+        {
+            if (!File.Exists(file))
+            {
+                throw new MsiInstallException(1619, "The installation package " + file + " could not be opened.");
+            }
+            if (signature == null || string.IsNullOrEmpty(signature.Value)) return;
+            using (var algorithm = System.Security.Cryptography.HashAlgorithm.Create(signature.Algorithm ?? "SHA256"))
+            using (Stream stream = File.OpenRead(file))
+            {
+                string digest = BitConverter.ToString(algorithm.ComputeHash(stream)).Replace("-", "");
+                if (!string.Equals(digest, signature.Value, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Oip.InvalidSignatureException("The signature of " + file + " does not match.", file);
+                }
+            }
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
     /// <summary>
     /// This class provides access to update-related configuration settings of an application package.
     /// </summary>
-    public class ApplicationSettings : Settings
+    public partial class ApplicationSettings : Settings
     {
         #region Instance Fields
 

@@ -129,7 +129,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
             string contentDir = ClientDirectoryUtilities.GetContentFileDirectory(mApplicationId, mDeliveryTarget);
             // The package root is `<content dir>\<InternalName>\v<MajorVersion>`. With a major
             // version of 3 the last segment is "v3". A null major version gives a bare "v".
-            return Path.Combine(contentDir, mInternalName + "\\v" + mMajorVersion);
+            return Path.Combine(contentDir, Path.Combine(mInternalName, "v" + mMajorVersion));
         }
 
         internal string GetFilesSubDirectory()

@@ -28,7 +28,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             try
             {
                 mLog.Method(MethodBase.GetCurrentMethod(), owner);
-                return DoShowDialog(UXDialogType.AskUserCheckForUpdates, owner, true);
+                DoShowDialog(UXDialogType.AskUserCheckForUpdates, owner, true);
+                // The update program writes its answer back on the dialog data.
+                return DialogData.DialogResult;
             }
             catch (Exception ex)
             {

@@ -27,7 +27,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
         private const string INTUIT_UPDATER_FILE_NAME = "AlsaRior.exe";
         // To support ESD_COMMAND_EXECUTE_ASSEMBLY (which is supported in release builds of AlsaRio.exe).
         private const string UPDATE_ASSEMBLY_SIMPLE_NAME = "Intuit.Jalrato.Esd.WinClient.Application.Update";
-        private IpcServerChannel mServerChannel;
+        private IpcChannel mServerChannel;
 
         private delegate void CloseCallingThreadBlockerFormCallback();
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -265,12 +265,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             BinaryServerFormatterSinkProvider cFormatter = new BinaryServerFormatterSinkProvider();
             cFormatter.TypeFilterLevel = TypeFilterLevel.Full;
 
-            mServerChannel = new IpcServerChannel(cProps, cFormatter);
+            // Two-way, so that the update assembly run in this process reaches the object as well.
+            mServerChannel = new IpcChannel(cProps, new BinaryClientFormatterSinkProvider(), cFormatter);
             ChannelServices.RegisterChannel(mServerChannel, false);
 
             ObjRef cObjRef = RemotingServices.Marshal(DialogData);
 
-            return mServerChannel.GetChannelUri() + cObjRef.URI;
+            // Mono gives the object URI without its leading "/".
+            return "ipc://" + cProps["portName"] + (cObjRef.URI.StartsWith("/") ? "" : "/") + cObjRef.URI;
         }
 
         private void StopRemotingServer()

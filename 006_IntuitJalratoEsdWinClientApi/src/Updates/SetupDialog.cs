@@ -35,7 +35,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             try
             {
                 mLog.Method(MethodBase.GetCurrentMethod(), owner);
-                return DoShowDialog(UXDialogType.SetAutomaticUpdateSetting, owner, true);
+                DoShowDialog(UXDialogType.SetAutomaticUpdateSetting, owner, true);
+                // The update program writes its answer back on the dialog data.
+                return DialogData.DialogResult;
             }
             catch (Exception ex)
             {

@@ -28,7 +28,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             try
             {
                 mLog.Method(MethodBase.GetCurrentMethod(), owner);
-                return DoShowDialog(UXDialogType.ViewUpdateHistory, owner, true);
+                DoShowDialog(UXDialogType.ViewUpdateHistory, owner, true);
+                // The update program writes its answer back on the dialog data.
+                return DialogData.DialogResult;
             }
             catch (Exception ex)
             {

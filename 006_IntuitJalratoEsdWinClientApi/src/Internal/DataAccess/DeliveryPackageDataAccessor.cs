@@ -22,7 +22,7 @@ using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
 {
-    internal class DeliveryPackageDataAccessor : Client.DataAccess.Portable.DeliveryPackageBaseDataAccessor
+    internal partial class DeliveryPackageDataAccessor : Client.DataAccess.Portable.DeliveryPackageBaseDataAccessor
     {
         //------------------------------------ CONST ------------------------------------
 
