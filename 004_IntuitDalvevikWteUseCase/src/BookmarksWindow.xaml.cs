@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Intuit.Dalvevik.Wte.Service.Bookmarks.Bookmarks;
-using Intuit.Dalvevik.Wte.Service.Exceptions;
 using Intuit.Dalvevik.Wte.Service.Bookmarks.Bookmarks.View;
 
 namespace Intuit.Dalvevik.Wte.UseCase

@@ -103,7 +103,11 @@ namespace TurboTax
                 // was named on the command line. Otherwise recovery runs silently.
                 if (bPreviousRecoveryFailed == false || String.IsNullOrEmpty(strCmdLineArg) == false)
                 {
-                    AlertEventArgs alertArgs = new AlertEventArgs(UserPrompts.RecoveryFilePrompt, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    // The prompts name the data file ({0}) and the program ({1}, {2}).
+                    string productTitle = ConfigManager.GetStringUsingXPath(Intuit.Dalvevik.Wte.Kernel.Config.ConfigConst.WntaConfiguration,
+                        "Intuit.Dalvevik.Wte.UseCase.Startup.ProductResources", AppConst.ProductTitleXPath, string.Empty);
+                    AlertEventArgs alertArgs = new AlertEventArgs(String.Format(UserPrompts.RecoveryFilePrompt,
+                        Path.GetFileNameWithoutExtension(recoveryProjectContext.OriginalFileName), productTitle, productTitle), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                     //
                     // Check if there is a file to be opened specified at the command line?
@@ -111,17 +115,17 @@ namespace TurboTax
                     if (String.IsNullOrEmpty(strCmdLineArg) == false)
                     {
                         alertArgs.Prompt = alertArgs.Prompt + Environment.NewLine + Environment.NewLine + 
-                            String.Format(UserPrompts.RecoverFileCommandLinePrompt, Path.GetFileNameWithoutExtension(strCmdLineArg));
+                            String.Format(UserPrompts.RecoverFileCommandLinePrompt, Path.GetFileNameWithoutExtension(strCmdLineArg), productTitle, productTitle);
                     }
 
-                    alertArgs = UseCaseMeditor.CommandMediator.Publish(CommandNames.AlertPrompt, this, alertArgs) as AlertEventArgs;
+                    alertArgs = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, alertArgs) as AlertEventArgs;
                     
                     // A null result, such as no handler answering the prompt, is treated as
                     // consent to recover.
                     if (alertArgs != null && alertArgs.Result == DialogResult.No)
                     {
                         alertArgs = new AlertEventArgs(UserPrompts.RecoveryAreYouSurePrompt, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
-                        alertArgs = UseCaseMeditor.CommandMediator.Publish(CommandNames.AlertPrompt, this, alertArgs) as AlertEventArgs;
+                        alertArgs = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, alertArgs) as AlertEventArgs;
 
                         if (alertArgs != null && alertArgs.Result == DialogResult.Yes)
                         {
@@ -140,7 +144,7 @@ namespace TurboTax
 
                     UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this, recoveryArgs);
                     OpenTaxReturnEventArgs recoveryOpenTaxReturnArgs = new OpenTaxReturnEventArgs(recoveryProjectContext);
-                    UseCaseMeditor.CommandMediator.Publish(CommandNames.OpenTaxReturn, this, recoveryOpenTaxReturnArgs);
+                    UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, recoveryOpenTaxReturnArgs);
                     // After a recovery the command-line file is not opened, even if one was given.
                     return;
                 }
@@ -212,7 +216,7 @@ namespace TurboTax
                 UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this, args);
 
                 OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(newCommandLineFile);
-                UseCaseMeditor.CommandMediator.Publish(CommandNames.OpenTaxReturn, this, eventArgs);
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, eventArgs);
             }
         }
 

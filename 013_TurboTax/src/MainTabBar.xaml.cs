@@ -4,8 +4,6 @@ namespace TurboTax
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using Intuit.Dalvevik.Wte.Service.OfferingsModel.Delivery;
-    using Intuit.Dalvevik.Wte.Service.SessionModel.Delivery;
     using Intuit.Dalvevik.Wte.UseCase;
     using Intuit.Dalvevik.Wte.Service.Delivery;
     using Intuit.Dalvevik.Wte.Service.TaxDataModel;

@@ -21,7 +21,6 @@ using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.Service.Filing;
 
 using Intuit.Dalvevik.Wte.UseCase.Interview;
-using Intuit.Dalvevik.Wte.UseCase.Menu;
 using Intuit.Dalvevik.Wte.UseCase.TaxReturn;
 
 namespace TurboTax

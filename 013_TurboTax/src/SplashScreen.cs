@@ -101,8 +101,38 @@ namespace TurboTax
         /// </summary>
         private bool ReadIni(string file, string section, string entry)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                return ReadIniValue(file, section, entry) != 0;
+            }
             uint ret = GetPrivateProfileInt(section, entry, 0, file);
             return ret != 0;
+        }
+
+        /// <summary>
+        /// The same read without kernel32 (other systems): the entry's integer value in the
+        /// section, 0 when the entry is missing or not a number.
+        /// </summary>
+        private static int ReadIniValue(string file, string section, string entry)
+        {
+            bool inSection = false;
+            foreach (string raw in System.IO.File.ReadAllLines(file))
+            {
+                string line = raw.Trim();
+                if (line.StartsWith("["))
+                {
+                    inSection = string.Equals(line, "[" + section + "]", StringComparison.OrdinalIgnoreCase);
+                    continue;
+                }
+                int eq = line.IndexOf('=');
+                int value;
+                if (inSection && eq > 0 && string.Equals(line.Substring(0, eq).Trim(), entry, StringComparison.OrdinalIgnoreCase)
+                    && int.TryParse(line.Substring(eq + 1).Trim(), out value))
+                {
+                    return value;
+                }
+            }
+            return 0;
         }
 
         /// <summary>

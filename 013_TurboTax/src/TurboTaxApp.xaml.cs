@@ -167,7 +167,19 @@ namespace TurboTax
             {
                 // MainWin takes over the splash, updates it through UpdateStatusText and closes it
                 // through CloseSplashScreen.
-                mainWin = new MainWin(e.Args, splash, splash.UpdateStatusText, CloseSplashScreen);
+                // The engine's implementations of the service contracts are registered before
+                // the start-up use case needs them.
+                Intuit.Dalvevik.ServiceManagerInterop.ServiceManager.RegisterServices();
+                try
+                {
+                    mainWin = new MainWin(e.Args, splash, splash.UpdateStatusText, CloseSplashScreen);
+                }
+                catch (BuildCacheException ex)
+                {
+                    // The engine's form-file scan failure is no ApplicationException; it takes the
+                    // "BuildCacheException" branch below.
+                    throw new ApplicationException("BuildCacheException: " + ex.Message, ex);
+                }
                 MainWindow = mainWin;
                 mainWin.Show();
             }

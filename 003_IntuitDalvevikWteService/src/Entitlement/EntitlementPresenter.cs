@@ -23,6 +23,7 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
                     case VariantConst.EditionNames.HomeAndBusiness: return "Home & Business";
                     case VariantConst.EditionNames.SmallBusiness: return "Business";
                     case VariantConst.EditionNames.EasyStart: return "Easy Start";
+                    case VariantConst.EditionNames.EditionTrialWorkInt: return "Trial";
                     default: return EntitlementService.Instance.EntitledEdition.ToString();
                 }
             }

@@ -112,9 +112,21 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
         }
 
         /// <summary>
-        /// The edition of the last paid upgrade, else the installed edition.
+        /// The trial edition while the product is a trial (the trial gates compare with it); then
+        /// the edition of the last paid upgrade, else the installed edition.
         /// </summary>
         public VariantConst.EditionNames EntitledEdition
+        {
+            get
+            {
+                return IsTrial() ? VariantConst.EditionNames.EditionTrialWorkInt : PurchasedEdition;
+            }
+        }
+
+        /// <summary>
+        /// The edition of the last paid upgrade, else the installed edition (the SKU of requests).
+        /// </summary>
+        VariantConst.EditionNames PurchasedEdition
         {
             get
             {
@@ -172,7 +184,7 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
         {
             CommerceContext cc = new CommerceContext();
             cc.Product = VariantConst.ProductNames.Individual.ToString();
-            cc.SKU = EntitledEdition.ToString().ToLower();
+            cc.SKU = PurchasedEdition.ToString().ToLower();
             cc.Guid = MachineId;
             cc.PriorityCode = ReadRegistry(EntitlementConst.PriorityCodeKey);
             cc.FreeState = GetAvailableFreeStates().ToString();

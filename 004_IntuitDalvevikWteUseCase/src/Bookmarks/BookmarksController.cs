@@ -90,7 +90,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Bookmarks
             // Close is called only on a window that is still loaded.
             if (myBookmarksWindow != null && myBookmarksWindow.IsLoaded)
             {
-                myBookmarksWindow.Loaded -= myBookmarksWindow_Unloaded;
+                myBookmarksWindow.Unloaded -= myBookmarksWindow_Unloaded;
                 myBookmarksWindow.Close();
             }
 

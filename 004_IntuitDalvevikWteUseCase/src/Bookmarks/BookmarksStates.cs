@@ -7,6 +7,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Bookmarks
     {
         Started = 0,
         Stopped = 1,
-        Suspended = 2
+        Suspended = 2,
+        NotAvailable = 3
     }
 }

@@ -15,14 +15,8 @@ using Separator = System.Windows.Controls.Separator;
 using UserControl = System.Windows.Controls.UserControl;
 using MessageBox = System.Windows.Forms.MessageBox;
 
-using Infragistics.Shared;
-using Infragistics.Win;
-using Infragistics.Win.UltraWinChart;
-using Infragistics.Win.UltraWinEditors;
-using Infragistics.Win.UltraWinToolbars;
 
 using Intuit.Dalvevik.Map;
-using Intuit.Dalvevik.Map.ExceptionHandler;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.UI;
@@ -33,13 +27,10 @@ using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Kernel.Config;
 using Intuit.Dalvevik.Wte.Service;
 
-using Intuit.Dalvevik.Wte.Service.Context;
 using Intuit.Dalvevik.Wte.Service.Forms;
 using Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF;
 using Intuit.Dalvevik.Wte.Service.Forms.RenderModel;
 using Intuit.Dalvevik.Wte.Service.Help;
-using Intuit.Dalvevik.Wte.Service.Log;
-using Intuit.Dalvevik.Wte.Service.Proxy;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
@@ -971,7 +962,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Forms
             {
                 TaxReturnContext context = myTaxDataModelService.ActiveTaxReturnContext;
 
-                return (context != null) && (null != context.ActiveGroupTemplate) && context.ActiveGroupTemplate.SupportsFeature( GroupTemplate.Feature.Search );
+                return (context != null) && (null != context.ActiveGroupTemplate) && context.ActiveGroupTemplate.SupportsFeature( GroupTemplate.Feature.TopicSearch );
             }
         }
 
@@ -983,7 +974,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Forms
         {
             TaxReturnContext context = myTaxDataModelService.ActiveTaxReturnContext;
 
-            if ((context != null) && (null != context.ActiveGroupTemplate) && context.ActiveGroupTemplate.SupportsFeature(GroupTemplate.Feature.TaxHistoryDialog))
+            if ((context != null) && (null != context.ActiveGroupTemplate) && context.ActiveGroupTemplate.SupportsFeature(GroupTemplate.Feature.TaxHistory))
             {
                 myTaxHistoryForm = new TaxHistoryForm(TaxForms.Instance, formsViewAccessor);
 
@@ -1004,7 +995,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Forms
         {
             TaxReturnContext context = myTaxDataModelService.ActiveTaxReturnContext;
 
-            if( ( context != null ) && ( null != context.ActiveGroupTemplate ) && context.ActiveGroupTemplate.SupportsFeature( GroupTemplate.Feature.TaxSummaryDialog ) )
+            if( ( context != null ) && ( null != context.ActiveGroupTemplate ) && context.ActiveGroupTemplate.SupportsFeature( GroupTemplate.Feature.TaxSummary ) )
             {
                 TaxSummaryData taxSummaryData = TaxForms.Instance.TaxSummary;
                 TaxSummary taxSummary = new TaxSummary( taxSummaryData );

@@ -10,7 +10,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase
         {
             // CommunityController forwards this event to its presenter while ACTIVE or SILENT. The
             // control's LiveCommunityTag travels in the args.
-            UseCaseMeditor.EventMediator.Publish(UseCaseMediatorConst.NavigationLocationChangedEvent, control, new ExplicitNavigationEventArgs(control.LiveCommunityTag));
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.NavigationLocationChanged, control, new ExplicitNavigationEventArgs(control.LiveCommunityTag));
         }
     }
 }

@@ -11,11 +11,11 @@ using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.UI.WinForm;
+using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Kernel.Config;
 using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.DeductionValuation;
-using Intuit.Dalvevik.Wte.Service.Exceptions;
 using Intuit.Dalvevik.Wte.Service.Filing;
 using Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF;
 using Intuit.Dalvevik.Wte.Service.Help;
@@ -132,8 +132,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
             // gets assigned to the dialog
             FilingService.Instance.HasReportedFirstFiling( AgencyFilingStatus.AgencyFilingTypes.Invalid );
 
-            // Any mode other than EasyStep or FullReturn starts in Interview mode.
-            EasyStepMode easyStepMode = EasyStepMode.Interview;
+            // Any mode other than EasyStep or FullReturn starts in Normal mode.
+            EasyStepMode easyStepMode = EasyStepMode.Normal;
             Service.DebitCard.DebitCardService.Instance.Start();
             switch (mode)
             {

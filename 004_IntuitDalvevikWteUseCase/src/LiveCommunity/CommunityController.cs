@@ -72,14 +72,14 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
                 // Set on the field, not through State, so nothing is published during
                 // construction.
                 myState = ControlState.UNAVAILABLE;
-                ServiceMediator.CommandMediator.Subscribe(Intuit.Dalvevik.Wte.Service.Entitlement.EntitlementServiceTag.IEntitlementServiceUpgradeNotification, this.UpdateProductReferences);
+                ServiceMediator.CommandMediator.Subscribe(Intuit.Dalvevik.Wte.Service.Entitlement.EntitlementConst.EntitlementServiceUpgradeNotification, this.UpdateProductReferences);
             }
             else
             {
                 RestoreState();
             }
 
-            UseCaseMeditor.CommandMediator.Subscribe(UseCaseMediatorConst.LiveCommunityStatus, StatusHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.LiveCommunityStatus, StatusHandler);
 
             UrlParameters.Initialize();
         }
@@ -110,7 +110,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
 
         internal void NotifyHighLevelStateChange()
         {
-            UseCaseMeditor.EventMediator.Publish(UseCaseMediatorConst.LiveCommunityStateChangedEvent, this, FetchHighLevelStatus());
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.LiveCommunityStateChanged, this, FetchHighLevelStatus());
         }
 
         ~CommunityController()
@@ -121,7 +121,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
                 PersistState();
             }
 
-            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseMediatorConst.LiveCommunityStatus,StatusHandler);
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.LiveCommunityStatus,StatusHandler);
         }
 
         /// <summary>
@@ -221,10 +221,10 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
         {
             string productId = LocateProductId();
 
-            // An empty or missing Edition setting falls back to HOMEANDBUSINESS.
+            // An empty or missing Edition setting falls back to HomeAndBusiness.
             if (productId.Equals(String.Empty))
             {
-                myPresenter = new LiveCommunityPresenter(VariantConst.EditionNames.HOMEANDBUSINESS);
+                myPresenter = new LiveCommunityPresenter(VariantConst.EditionNames.HomeAndBusiness);
             }
             else
             {
@@ -232,7 +232,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
             }
 
             // Subscribed on every presenter creation and removed in Stop's default branch.
-            UseCaseMeditor.EventMediator.Subscribe(UseCaseMediatorConst.NavigationLocationChangedEvent, this.NavigationChangedInUseCase);
+            UseCaseMeditor.EventMediator.Subscribe(UseCaseEvents.NavigationLocationChanged, this.NavigationChangedInUseCase);
             myPresenter.ConnectivityChanged += myPresenter_ConnectivityChanged;
         }
 
@@ -248,7 +248,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
                 case ControlState.UNAVAILABLE:
                     // In UNAVAILABLE no presenter or view exists, so only the upgrade subscription
                     // is removed.
-                    ServiceMediator.CommandMediator.Unsubscribe(Intuit.Dalvevik.Wte.Service.Entitlement.EntitlementServiceTag.IEntitlementServiceUpgradeNotification, this.UpdateProductReferences);
+                    ServiceMediator.CommandMediator.Unsubscribe(Intuit.Dalvevik.Wte.Service.Entitlement.EntitlementConst.EntitlementServiceUpgradeNotification, this.UpdateProductReferences);
                     break;
                 case ControlState.STOPPED:
                     //Do nothing
@@ -276,7 +276,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
                     // matches.
                     DisposeControl(this.myView, new EventArgs());
 
-                    UseCaseMeditor.EventMediator.Unsubscribe(UseCaseMediatorConst.NavigationLocationChangedEvent, this.NavigationChangedInUseCase);
+                    UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.NavigationLocationChanged, this.NavigationChangedInUseCase);
 
                     break;
             }
@@ -499,8 +499,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
         {
             // Get the Edition for upgrading products from the entitlement service
             VariantConst.EditionNames variantId = EntitlementService.Instance.EntitledEdition;
-            // An UNKNOWN edition leaves the panel unavailable.
-            if (variantId != VariantConst.EditionNames.UNKNOWN)
+            // An Undefined edition leaves the panel unavailable.
+            if (variantId != VariantConst.EditionNames.Undefined)
             { 
                 // Wait on the Live Community until after upgrade
                 myState = ControlState.STOPPED;

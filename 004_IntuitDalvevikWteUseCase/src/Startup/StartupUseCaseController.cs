@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.UI.WinForm;
+using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
 
 namespace Intuit.Dalvevik.Wte.UseCase.Startup
@@ -92,6 +93,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Startup
             UseCaseMeditor.CommandMediator.Subscribe(
                 "Intuit.Dalvevik.Wte.UseCase.Commands.PurchaseStates",
                 OnPurchaseState);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.UpgradeToHigherSku, OnUpgradeToHigherSku);
+            ServiceMediator.CommandMediator.Subscribe(EntitlementConst.EntitlementService, (sender, ea) => eser);
 
             // Update the prices
             eser.GetAllPrices(false);
@@ -157,6 +160,18 @@ namespace Intuit.Dalvevik.Wte.UseCase.Startup
                 }
             }
             global::Intuit.Dalvevik.Wte.Service.Entitlement.EntitlementPresenter.PurchaseStatesHandler(stateItemList, false);
+        }
+
+        /// <summary>
+        /// Runs the purchase of the upgrade; when it was paid, tells the listeners of the upgrade
+        /// notification. Returns whether it was paid.
+        /// </summary>
+        private object OnUpgradeToHigherSku(object sender, EventArgs ea)
+        {
+            bool upgraded = EntitlementPresenter.UpgradeToHigherSku(ea as UpgradeEventArgs);
+            if (upgraded)
+                ServiceMediator.CommandMediator.Publish(EntitlementConst.EntitlementServiceUpgradeNotification, this, ea);
+            return upgraded;
         }
 
         public void DownloadStates()

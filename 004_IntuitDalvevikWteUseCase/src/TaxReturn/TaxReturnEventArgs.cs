@@ -199,4 +199,11 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
 
         #endregion
     }
+
+    /// <summary>
+    /// Event Argument for the TransferFilesTransfer event of the transfer pane
+    /// </summary>
+    public class TransferFileEventArgs : System.EventArgs
+    {
+    }
 }

@@ -180,7 +180,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TransferTaxReturn, TransferTaxReturnHandler);
 
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturn, SaveTaxReturnHandler);
-            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.CloseTaxReturn, TaxReturnClosingHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TaxReturnClosing, TaxReturnClosingHandler);
             // Note the pairing: CloseTaxReturn asks whether closing may go ahead
             // (TaxReturnClosingHandler), and TaxReturnClosed performs the close
             // (CloseTaxReturnHandler).
@@ -289,7 +289,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                     // This applies only when the template came from the dialog. In the Standard
                     // edition with at least one existing return, TaxReturnUpgrade is published and
                     // true is returned without creating a return.
-                    if ((int)EntitlementService.Instance.EntitledEdition == (int)WntaEditions.Standard &&
+                    if ((int)EntitlementService.Instance.EntitledEdition == (int)VariantConst.EditionNames.EasyStart &&
                         presenter.GetExistingReturns(null).Count > 0)
                     {
                         UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnUpgrade, this, new EventArgs());
@@ -336,14 +336,14 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 // returned.
                 switch ((ExceptonCodes)ex.Code)
                 {
-                    case ExceptonCodes.InvalidTemplate:
+                    case ExceptonCodes.InvalidGroupTemplateId:
                         StringBuilder prompt = new StringBuilder();
                         _ = prompt.AppendFormat(UserPrompts.InvalidGroupTemplate, args.TaxReturnTemplate);
                         _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(prompt.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
-                    case ExceptonCodes.InvalidReturn:
+                    case ExceptonCodes.InvalidTaxReturnProjectId:
                         _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(UserPrompts.FailCreateReturnUnknownReason, MessageBoxButtons.OK, MessageBoxIcon.Warning));
@@ -542,13 +542,13 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 {
                     Logger.Instance().Error(ex);
                     StringBuilder prompt = new StringBuilder();
-                    // This is the alert for FileOpenFailedUnkown and any unlisted code. The cases
+                    // This is the alert for Unknown and any unlisted code. The cases
                     // below overwrite its text, buttons and icon.
                     AlertEventArgs eventArgs = new AlertEventArgs(UserPrompts.FailCreateReturnUnknownReason, MessageBoxButtons.OK);
 
                     switch ((ExceptonCodes)ex.Code)
                     {
-                        case ExceptonCodes.InvalidTemplate:
+                        case ExceptonCodes.InvalidGroupTemplateId:
                             _ = prompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplate);
                             _ = prompt.AppendLine();
                             _ = prompt.AppendLine();
@@ -558,25 +558,25 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                             eventArgs.Icon = MessageBoxIcon.Warning;
                             eventArgs.LegacyError = ex.LegacyCode;
                             break;
-                        case ExceptonCodes.InvalidFile:
+                        case ExceptonCodes.InvalidFormat:
                             eventArgs.Prompt = UserPrompts.OpenInvalidFormat;
                             eventArgs.Icon = MessageBoxIcon.Warning;
                             eventArgs.LegacyError = ex.LegacyCode;
                             break;
-                        case ExceptonCodes.InvalidReturn:
+                        case ExceptonCodes.InvalidTaxReturnProjectId:
                             prompt.AppendFormat("{0}", UserPrompts.FailCreateReturnUnknownReason);
                             eventArgs.Prompt = prompt.ToString();
                             eventArgs.Buttons = MessageBoxButtons.OK;
                             eventArgs.Icon = MessageBoxIcon.Warning;
                             eventArgs.LegacyError = ex.LegacyCode;
                             break;
-                        case ExceptonCodes.FileOpenFailedFileReadOnly:
+                        case ExceptonCodes.ReadOnly:
                             eventArgs.Prompt = UserPrompts.OpenReadOnly;
                             eventArgs.Buttons = MessageBoxButtons.OK;
                             eventArgs.Icon = MessageBoxIcon.Warning;
                             eventArgs.LegacyError = ex.LegacyCode;
                             break;
-                        case ExceptonCodes.FileOpenFailedUnkown:
+                        case ExceptonCodes.Unknown:
                         default:
                             break;
                     }
@@ -656,7 +656,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 OpenFileDialog fileDialog = new OpenFileDialog();
                 fileDialog.InitialDirectory = DefaultDirectory;
                 fileDialog.DefaultExt = UserPrompts.DefaultExtension;
-                fileDialog.Filter = UserPrompts.DefaultTransferExtension;
+                fileDialog.Filter = "*" + UserPrompts.DefaultTransferExtension + "|*" + UserPrompts.DefaultTransferExtension;
                 fileDialog.Title = UserPrompts.TransferDialogTitle;
                 fileDialog.SupportMultiDottedExtensions = true;
                 fileDialog.ValidateNames = true;
@@ -1002,10 +1002,10 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
 
                 switch ((ExceptonCodes)ex.Code)
                 {
-                    case ExceptonCodes.FileOpenFailedFileReadOnly:
+                    case ExceptonCodes.ReadOnly:
                         _ = prompt.AppendFormat("{0}", UserPrompts.SaveReadOnlyFile);
                         break;
-                    case ExceptonCodes.DiskFull:
+                    case ExceptonCodes.Full:
                         _ = prompt.AppendFormat("{0}", UserPrompts.SaveDiskFull);
                         break;
                     default:
@@ -1190,7 +1190,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
         {
             // A null answer means the close was allowed. false means the user cancelled, and it is
             // passed back so the exit stops.
-            object cancel = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn, this, new TaxReturnClosingEventArgs());
+            object cancel = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing, this, new TaxReturnClosingEventArgs());
 
             // be sure to notify the interested parties if the close was allowed
             if (cancel == null)
@@ -1403,8 +1403,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
 
             switch (context.Action)
             {
-                // Display and Save share the save-dialog path.
-                case PDFAction.Display: //display
+                // View and Save share the save-dialog path.
+                case PDFAction.View: //display
                 case PDFAction.Save: //save
 
                     #region Save
@@ -1455,14 +1455,14 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             {
                 GroupCopyPresenter presenter = new GroupCopyPresenter(ActiveTaxReturn);
                 GroupTemplate.AgencyScopeType type = presenter.CopyAgencyScope;
-                // Either the State or the StateCity bits in the copy's scope allow removal. A
+                // Either the State or the City bits in the copy's scope allow removal. A
                 // scope with neither returns false, as does having no return open.
                 if ((type & GroupTemplate.AgencyScopeType.State) == GroupTemplate.AgencyScopeType.State)
                 {
                     result = true;
                 }
 
-                if ((type & GroupTemplate.AgencyScopeType.StateCity) == GroupTemplate.AgencyScopeType.StateCity)
+                if ((type & GroupTemplate.AgencyScopeType.City) == GroupTemplate.AgencyScopeType.City)
                 {
                     result = true;
                 }
@@ -1478,8 +1478,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             {
                 GroupCopyPresenter presenter = new GroupCopyPresenter(ActiveTaxReturn);
                 GroupTemplate.AgencyScopeType type = presenter.CopyAgencyScope;
-                // StateCity takes precedence over the plain state wording.
-                if ((type & GroupTemplate.AgencyScopeType.StateCity) == GroupTemplate.AgencyScopeType.StateCity)
+                // City takes precedence over the plain state wording.
+                if ((type & GroupTemplate.AgencyScopeType.City) == GroupTemplate.AgencyScopeType.City)
                 {
                     remove = UserPrompts.RemoveStateCity;
                 }
@@ -1554,7 +1554,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.TransferTaxReturn, TransferTaxReturnHandler);
 
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.SaveTaxReturn, SaveTaxReturnHandler);
-                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.CloseTaxReturn, TaxReturnClosingHandler);
+                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.TaxReturnClosing, TaxReturnClosingHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.TaxReturnClosed, CloseTaxReturnHandler);
 
                 //Print

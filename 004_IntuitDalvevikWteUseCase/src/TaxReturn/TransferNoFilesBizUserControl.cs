@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Wte.Kernel.Config;
-using Intuit.Dalvevik.Wte.Service.Interface;
 using Intuit.Dalvevik.Wte.Service;
 
 #endregion

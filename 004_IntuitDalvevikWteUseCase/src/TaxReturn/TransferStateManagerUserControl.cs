@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Intuit.Dalvevik.Wte.Kernel;
-using Intuit.Dalvevik.Wte.Kernel.Model;
 using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.Interview;
-using Intuit.Dalvevik.Wte.Service.Application;
-using Intuit.Dalvevik.Wte.Service.TaxData;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
-using Intuit.Dalvevik.Wte.Service.StateData;
 using Intuit.Dalvevik.Wte.UseCase.TaxReturn;
 
 namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
@@ -49,7 +44,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 // unknown scope leaves both labels empty.
                 switch (context.ActiveGroupTemplate.AgencyScope)
                 {
-                    case GroupTemplate.AgencyScopeType.Local:
+                    case GroupTemplate.AgencyScopeType.City:
                         mySourceAgency = "State";
                         myAgency = "City";
                         break;
@@ -111,7 +106,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
         void progressUserControl_TransferStateProgressComplete(object sender, EventArgs e)
         {
             // Finishing the transfer always advances the interview to the next step.
-            EasyStepResults.SetEasyStepResult(EasyStepResultCodeType.NextStep);
+            EasyStepResults.SetEasyStepResult(EasyStepResultCodeType.Done);
         }
         #endregion Init/Load
 

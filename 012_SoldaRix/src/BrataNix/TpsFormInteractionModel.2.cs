@@ -187,13 +187,48 @@ namespace BrataNix
             return GetNumberTableRows(formAddress, tableIndex) > 1;
         }
 
+        /// <summary>
+        /// The field's marks (overridden, estimated) kept in the return, and whether the field
+        /// shows an error.
+        /// </summary>
         public virtual FieldCopyContextAttributes GetEditFieldAttributes(string formAddress, int fieldIndex, int elementIndex)
         {
-            return new FieldCopyContextAttributes();
+            string marks = Marks(Return, formAddress, fieldIndex, elementIndex);
+            FieldCopyContextAttributes attributes = new FieldCopyContextAttributes();
+            attributes.IsOverriden = marks.Contains("O");
+            attributes.IsApproximated = marks.Contains("A");
+            attributes.IsInError = FormChecks.Check(Return).Any(e => e.FormAddress == formAddress && e.FieldIndex == fieldIndex && e.Element == elementIndex);
+            return attributes;
         }
 
         public virtual void SetEditFieldAttributes(FieldCopyContextAttributes copyAttributes, string formAddress, int fieldIndex, int elementIndex)
         {
+            SetMarks(Return, formAddress, fieldIndex, elementIndex, (copyAttributes.IsOverriden ? "O" : "") + (copyAttributes.IsApproximated ? "A" : ""));
+        }
+
+        /// <summary>A field's marks in the return: O overridden, A estimated.</summary>
+        internal static string Marks(TaxReturn r, string formAddress, int fieldIndex, int elementIndex)
+        {
+            string marks;
+            return r.Properties.TryGetValue(MarksKey(formAddress, fieldIndex, elementIndex), out marks) ? marks : string.Empty;
+        }
+
+        internal static void SetMarks(TaxReturn r, string formAddress, int fieldIndex, int elementIndex, string marks)
+        {
+            if (marks.Length == 0)
+            {
+                r.Properties.Remove(MarksKey(formAddress, fieldIndex, elementIndex));
+            }
+            else
+            {
+                r.Properties[MarksKey(formAddress, fieldIndex, elementIndex)] = marks;
+            }
+            r.Modified = true;
+        }
+
+        private static string MarksKey(string formAddress, int fieldIndex, int elementIndex)
+        {
+            return "Marks." + formAddress + "." + fieldIndex + "." + elementIndex;
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace SoldaRix
         private static Interview myInstance = null;
         private static readonly XmlSerializer ourCellReader = new XmlSerializer(typeof(Cell));
         private Dictionary<int, IntPtr> myControls = new Dictionary<int, IntPtr>();
-        private readonly HashSet<int> myApproximated = new HashSet<int>();
         private bool myViewCreated;
 
         public event EventHandler<EventArgs> DestroyView;
@@ -321,21 +320,24 @@ namespace SoldaRix
                 context.FieldInfo.FieldName = control.Field;
                 context.IsTiedToField = true;
                 context.CanEdit = true;
-                context.IsApproximated = myApproximated.Contains(controlId);
+                string marks = BrataNix.TpsFormInteractionModel.Marks(r, control.Form, context.FieldInfo.FieldIndex, 0);
+                context.IsApproximated = marks.Contains("A");
+                context.IsOverriden = marks.Contains("O");
                 context.IsInError = ErrorTipString(controlId).Length > 0;
             }
             return context;
         }
 
+        /// <summary>The estimated mark of the control's field, as the forms show it.</summary>
         public void SetApproximated(int controlId, bool state)
         {
-            if (state)
+            InterviewControl control = Engine.Control(controlId);
+            TaxReturn r = EngineApp.Current.ActiveReturn;
+            if (control != null && control.Form != null && r != null)
             {
-                myApproximated.Add(controlId);
-            }
-            else
-            {
-                myApproximated.Remove(controlId);
+                int field = r.Template.FindForm(control.Form).FieldIndex(control.Field);
+                string marks = BrataNix.TpsFormInteractionModel.Marks(r, control.Form, field, 0).Replace("A", string.Empty);
+                BrataNix.TpsFormInteractionModel.SetMarks(r, control.Form, field, 0, state ? marks + "A" : marks);
             }
         }
 

@@ -43,11 +43,11 @@ namespace TurboTax.ViewModel
             //
             // Wire up the live community commands
             //
-            UseCaseMeditor.CommandMediator.Subscribe(CommandNames.LiveCommunityStart, StartCommunityHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.LiveCommunityStart, StartCommunityHandler);
             // All three subscriptions rely on myCommunityController, which is created below. A
             // handler raised before Initialize finishes would find it null.
-            UseCaseMeditor.CommandMediator.Subscribe(CommandNames.LiveCommunityStop, StopCommunityHandler);
-            UseCaseMeditor.CommandMediator.Subscribe(CommandNames.LiveCommunityOpen, OpenCommunityHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.LiveCommunityStop, StopCommunityHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.LiveCommunityOpen, OpenCommunityHandler);
 
             myMainView = mainView;
             myMainViewModel = mainViewModel;
@@ -156,14 +156,14 @@ namespace TurboTax.ViewModel
         }
         
         /// <summary>
-        /// The menu is hidden while several tax returns are displayed. Hiding it leaves the checked
-        /// state unchanged.
+        /// The menu is hidden while the split view shows interview and forms together. Hiding it
+        /// leaves the checked state unchanged.
         /// </summary>
         public void UpdateCommunityVisibility()
         {
             // Both conditions must hold. Either one alone collapses the menu.
             bool lShowLiveCommunity = ((myCommunityController.IsAvailable) &&
-                (myMainViewModel.TaxReturnDisplayMode != DisplayTaxReturnMode.Multiple));
+                (myMainViewModel.TaxReturnDisplayMode != DisplayTaxReturnMode.Split));
 
             if (lShowLiveCommunity)
             {

@@ -331,7 +331,7 @@ namespace TurboTax.ViewModel
             // Moves up one edition from the current entitlement. Any edition not listed, including
             // the top one, leaves the target at None and shows no dialog.
             UpgradeItem upg = new UpgradeItem();
-            VariantConst.EditionNames targetUpgrade = VariantConst.EditionNames.None;
+            VariantConst.EditionNames targetUpgrade = VariantConst.EditionNames.Undefined;
             VariantConst.EditionNames initialEdition = EntitlementService.Instance.EntitledEdition;
             // The trace is guarded so the message string is only formatted when tracing is on.
             if (Logger.Instance().IsTraceEnabled())
@@ -340,7 +340,7 @@ namespace TurboTax.ViewModel
             }
             switch (initialEdition)
             {
-                case VariantConst.EditionNames.Playground:
+                case VariantConst.EditionNames.EasyStart:
                     targetUpgrade = VariantConst.EditionNames.Basic;
                     break;
                 case VariantConst.EditionNames.Basic:
@@ -350,7 +350,7 @@ namespace TurboTax.ViewModel
                     targetUpgrade = VariantConst.EditionNames.Premier;
                     break;
                 case VariantConst.EditionNames.Premier:
-                    targetUpgrade = VariantConst.EditionNames.Home;
+                    targetUpgrade = VariantConst.EditionNames.HomeAndBusiness;
                     break;
             }
             if (Logger.Instance().IsTraceEnabled())
@@ -358,7 +358,7 @@ namespace TurboTax.ViewModel
                 Logger.Instance().Trace(String.Format("target = {0}; ExecuteUpgrade function; DebugViewModel", targetUpgrade.ToString()));
             }
             // None means no next edition exists, so the purchase dialog is skipped.
-            if (targetUpgrade != VariantConst.EditionNames.None)
+            if (targetUpgrade != VariantConst.EditionNames.Undefined)
             {
                 upg.TargetUpgrade = targetUpgrade;
                 EntitlementPresenter.InvokePurchaseDialog(upg);

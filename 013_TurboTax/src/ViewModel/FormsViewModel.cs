@@ -230,7 +230,7 @@ namespace TurboTax.ViewModel
                     Logger.Instance().Trace("FormsViewModel - ExecuteForms: IsTrial()");
 
                 UseCaseMeditor.CommandMediator.Publish
-                                    ("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ActiveInterview));
+                                    ("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview));
 
                 EntitlementResponse response = EntitlementPresenter.InvokePurchaseDialog(new TrialItem());
                 if (response.Entitled)
@@ -238,7 +238,7 @@ namespace TurboTax.ViewModel
                     //The response is entitled, so show forms
                     UseCaseMeditor.CommandMediator.Publish
                                         ("Intuit.Dalvevik.Wte.UseCase.Commands.SwitchActiveMode", this,
-                                        new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ShowFormsDefault));
+                                        new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Forms));
                     return;
                 }
             }
@@ -250,7 +250,7 @@ namespace TurboTax.ViewModel
 
                 //need to change active mode
                 UseCaseMeditor.CommandMediator.Publish
-                                    ("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ActiveInterview));
+                                    ("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview));
 
                 //Show Easy Start dialog
                 UseCaseMeditor.CommandMediator.Publish
@@ -262,7 +262,7 @@ namespace TurboTax.ViewModel
                 //Entitled, so show forms
                 UseCaseMeditor.CommandMediator.Publish
                                     ("Intuit.Dalvevik.Wte.UseCase.Commands.SwitchActiveMode", this,
-                                    new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ShowFormsDefault));
+                                    new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Forms));
             }
         }
 
@@ -426,7 +426,7 @@ namespace TurboTax.ViewModel
                 //need to change active mode
                 UseCaseMeditor.CommandMediator.Publish
                                     ("Intuit.Dalvevik.Wte.UseCase.Commands.SwitchActiveMode", this,
-                                    new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ActiveInterview));
+                                    new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview));
             }
 
         }
@@ -624,7 +624,7 @@ namespace TurboTax.ViewModel
             get
             {
                 //Only available to full interview users
-                if(myMainViewModel.TaxReturnDisplayMode == DisplayTaxReturnMode.FullInterviewMode)
+                if(myMainViewModel.TaxReturnDisplayMode == DisplayTaxReturnMode.Interview)
                 {
                     return true;
                 }
@@ -670,7 +670,7 @@ namespace TurboTax.ViewModel
         {
             Logger.Instance().Trace("Executing ShowHiddenForms");
             UseCaseMeditor.CommandMediator.Publish
-                                ("Intuit.Dalvevik.Wte.UseCase.Commands.SwitchActiveMode", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.ShowFormsDefault));
+                                ("Intuit.Dalvevik.Wte.UseCase.Commands.SwitchActiveMode", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Forms));
 
             if (activeReturn != null)
             {
@@ -875,7 +875,7 @@ namespace TurboTax.ViewModel
             get
             {
                 //Only available to full interview mode
-                if (myMainViewModel.TaxReturnDisplayMode != DisplayTaxReturnMode.FullInterviewMode)
+                if (myMainViewModel.TaxReturnDisplayMode != DisplayTaxReturnMode.Interview)
                 {
                     return false;
                 }

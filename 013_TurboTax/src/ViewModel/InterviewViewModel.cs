@@ -12,7 +12,6 @@ using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using Intuit.Dalvevik.Wte.UseCase;
 using Intuit.Dalvevik.Wte.UseCase.Interview;
-using Intuit.Dalvevik.Wte.UseCaseUC.Interview.ViewModels;
 using SoldaRix;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Panel = System.Windows.Forms.Panel;
@@ -94,6 +93,14 @@ namespace TurboTax.ViewModel
                 Logger.Instance().Error("Failed to Load Metric Service; Disabling..");
                 Logger.Instance().Error(e);
             }
+        }
+
+        /// <summary>
+        /// The interview controller; the File menu's E-File items ask it too.
+        /// </summary>
+        public InterviewUseCaseController Controller
+        {
+            get { return myInterviewController; }
         }
 
         public bool SplitMode
@@ -250,7 +257,7 @@ namespace TurboTax.ViewModel
         private void ExecuteFinalReview()
         {
             Logger.Instance().Trace("Executing FinalReview command");
-            Show(TaxReturnMode.Final);
+            Show(TaxReturnMode.FullReturn);
             AppManager.Instance().PostCommandMessage(10021u);
             Logger.Instance().Trace("finalReviewToolStripMenuItem_Click Posted Command Message");
         }

@@ -11,15 +11,12 @@ using Intuit.Dalvevik.Map.UI.Wpf;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Kernel.Config;
-using Intuit.Dalvevik.Wte.Kernel.Logging;
 using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
-using Intuit.Dalvevik.Wte.Service.Framework.Core;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 using Intuit.Dalvevik.Wte.UseCase;
 using Intuit.Dalvevik.Wte.UseCase.Startup;
-using TaxCore;
 using TurboTax;
 using DictEntry = System.Collections.Generic.KeyValuePair<string, System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>>;
 
@@ -242,7 +239,7 @@ namespace TurboTax.ViewModel
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
-        private void startup_InitializeMain(StartupUseCaseController sender, StartupEventArgs args)
+        private void startup_InitializeMain(StartupUseCaseController sender, Intuit.Dalvevik.Wte.UseCase.Startup.StartupEventArgs args)
         {
             //Now that the product variant is established, update the banner and related items.
             UpdateProductReferences();
@@ -344,11 +341,11 @@ namespace TurboTax.ViewModel
             }
             switch (modeArgs.NewMode)
             {
-                case SwitchActiveModeEventArgs.Mode.InterviewsMode:
+                case SwitchActiveModeEventArgs.Mode.Interview:
                     // Split mode already shows the interview, so asking for interview mode while
                     // split or interview is active changes nothing.
-                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.InterviewMode &&
-                        myTaxReturnDisplayMode != DisplayTaxReturnMode.SplitMode)
+                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.Interview &&
+                        myTaxReturnDisplayMode != DisplayTaxReturnMode.Split)
                     {
                         UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this,
                             new ProgressEventArgs("interview", "Switching to Step-by-Step...", true));
@@ -359,7 +356,7 @@ namespace TurboTax.ViewModel
                             // The mode is recorded before the views switch. If InterviewVM.Show
                             // throws, the recorded mode stays InterviewMode while the forms
                             // recovery runs.
-                            myTaxReturnDisplayMode = DisplayTaxReturnMode.InterviewMode;
+                            myTaxReturnDisplayMode = DisplayTaxReturnMode.Interview;
                             TaxReturnVM.UpdateMenuVisibility(Visibility.Visible);
                             FormsVM.Hide();
                             InterviewVM.Show(modeArgs.InterviewTaxReturnMode);  //"EasyStep"/"EasySteps"
@@ -380,35 +377,35 @@ namespace TurboTax.ViewModel
                         }
                     }
                     break;
-                case SwitchActiveModeEventArgs.Mode.FormsMode:
+                case SwitchActiveModeEventArgs.Mode.Forms:
                     // Progress is only announced on a real change, but Show and Hide run every
                     // time, so a repeated forms request reapplies the visibility.
-                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.FormsMode)
+                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.Forms)
                     {
                         UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this, new ProgressEventArgs("forms", "Switching to Forms...", true));
                     }
 
-                    myTaxReturnDisplayMode = DisplayTaxReturnMode.FormsMode;
+                    myTaxReturnDisplayMode = DisplayTaxReturnMode.Forms;
                     TaxReturnVM.UpdateMenuVisibility(Visibility.Visible);
                     FormsVM.Show();
                     BookmarksVM.Hide();
                     InterviewVM.Hide();
 
                     break;
-                case SwitchActiveModeEventArgs.Mode.SplitMode:
-                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.SplitMode)
+                case SwitchActiveModeEventArgs.Mode.Split:
+                    if (myTaxReturnDisplayMode != DisplayTaxReturnMode.Split)
                     {
                         // From forms, split mode hides forms and shows the interview in EasySteps.
                         // From the interview, only the split flag is set. From Inactive, nothing
                         // happens.
-                        if (myTaxReturnDisplayMode == DisplayTaxReturnMode.FormsMode)
+                        if (myTaxReturnDisplayMode == DisplayTaxReturnMode.Forms)
                         {
-                            myTaxReturnDisplayMode = DisplayTaxReturnMode.SplitMode;
+                            myTaxReturnDisplayMode = DisplayTaxReturnMode.Split;
                             TaxReturnVM.UpdateMenuVisibility(Visibility.Visible);
                             FormsVM.Hide();
-                            InterviewVM.Show(TaxReturnMode.EasySteps);
+                            InterviewVM.Show(TaxReturnMode.EasyStep);
                         }
-                        else if (myTaxReturnDisplayMode == DisplayTaxReturnMode.InterviewMode)
+                        else if (myTaxReturnDisplayMode == DisplayTaxReturnMode.Interview)
                         {
                             //Only change it to split mode when already in InterviewsMode.
                             InterviewVM.SplitMode = true;
@@ -418,13 +415,13 @@ namespace TurboTax.ViewModel
                 case SwitchActiveModeEventArgs.Mode.Closed:
                     // Once closed, the mode becomes Inactive. A second Closed request then finds
                     // nothing to stop.
-                    if (myTaxReturnDisplayMode == DisplayTaxReturnMode.FormsMode ||
-                        myTaxReturnDisplayMode == DisplayTaxReturnMode.InterviewMode ||
-                        myTaxReturnDisplayMode == DisplayTaxReturnMode.SplitMode)
+                    if (myTaxReturnDisplayMode == DisplayTaxReturnMode.Forms ||
+                        myTaxReturnDisplayMode == DisplayTaxReturnMode.Interview ||
+                        myTaxReturnDisplayMode == DisplayTaxReturnMode.Split)
                     {
                         InterviewVM.Stop();
                         FormsVM.StopOpenForms();
-                        myTaxReturnDisplayMode = DisplayTaxReturnMode.Inactive;
+                        myTaxReturnDisplayMode = DisplayTaxReturnMode.None;
                     }
                     break;
             }
@@ -781,7 +778,7 @@ namespace TurboTax.ViewModel
             {
                 case CmdMsgStartPdf:
                     {
-                        Object affirmed = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn, this, new TaxReturnClosingEventArgs());
+                        Object affirmed = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing, this, new TaxReturnClosingEventArgs());
                         // The closed notification is published only when no subscriber vetoed the
                         // close.
                         if (affirmed == null)

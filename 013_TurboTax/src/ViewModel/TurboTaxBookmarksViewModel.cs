@@ -243,6 +243,12 @@ namespace TurboTax.ViewModel
             // command does nothing.
             ISideBarHost sidebarHost = Ioc.TryResolve<ISideBarHost>();
 
+            // Showing the bookmarks starts them (the bookmarks service follows the steps); hiding stops them.
+            if (myBookmarksController != null && !BookmarksCheckedState)
+                myBookmarksController.Start();
+            else if (myBookmarksController != null)
+                myBookmarksController.Stop();
+
             if (sidebarHost != null)
                 sidebarHost.BookmarksVisibile = !BookmarksCheckedState;
         }

@@ -11,9 +11,6 @@ using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
 using Intuit.Dalvevik.Wte.UseCase;
 
-using Intuit.Dalvevik.Wte.View;
-
-using TurboTax.Common.EntitlementTools;
 #endregion
 
 namespace TurboTax.ViewModel
@@ -70,8 +67,8 @@ namespace TurboTax.ViewModel
 
             // Exactly one of the three states is true for a known mode, so the menu items act as a
             // radio group. A mode outside these three clears all of them.
-            InterviewViewCheckedState = action.NewMode == SwitchActiveModeEventArgs.Mode.TaxInterview;
-            FormsViewCheckedState = action.NewMode == SwitchActiveModeEventArgs.Mode.TaxForms;
+            InterviewViewCheckedState = action.NewMode == SwitchActiveModeEventArgs.Mode.Interview;
+            FormsViewCheckedState = action.NewMode == SwitchActiveModeEventArgs.Mode.Forms;
             SplitViewCheckedState = action.NewMode == SwitchActiveModeEventArgs.Mode.Split;
             return null;
         }
@@ -158,10 +155,10 @@ namespace TurboTax.ViewModel
 
             // Any mode other than TaxForms, including split, toggles to forms. Only the forms mode
             // toggles back to the interview.
-            var newMode = myMainViewModel.TaxReturnDisplayMode == DisplayTaxReturnMode.TaxForms ? SwitchActiveModeEventArgs.Mode.TaxInterview : SwitchActiveModeEventArgs.Mode.TaxForms;
+            var newMode = myMainViewModel.TaxReturnDisplayMode == DisplayTaxReturnMode.Forms ? SwitchActiveModeEventArgs.Mode.Interview : SwitchActiveModeEventArgs.Mode.Forms;
             // Only a switch to forms is gated by entitlement. Switching to the interview always
             // goes straight through.
-            if (newMode == SwitchActiveModeEventArgs.Mode.TaxForms)
+            if (newMode == SwitchActiveModeEventArgs.Mode.Forms)
             {
                 // Trial users must buy before entering forms. The view switch is published only if
                 // the purchase dialog reports them as entitled.
@@ -169,7 +166,7 @@ namespace TurboTax.ViewModel
                 {
                     Logger.Instance().Trace("ViewMenuViewModel - ExecuteToggleView: IsTrial()");
                     // We give focus back to the IV control (this needs to be done before we display the Purchase dialog)...
-                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.TaxInterview));
+                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview));
 
                     // ...and we invoke the Trial Purchase Dialog...
                     EntitlementResponse response = EntitlementPresenter.InvokePurchaseDialog(new TrialItem());
@@ -180,7 +177,7 @@ namespace TurboTax.ViewModel
                 }
                 // We upsell the user while in the trial program, and have them buy the base edition upon trial expiration.
                 // Otherwise they would only see the upgrade interview again, upon following through on their previous purchase of an easystart trial.
-                else if (EntitlementService.Instance.EntitledEdition == Edition.EasyStart)      
+                else if (EntitlementService.Instance.EntitledEdition == EntitlementService.EditionEasyStart)      
                 {
                     // An EasyStart user asking for forms is sent to the upgrade interview instead.
                     // Forms mode is never published on this path.
@@ -190,7 +187,7 @@ namespace TurboTax.ViewModel
                     }
 
                     // We give focus back to the IV control...
-                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.TaxInterview));
+                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.UpdateViewMenu", this, new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview));
                     // ...and then we jump to the upsell interview
                     UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.JumpToEasyStep", this, new EasyStepEventArgs(@"easystep\EP_UPGRADE_INTERVIEW.xml", "FormsUpgrade"));
                 }

@@ -67,6 +67,11 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             Interview.ShowTopicList();
         }
 
+        public void JumpToEasyStep(string epMapId, string epPoint)
+        {
+            Interview.JumpToEasyStep(epMapId, epPoint);
+        }
+
         /// <summary>Help on the step shown.</summary>
         public void RequestHelp(string screenId)
         {

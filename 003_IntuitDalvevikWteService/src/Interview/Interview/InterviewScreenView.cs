@@ -79,7 +79,33 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
                 myGrid.Controls.Add(content, cell.Col, cell.Row);
                 myGrid.SetColumnSpan(content, Math.Max(1, cell.Span));
             }
+            SizeColumns();
             ResumeLayout();
+        }
+
+        /// <summary>
+        /// Each column is as wide as its widest control; a control spanning columns widens the
+        /// last of them when they are narrower together.
+        /// </summary>
+        private void SizeColumns()
+        {
+            int[] widths = new int[myGrid.ColumnCount];
+            foreach (Control control in myGrid.Controls.Cast<Control>().OrderBy(c => myGrid.GetColumnSpan(c)))
+            {
+                int column = myGrid.GetCellPosition(control).Column;
+                int span = myGrid.GetColumnSpan(control);
+                int width = (control.AutoSize ? Math.Max(control.Width, control.PreferredSize.Width) : control.Width) + control.Margin.Horizontal;
+                int spanned = widths.Skip(column).Take(span).Sum();
+                if (spanned < width)
+                {
+                    widths[column + span - 1] += width - spanned;
+                }
+            }
+            myGrid.ColumnStyles.Clear();
+            foreach (int width in widths)
+            {
+                myGrid.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, width));
+            }
         }
 
         /// <summary>Pushes every text box whose text differs from its field's value.</summary>
@@ -168,6 +194,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             {
                 FIListControl list = (FIListControl)item;
                 FiSearchListBox picker = new FiSearchListBox();
+                picker.AutoSize = true;
                 foreach (FIListControlInstitution institution in list.Institution ?? new FIListControlInstitution[0])
                 {
                     picker.AddFiInfo(institution.Value, institution.Id);

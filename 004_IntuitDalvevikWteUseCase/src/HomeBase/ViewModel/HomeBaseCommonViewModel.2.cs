@@ -1,14 +1,11 @@
 using System.Windows.Input;
-using Intuit.Dalvevik.Wte.Service.Entitlement;
-using Intuit.Dalvevik.Wte.UseCase.HomeBase.Wpf;
-using Intuit.Dalvevik.Map.UI.Wpf;
 
 namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.ViewModel
 {
     /// <summary>
     /// Base for home-base screens. It adds the tax resource center command.
     /// </summary>
-    public class HomeBaseCommonViewModel : Intuit.Dalvevik.Map.MVVM.Wpf.ViewModelBase
+    public partial class HomeBaseCommonViewModel
     {
         private Map.Mediator.RelayCommand myTaxResourceCenterCommand;
 

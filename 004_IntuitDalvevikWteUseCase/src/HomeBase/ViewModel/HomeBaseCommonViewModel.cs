@@ -9,7 +9,7 @@ using Intuit.Dalvevik.Wte.Kernel.Config;
 
 namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.ViewModel
 {
-    public class HomeBaseCommonViewModel : ViewModelBase
+    public partial class HomeBaseCommonViewModel : ViewModelBase
     {
         #region ICommands
         RelayCommand<string> myLaunchURLCommand;

@@ -3,8 +3,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Mediator;
-using Intuit.Dalvevik.Wte.Kernel.ServiceMediator;
-using Intuit.Dalvevik.Wte.Service.Checkpoint;
+using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
 using Intuit.Dalvevik.Wte.Service.Help;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
@@ -115,7 +114,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.ViewModel
             {
                 string strPrice = string.Empty;
                 UpgradeItem item = new UpgradeItem();
-                item.TargetUpgrade = VariantConst.EditionNames.EditionBasicInt;
+                item.TargetUpgrade = VariantConst.EditionNames.Basic;
                 strPrice = ent.GetSingleItemPrice(item);
                 UpgradeToBasicPrice = "$" + strPrice;
 
@@ -435,7 +434,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.ViewModel
         {
             Logger.Instance().Trace("ExecuteUpgradeToBasic");
             // Entitlement Calls
-            UpgradeEventArgs args = new UpgradeEventArgs(VariantConst.EditionNames.EditionBasicInt, "multiple returns");
+            UpgradeEventArgs args = new UpgradeEventArgs(VariantConst.EditionNames.Basic, "multiple returns");
 
             object ret = UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.UpgradeToHigherSku", this, args);
 

@@ -7,7 +7,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.Wpf
     /// <summary>
     /// Interaction logic for AmendUserControl.xaml
     /// </summary>
-    public partial class AmendUserControl : UserControl, IHomeBase
+    public partial class AmendUserControl : UserControl, IHomeBase, IUserControlNavigation
     {
         public AmendUserControl()
         {

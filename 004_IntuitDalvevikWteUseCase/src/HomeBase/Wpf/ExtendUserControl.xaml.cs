@@ -7,7 +7,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.Wpf
     /// <summary>
     /// Interaction logic for ExtendUserControl.xaml
     /// </summary>
-    public partial class ExtendUserControl : UserControl, IHomeBase
+    public partial class ExtendUserControl : UserControl, IHomeBase, IUserControlNavigation
     {
         public ExtendUserControl()
         {

@@ -1,4 +1,3 @@
-using Intuit.Dalvevik.Wte.UseCase.UserControlNavigation.Model;
 
 namespace Intuit.Dalvevik.Wte.UseCase.HomeBase.Wpf
 {

@@ -18,7 +18,6 @@ using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.Kernel;
 using System.Windows;
 using Intuit.Dalvevik.Wte.UseCase.Startup;
-using Intuit.Dalvevik.Wte.Kernel.UI;
 using Intuit.Dalvevik.Wte.UseCase.TaxReturn.WPF;
 using System.IO;
 using Intuit.Dalvevik.Wte.Kernel.Config;
@@ -234,7 +233,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
                 param == "TransferReportDataContinue" ||
                 param == "TransferNoUpgrade")
             {
-                this.SetEasyStepResult(EasyStepResultCodeType.Finish);
+                this.SetEasyStepResult(EasyStepResultCodeType.Done);
             }
             else if (param == "TransferFilesTransferReturn")
             {
@@ -283,7 +282,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
             OpenFileDialog commonDialog = new OpenFileDialog();
             commonDialog.InitialDirectory = TaxReturnUseCaseController.DefaultDirectory;
             commonDialog.DefaultExt = UserPrompts.DefaultTransferExtension;
-            commonDialog.Filter = UserPrompts.DefaultTransferExtension;
+            commonDialog.Filter = "*" + UserPrompts.DefaultTransferExtension + "|*" + UserPrompts.DefaultTransferExtension;
             commonDialog.Title = UserPrompts.OpenDialogTitle;
             commonDialog.SupportMultiDottedExtensions = true;
             commonDialog.ValidateNames = true;
@@ -333,7 +332,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
 
         private void TransferNoFilesSkipTransfer()
         {
-            this.SetEasyStepResult(EasyStepResultCodeType.Finish);
+            this.SetEasyStepResult(EasyStepResultCodeType.Done);
         }
         #endregion
 
@@ -427,7 +426,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
                 IAuthenticationService authenticationService = AuthenticationService.Instance;
                 AuthenticationResultCode result = authenticationService.Authenticate(transferFile, credentials);
                 //Ask for the password if the file requires one.
-                if ( result == AuthenticationResultCode.PasswordNeeded)
+                if ( result == AuthenticationResultCode.CredentialsRequired)
                 {
                     PromptForCredentialsPresenter presenter = new PromptForCredentialsPresenter(transferFile, credentials);
                     PromptForCredentialsView promptView = new PromptForCredentialsView(presenter);
@@ -506,7 +505,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
         internal void TransferContinueUpgrade()
         {
             UpgradeEventArgs args = new UpgradeEventArgs(
-                VariantConst.EditionNames.BasicUpgrade,
+                VariantConst.EditionNames.Basic,
                 "yoy transfer");
 
             //send command
@@ -566,7 +565,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
                 string priceString = String.Empty;
 
                 UpgradeItem upgrade = new UpgradeItem();
-                upgrade.TargetUpgrade = VariantConst.EditionNames.BasicUpgrade;
+                upgrade.TargetUpgrade = VariantConst.EditionNames.Basic;
 
                 priceString = entitlement.GetSingleItemPrice(upgrade);
                 // The service's price string is shown with a "$" prefix.

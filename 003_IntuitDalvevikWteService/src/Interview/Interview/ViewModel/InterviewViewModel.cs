@@ -1,4 +1,3 @@
-using System;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.ViewModel;
 
