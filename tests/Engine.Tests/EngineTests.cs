@@ -54,7 +54,7 @@ namespace Engine.Tests
             app.PostCommandMessage(CommandIds.FileNew);
             Assert.Null(created);
             app.DoIdle();
-            Assert.Equal("FED_INDIVIDUAL", created);
+            Assert.Equal("S2009US1040PER", created);
             myEngine.ActiveReturn.SetValue("1040", 4, 0, "52000");
             Assert.True(app.CommandTargetEnabled(CommandIds.FileSave));
             app.PostCommandMessage(CommandIds.FileSaveAs);

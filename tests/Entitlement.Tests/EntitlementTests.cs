@@ -100,6 +100,7 @@ namespace Entitlement.Tests
         public void TrialStaysTrialUnpaidAndUnlocksOnlyWhenPaid()
         {
             Assert.True(myService.IsTrial());
+            Assert.Equal(VariantConst.EditionNames.EditionTrialWorkInt, myService.EntitledEdition);
             WhenShown<PurchaseView>(BuyOrCancel);
             Assert.False(EntitlementPresenter.InvokePurchaseDialog(new TrialItem()).Entitled);
             Assert.True(myService.IsTrial());
@@ -108,6 +109,7 @@ namespace Entitlement.Tests
             WhenShown<PurchaseView>(BuyOrCancel);
             Assert.True(EntitlementPresenter.InvokePurchaseDialog(new TrialItem()).Entitled);
             Assert.False(myService.IsTrial());
+            Assert.Equal(VariantConst.EditionNames.EasyStart, myService.EntitledEdition);
 
             myService.InitEntitlementService();
             Assert.False(myService.IsTrial());
@@ -116,14 +118,18 @@ namespace Entitlement.Tests
         [Fact]
         public void UpgradeToHigherSkuChangesTheEditionOnlyWhenPaid()
         {
-            VariantConst.EditionNames installed = myService.EntitledEdition;
             WhenShown<PurchaseView>(BuyOrCancel);
             Assert.False(EntitlementPresenter.UpgradeToHigherSku(new UpgradeEventArgs(VariantConst.EditionNames.Deluxe)));
-            Assert.Equal(installed, myService.EntitledEdition);
+            Assert.Equal(VariantConst.EditionNames.Undefined, myService.PersistedEntitledEdition);
 
             myServer.SetPaid("tt_upgrade", "deluxe");
             WhenShown<PurchaseView>(BuyOrCancel);
             Assert.True(EntitlementPresenter.UpgradeToHigherSku(new UpgradeEventArgs(VariantConst.EditionNames.Deluxe)));
+            Assert.Equal(VariantConst.EditionNames.EditionTrialWorkInt, myService.EntitledEdition);
+
+            myServer.SetPaid("tt_trial");
+            WhenShown<PurchaseView>(BuyOrCancel);
+            EntitlementPresenter.InvokePurchaseDialog(new TrialItem());
             Assert.Equal(VariantConst.EditionNames.Deluxe, myService.EntitledEdition);
         }
 

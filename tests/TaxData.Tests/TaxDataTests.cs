@@ -118,7 +118,7 @@ namespace TaxData.Tests
         public void SavedReturnReopensWithItsFieldValuesAndTheSavePromptFollowsChanges()
         {
             string file = PathOf("Doe.tax14");
-            TaxReturnProject project = NewReturn("FED_INDIVIDUAL", "FirstName", "Jane", "Wages", "52000");
+            TaxReturnProject project = NewReturn("S2009US1040PER", "FirstName", "Jane", "Wages", "52000");
             Assert.True(myService.ActiveTaxReturnProject.Dirty);
 
             project = Save(project, file);
@@ -144,7 +144,7 @@ namespace TaxData.Tests
         public void ProtectedReturnOpensOnlyWithItsPasswordAndTheDialogAsksAgainWhenWrong()
         {
             string file = PathOf("Protected.tax14");
-            TaxReturnProject project = NewReturn("FED_INDIVIDUAL", "FirstName", "Ann");
+            TaxReturnProject project = NewReturn("S2009US1040PER", "FirstName", "Ann");
             AuthenticationService.Instance.Credentials = new AuthenticationCredentialsData("s3cret", string.Empty, -1);
             Save(project, file);
             myService.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
@@ -186,13 +186,13 @@ namespace TaxData.Tests
             Assert.Equal((int)ExceptonCodes.InvalidGroupTemplateId, CodeOf(() => NewReturn("NO_SUCH_TEMPLATE")));
 
             string priorYear = PathOf("LastYear.tax13");
-            myEngine.NewReturn("FED_INDIVIDUAL_2008");
+            myEngine.NewReturn("S2008US1040PER");
             myEngine.SaveReturn(priorYear);
             myEngine.CloseReturn();
             Assert.Equal((int)ExceptonCodes.InvalidGroupTemplateId, CodeOf(() => Open(priorYear, null)));
 
             string readOnly = PathOf("ReadOnly.tax14");
-            TaxReturnProject project = Save(NewReturn("FED_INDIVIDUAL", "FirstName", "Bo"), readOnly);
+            TaxReturnProject project = Save(NewReturn("S2009US1040PER", "FirstName", "Bo"), readOnly);
             File.SetAttributes(readOnly, FileAttributes.ReadOnly);
             SetValues("LastName", "Lee");
             Assert.Equal((int)ExceptonCodes.ReadOnly, CodeOf(() => Save(project, null)));
@@ -208,16 +208,16 @@ namespace TaxData.Tests
         public void ReturnListsFollowSavedFilesUseAndDelete()
         {
             string older = PathOf("Adams.tax14"), newer = PathOf("Baker.tax14"), prior = PathOf("Adams 2008.tax13");
-            myEngine.NewReturn("FED_INDIVIDUAL_2008");
+            myEngine.NewReturn("S2008US1040PER");
             myEngine.SaveReturn(prior);
-            TaxReturnProject project = Save(NewReturn("FED_INDIVIDUAL"), older);
+            TaxReturnProject project = Save(NewReturn("S2009US1040PER"), older);
             myService.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
-            project = Save(NewReturn("STATE_RESIDENT"), newer);
+            project = Save(NewReturn("S2009STRES"), newer);
             myService.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
 
             TaxReturnPresenter presenter = new TaxReturnPresenter();
             Assert.Equal(new[] { "Adams", "Baker" }, presenter.GetExistingReturns(null).Select(r => r.DisplayName));
-            Assert.Equal(new[] { "Baker" }, presenter.GetExistingReturns(new List<string> { "STATE_RESIDENT" }).Select(r => r.DisplayName));
+            Assert.Equal(new[] { "Baker" }, presenter.GetExistingReturns(new List<string> { "S2009STRES" }).Select(r => r.DisplayName));
             Assert.Equal(new[] { "Adams 2008" }, presenter.TransferableReturns.Select(r => r.DisplayName));
             presenter.ExistingReturnSortComparer = new MostRecentlyUsedExistingReturnComparer();
             Open(older, null);
@@ -225,21 +225,21 @@ namespace TaxData.Tests
             Open(newer, null);
             Assert.Equal(new[] { "Baker", "Adams" }, presenter.GetExistingReturns(null).Select(r => r.DisplayName));
 
-            Assert.True(TaxReturnService.Instance.DeleteReturn(older, "FED_INDIVIDUAL"));
+            Assert.True(TaxReturnService.Instance.DeleteReturn(older, "S2009US1040PER"));
             Assert.Equal(new[] { "Baker" }, presenter.GetExistingReturns(null).Select(r => r.DisplayName));
 
             presenter.AddGroupTemplateFilter(new AgencyScopeGroupTemplateFilter(GroupTemplate.AgencyScopeType.Federal));
             presenter.AddGroupTemplateFilter(new SpecificGroupTemplateFilter(string.Empty));
             using (SelectGroupTemplateDialog dialog = new SelectGroupTemplateDialog(presenter))
             {
-                Assert.Equal("FED_INDIVIDUAL", dialog.Template.Id);
+                Assert.Equal("S2009US1040PER", dialog.Template.Id);
             }
         }
 
         [Fact]
         public void PrintWritesAPdfOfTheChosenFormsAndQueuesThePrinterJob()
         {
-            NewReturn("FED_INDIVIDUAL", "FirstName", "Jane", "Wages", "52000");
+            NewReturn("S2009US1040PER", "FirstName", "Jane", "Wages", "52000");
             myEngine.ActiveReturn.AddForm("W2");
             myEngine.ActiveReturn.SetValue("W2", 0, 0, "Acme");
             string pdf = PathOf("Jane.pdf");
@@ -266,13 +266,13 @@ namespace TaxData.Tests
         public void TransferCopiesAPriorYearReturnAndReportsIt()
         {
             string prior = PathOf("Doe 2008.tax13");
-            myEngine.NewReturn("FED_INDIVIDUAL_2008");
+            myEngine.NewReturn("S2008US1040PER");
             SetValues("FirstName", "John", "LastName", "Doe", "Address", "1 Main St", "Wages", "40000", "Refund", "-300");
             myEngine.ActiveReturn.SetPassword("old");
             myEngine.SaveReturn(prior);
             myEngine.CloseReturn();
 
-            NewReturn("FED_INDIVIDUAL", "Wages", "45000");
+            NewReturn("S2009US1040PER", "Wages", "45000");
             Assert.Equal(AuthenticationResultCode.CredentialsRequired, AuthenticationService.Instance.Authenticate(prior, null));
             Assert.ThrowsAny<ServiceOperationException>(() => TaxReturnPresenter.TransferReturn(prior, new AuthenticationCredentialsData()));
             Assert.True(TaxReturnPresenter.TransferReturn(prior, new AuthenticationCredentialsData("old", string.Empty, -1)));
@@ -293,7 +293,7 @@ namespace TaxData.Tests
         public void RecoveryReopensTheUnsavedReturnOfACrashedSession()
         {
             string file = PathOf("Crash.tax14");
-            TaxReturnProject project = Save(NewReturn("FED_INDIVIDUAL", "FirstName", "Kim"), file);
+            TaxReturnProject project = Save(NewReturn("S2009US1040PER", "FirstName", "Kim"), file);
             SetValues("Wages", "7000");
             myEngine.OnIdle();
 
@@ -316,7 +316,7 @@ namespace TaxData.Tests
         [Fact]
         public void FirstFilingIsReportedOnceThroughTheFilingService()
         {
-            NewReturn("FED_INDIVIDUAL");
+            NewReturn("S2009US1040PER");
             List<AgencyFilingStatus.AgencyFilingTypes> filed = new List<AgencyFilingStatus.AgencyFilingTypes>();
             EventHandler<AgencyFilingStatusEventArgs> handler = (sender, e) => filed.Add(e.Filings);
             FilingService.Instance.ReturnFiled += handler;
