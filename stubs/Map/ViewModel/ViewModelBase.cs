@@ -1,6 +1,5 @@
 // Stand-in for the outside framework's view-model base (…Dalvevik.Map.ViewModel.ViewModelBase).
 using System.ComponentModel;
-using System.Windows;
 
 namespace Intuit.Dalvevik.Map.ViewModel
 {
@@ -9,11 +8,12 @@ namespace Intuit.Dalvevik.Map.ViewModel
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// True while a XAML designer, not the program, created the view-model.
+        /// True while a designer, not the program, created the view-model (read without WPF, so
+        /// view-models also load where WPF does not).
         /// </summary>
         public bool IsInDesignMode
         {
-            get { return DesignerProperties.GetIsInDesignMode(new DependencyObject()); }
+            get { return LicenseManager.UsageMode == LicenseUsageMode.Designtime; }
         }
 
         protected virtual void OnPropertyChanged(string propertyName)
