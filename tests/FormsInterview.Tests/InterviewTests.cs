@@ -10,6 +10,7 @@ using Intuit.Dalvevik.Wte.Service.Interview.Interview;
 using Intuit.Dalvevik.Wte.Service.Interview.Screens;
 using Button = Intuit.Dalvevik.Wte.Service.Interview.Screens.Button;
 using TextBox = Intuit.Dalvevik.Wte.Service.Interview.Screens.TextBox;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using SoldaRix;
 using TaxEngine;
 using Xunit;
@@ -108,7 +109,7 @@ namespace FormsInterview.Tests
 
             presenter.ShowTopicList();
             Assert.Equal("Topic list", myTitle);
-            Assert.Equal(new[] { "Personal info", "Income", "Deductions" }, new TabPresenter().Categories.Select(c => c.CategoryName));
+            Assert.Equal(new[] { "Personal info", "Income", "Deductions", "State" }, new TabPresenter().Categories.Select(c => c.CategoryName));
             interview.ButtonPush(Button("Deductions"), "");
             Assert.Equal("Donated goods", myTitle);
 
@@ -147,6 +148,22 @@ namespace FormsInterview.Tests
                 ExternalContentControl host = Find<ExternalContentControl>(view.ScreenView).Single();
                 Assert.Equal("YeartoYearChartControl", host.Controls[0].GetType().Name);
                 Assert.Equal("Y2YINCOME", ((IExternalContentUserControl)host.Controls[0]).FileName);
+
+                // A hosted step reports its result to the interview, which moves on; the state
+                // transfer step reads the return that the tax-data service has open.
+                TaxDataModelService service = TaxDataModelService.Instance;
+                service.ActiveRuntime = service.CreateRuntime(new CreateRuntimeContext(true));
+                CreateTaxReturnProjectContext created = new CreateTaxReturnProjectContext(service.ActiveRuntime.Id);
+                created.GroupTemplateId = "S2009US1040PER";
+                service.ActiveTaxReturnProject = service.CreateTaxReturnProject(created);
+                presenter.Interview.JumpToEasyStep("EP_STATE.xml", "StateTransfer");
+                Assert.Equal("TransferStateManagerUserControl", Find<ExternalContentControl>(view.ScreenView).Single().Controls[0].GetType().Name);
+                for (int i = 0; i < 200 && view.Heading == "Copy your information to your state return"; i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.NotEqual("Copy your information to your state return", view.Heading);
             }
         }
 

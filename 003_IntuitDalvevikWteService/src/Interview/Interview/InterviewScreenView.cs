@@ -20,7 +20,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
     /// and external content is the control its assembly and name give, hosted in folder 002's
     /// external content control.
     /// </summary>
-    public class InterviewScreenView : UserControl
+    public class InterviewScreenView : UserControl, IEasyStepResults
     {
         private readonly IInterview myInterview;
         private readonly TableLayoutPanel myGrid = new TableLayoutPanel();
@@ -241,6 +241,11 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
                 {
                     args.InterviewUserControl = (UserControl)Assembly.Load(args.AssemblyName).CreateInstance(args.ControlName, false);
                 }
+                EasyStepUserControl step = args.InterviewUserControl as EasyStepUserControl;
+                if (step != null)
+                {
+                    step.EasyStepResults = this;
+                }
                 IExternalContentUserControl external = args.InterviewUserControl as IExternalContentUserControl;
                 if (external != null)
                 {
@@ -262,6 +267,14 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             ExternalContentControl host = new ExternalContentControl();
             host.SetMangedControl(args.InterviewUserControl);
             return Keep(content.CoreControlId, host);
+        }
+
+        /// <summary>
+        /// A hosted step's result goes to the interview, which moves on or back.
+        /// </summary>
+        public void SetEasyStepResult(EasyStepResultCodeType resultCode)
+        {
+            myInterview.SetUserControlResultCode((int)resultCode);
         }
 
         private Control Keep(int controlId, Control control)
