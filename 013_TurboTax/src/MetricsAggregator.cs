@@ -1,12 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Markup;
-using System.Windows.Input;
-using System.Windows;
-using System.Windows.Media.Animation;
-using System.Windows.Threading;
 using System.Reflection;
 using System.IO;
 
@@ -14,10 +8,8 @@ using Microsoft.Win32;
 
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Wte.Kernel;
-using Intuit.Dalvevik.Wte.Service;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using Intuit.Dalvevik.Wte.Service.Reporter;
-using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.Service.Filing;
 
 using Intuit.Dalvevik.Wte.UseCase.Interview;

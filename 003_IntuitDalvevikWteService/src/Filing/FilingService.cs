@@ -1,5 +1,6 @@
 using System;
 using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 
 namespace Intuit.Dalvevik.Wte.Service.Filing
 {
@@ -79,12 +80,16 @@ namespace Intuit.Dalvevik.Wte.Service.Filing
             }
         }
 
+        /// <summary>
+        /// The engine names its own return; listeners get the tax return project (the open one).
+        /// </summary>
         private void OnReturnFiled(object sender, AgencyFilingStatusEventArgs e)
         {
             EventHandler<AgencyFilingStatusEventArgs> handler = myReturnFiled;
+            TaxReturnProject project = TaxDataModelService.Instance.ActiveTaxReturnProject;
             if (handler != null)
             {
-                handler(this, e);
+                handler(this, project == null ? e : new AgencyFilingStatusEventArgs(project.Id, e.Filings));
             }
         }
     }

@@ -89,7 +89,7 @@ namespace Intuit.Dalvevik.Wte.Service.Print
 
         /// <summary>
         /// The suggested PDF name: the return's file with the .pdf extension, or the return's name
-        /// in the documents folder.
+        /// (an unsaved one: its form set's) in the documents folder.
         /// </summary>
         public string DefaultPdfFileName
         {
@@ -104,7 +104,13 @@ namespace Intuit.Dalvevik.Wte.Service.Print
                 {
                     return System.IO.Path.ChangeExtension(project.PersistenceName, ".pdf");
                 }
-                return System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), project.Name + ".pdf");
+                string name = project.Name;
+                if (string.IsNullOrEmpty(name))
+                {
+                    // A return not saved yet is called after its form set.
+                    name = TaxDataModelService.Instance.EnumerateGroupTemplates(new EnumerateGroupTemplatesContext(project.RuntimeId) { TaxReturnProjectId = project.Id })[0].LongName;
+                }
+                return System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), name + ".pdf");
             }
         }
     }

@@ -610,7 +610,8 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
         private static void Describe(TaxReturnProject project, TaxReturn r)
         {
             project.PersistenceName = r.FilePath == null ? string.Empty : Path.GetFullPath(r.FilePath);
-            project.Name = r.FilePath == null ? r.Template.Name : Path.GetFileNameWithoutExtension(r.FilePath);
+            // A return not saved yet has no name (the shell's metrics tell a new return by it).
+            project.Name = r.FilePath == null ? string.Empty : Path.GetFileNameWithoutExtension(r.FilePath);
             project.Dirty = r.Modified;
         }
 

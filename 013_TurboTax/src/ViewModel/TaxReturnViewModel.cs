@@ -9,6 +9,7 @@ using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.UI.WinForm;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.UseCase;
 using Intuit.Dalvevik.Wte.UseCase.HomeBase;
 using Intuit.Dalvevik.Wte.UseCase.Interview;
@@ -113,7 +114,15 @@ namespace TurboTax.ViewModel
 
         public bool HasActiveReturn
         {
-            get { return myTaxReturnController != null && myTaxReturnController.ActiveTaxReturn != null; }
+            get { return ActiveTaxReturn != null; }
+        }
+
+        /// <summary>
+        /// The open return (null while none is open), e.g. for Show Hidden Forms.
+        /// </summary>
+        public TaxReturnProject ActiveTaxReturn
+        {
+            get { return myTaxReturnController == null ? null : myTaxReturnController.ActiveTaxReturn; }
         }
 
         /// <summary>
@@ -191,6 +200,7 @@ namespace TurboTax.ViewModel
             UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SwitchActiveMode, this,
                 new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview, args.Mode));
             OnPropertyChanged("HasActiveReturn");
+            OnPropertyChanged("ActiveTaxReturn");
             OnPropertyChanged("RemoveStateMenuText");
             UpdateRecentFilesList();
         }
@@ -205,6 +215,7 @@ namespace TurboTax.ViewModel
                 new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Closed));
             UseCaseMeditor.EventMediator.Publish(UseCaseEvents.TaxReturnProjectClosed, this, args);
             OnPropertyChanged("HasActiveReturn");
+            OnPropertyChanged("ActiveTaxReturn");
             if (!args.IsExitingApplication)
             {
                 Show();
