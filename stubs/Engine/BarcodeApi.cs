@@ -1,4 +1,4 @@
-// Stand-in for the print system's barcode API (com.intuit.cg.fs.fps.api.barcode, a Java API in
+// Stand-in for the print system's barcode API (the namespace below, a Java API in
 // .NET form): the interface the engine calls to get a barcode image, and its options.
 namespace com.intuit.cg.fs.fps.api.barcode
 {
