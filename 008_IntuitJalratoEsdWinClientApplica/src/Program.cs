@@ -72,7 +72,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update {
                 }
                 // Activator.GetObject returns a remoting proxy, so reading or writing its members
                 // can throw RemotingException if the caller's process has gone away.
-                var remoteDialogData = (UXDialogData)Activator.GetObject( typeof( UXDialogData ), remoteUXDialogDataUriString );
+                // The proxy is asked for with the dialog's own data type: Mono casts the proxy of a
+                // well-known object only to the type it was obtained for.
+                var remoteDialogDataType = dialogType == UXDialogType.Update ? typeof( UXUpdateDialogData )
+                    : dialogType == UXDialogType.SetAutomaticUpdateSetting ? typeof( UXSetupDialogData ) : typeof( UXDialogData );
+                var remoteDialogData = (UXDialogData)Activator.GetObject( remoteDialogDataType, remoteUXDialogDataUriString );
                 // A zero handle leaves sOwner null, which shows dialogs unowned and makes
                 // WasProcessKilled unable to judge a RemotingException.
                 if ( remoteDialogData.OwnerHandleInt64 != 0 ) {

@@ -7,16 +7,11 @@ using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Intuit.Jalrato.Esd.Client.Common;
 using Intuit.Jalrato.Esd.Client.Common.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess;
-using Intuit.Jalrato.Esd.Core.Portable;
-using Intuit.Jalrato.Esd.Core.Portable.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
@@ -292,7 +287,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 
 			try
 			{
-				mRemoteDialogData.UpdateDialogResult = new UpdateDialogResult(UpdateDialogStatus.Canceled, false);
+				mRemoteDialogData.UpdateDialogResult = new UpdateDialogResult(UpdateDialogStatus.Cancel, false);
 				mRemoteDialogData.DialogResult = DialogResult.Cancel;
 			}
 			catch (Exception ex)
@@ -959,9 +954,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 				}
 
 				DeliveryPackageDownloadPhase phase = update.DownloadPhase;
-				// Any phase other than Full, for a non-declined update, means a download is still
+				// Any phase other than DownloadCompleted, for a non-declined update, means a download is still
 				// needed. An empty or fully declined list needs none.
-				if (phase != DeliveryPackageDownloadPhase.Full)
+				if (phase != DeliveryPackageDownloadPhase.DownloadCompleted)
 				{
 					sLogger.Debug("Download needed - " + key + " has a phase of " + phase);
 					return true;
@@ -997,7 +992,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 				string key = updatePackage.GetUniqueId();
 
 				if (!mDeclinedUpdates.ContainsKey(key) &&
-					updatePackage.DownloadPhase == DeliveryPackageDownloadPhase.Full)
+					updatePackage.DownloadPhase == DeliveryPackageDownloadPhase.DownloadCompleted)
 				{
 					sLogger.Debug(key + " has been fully download and is ready to install ");
 					return true;
@@ -1249,7 +1244,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 					{
 						continue;
 					}
-					else if (update.DownloadPhase != DeliveryPackageDownloadPhase.Full)
+					else if (update.DownloadPhase != DeliveryPackageDownloadPhase.DownloadCompleted)
 					{
 						DownloadUpdateActivity activity = new DownloadUpdateActivity();
 						activity.SetErrorMessage(Resources.DownloadRequiredNoInternetText);

@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+using Intuit.Jalrato.Esd.WinClient.Api;
+using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
+using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
+
+namespace Intuit.Jalrato.Esd.WinClient.Application.UX
+{
+    /// <summary>
+    /// Lists every download and install of the application's updates that is on record.
+    /// </summary>
+    public class ViewUpdateHistoryForm : BaseForm
+    {
+        private ListView mHistoryListView;
+        private TextBox mDetailsTextBox;
+
+        public ViewUpdateHistoryForm()
+        {
+            Text = "Update History";
+            mHeaderLabel.Text = "Update history";
+            mHistoryListView = new ListView();
+            mHistoryListView.View = View.Details;
+            mHistoryListView.FullRowSelect = true;
+            mHistoryListView.HideSelection = false;
+            mHistoryListView.Dock = DockStyle.Fill;
+            mHistoryListView.Columns.Add("Update", 200);
+            mHistoryListView.Columns.Add("Action", 70);
+            mHistoryListView.Columns.Add("Status", 80);
+            mHistoryListView.Columns.Add("Date", 110);
+            mHistoryListView.SelectedIndexChanged += delegate
+            {
+                mDetailsTextBox.Text = mHistoryListView.SelectedItems.Count > 0
+                    ? ((UpdateActivity)mHistoryListView.SelectedItems[0].Tag).ErrorMessage : "";
+            };
+            mDetailsTextBox = new TextBox();
+            mDetailsTextBox.Multiline = true;
+            mDetailsTextBox.ReadOnly = true;
+            mDetailsTextBox.Dock = DockStyle.Bottom;
+            mDetailsTextBox.Height = 60;
+            mBodyPanel.Controls.Add(mHistoryListView);
+            mBodyPanel.Controls.Add(mDetailsTextBox);
+            AcceptButton = AddButton("Close", DialogResult.OK);
+            ClientSize = new System.Drawing.Size(520, 380);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            string applicationId = DialogData.ApplicationId;
+            DeliveryPackageDataAccessor accessor = new DeliveryPackageDataAccessor(ApplicationDescriptor.GetExistingPersistentStoreDirectory(applicationId));
+            foreach (ActivityBase activity in accessor.GetAllActivities(new UpdateManagerModel(applicationId).GetDeliveryTargets(), null, null, null))
+            {
+                // Checks, registrations and system events concern no update.
+                if (activity is InstallUpdateActivity || activity is DownloadUpdateActivity)
+                {
+                    UpdateActivity updateActivity = (UpdateActivity)activity;
+                    ListViewItem item = new ListViewItem(new string[] {
+                        updateActivity.UpdatePackage.DisplayTitle, activity is InstallUpdateActivity ? "Install" : "Download",
+                        RecentUpdatesForm.GetStatusText(activity), activity.EndDateTime.ToString("g") });
+                    item.Tag = activity;
+                    mHistoryListView.Items.Add(item);
+                }
+            }
+            mMessageLabel.Text = mHistoryListView.Items.Count == 0
+                ? "No updates of " + DialogData.DisplayName + " have been downloaded or installed yet."
+                : "The downloads and installs of " + DialogData.DisplayName + "'s updates. Select one to see its details.";
+            base.OnLoad(e);
+        }
+    }
+}
