@@ -131,7 +131,7 @@ namespace Shell.Tests
                 window.Show();
                 ListView list = window.Controls.OfType<ListView>().Single();
                 Dictionary<string, string> shown = list.Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.SubItems[1].Text);
-                Assert.Equal(11, shown.Count);
+                Assert.Equal(12, shown.Count);
                 Assert.Equal(Intuit.Dalvevik.Map.ConfigManager.GetString("Url", "MetricsURL", null), shown["MetricsURL"]);
                 Assert.StartsWith("http://127.0.0.1:", shown["EntitlementRequestURL"]);
             }

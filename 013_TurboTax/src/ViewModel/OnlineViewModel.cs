@@ -7,6 +7,7 @@ using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Map.ViewModel;
 using Intuit.Dalvevik.Wte.Kernel.Config;
 using Intuit.Dalvevik.Wte.Service.Delivery;
+using Intuit.Dalvevik.Wte.Service.Entitlement;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 
 namespace TurboTax.ViewModel
@@ -33,6 +34,7 @@ namespace TurboTax.ViewModel
         private RelayCommand myUpdatePreferencesCommand;
         private RelayCommand myInternetConnectionSetupCommand;
         private RelayCommand mySendProblemReportCommand;
+        private RelayCommand myOrderHistoryCommand;
 
         public void Initialize(IMainView mainView, IMainViewModel mainViewModel)
         {
@@ -86,6 +88,23 @@ namespace TurboTax.ViewModel
         {
             string url = ConfigManager.GetString(ConfigConst.ProductUrlConfiguration, WebSiteUrlKey, string.Empty);
             if (url.Length > 0)
+            {
+                Start(url, null);
+            }
+        }
+
+        /// <summary>
+        /// Tools, Order History: the order history page of the commerce service.
+        /// </summary>
+        public ICommand OrderHistoryCommand
+        {
+            get { return myOrderHistoryCommand ?? (myOrderHistoryCommand = new RelayCommand(ExecuteOrderHistory, () => true)); }
+        }
+
+        private void ExecuteOrderHistory()
+        {
+            string url = EntitlementService.Instance.EntitlementOrderHistoryURL();
+            if (!string.IsNullOrEmpty(url))
             {
                 Start(url, null);
             }
