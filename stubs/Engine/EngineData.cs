@@ -29,6 +29,8 @@ namespace TaxEngine
         public string[] Join;
         /// <summary>-1 for a plain field, else the index of the table whose column it is.</summary>
         public int Table = -1;
+        /// <summary>An itemized field: the "form.field" statement column whose lines it totals.</summary>
+        public string Itemize;
     }
 
     public sealed class FormTemplate
@@ -130,7 +132,8 @@ namespace TaxEngine
                             Required = (bool?)fi.Attribute("required") ?? false,
                             Sum = Names(fi.Attribute("sum")),
                             Join = Names(fi.Attribute("join")),
-                            Table = (int?)fi.Attribute("table") ?? -1
+                            Table = (int?)fi.Attribute("table") ?? -1,
+                            Itemize = (string)fi.Attribute("itemize")
                         });
                     }
                     template.Forms.Add(form);

@@ -241,9 +241,16 @@ namespace TaxEngine
             }
         }
 
-        /// <summary>Runs a button's action: Next, Back, Review, TopicList, Topic:name, Valuation.</summary>
+        /// <summary>Runs a button's action: Next, Back, Review, TopicList, Topic:name, Valuation,
+        /// AddState:template (adds that state's group to the open return, then goes on).</summary>
         public bool Do(string action)
         {
+            if (action != null && action.StartsWith("AddState:") && myApp.ActiveReturn != null)
+            {
+                myApp.ActiveReturn.AddGroup(myApp.Data.FindTemplate(action.Substring(9)));
+                Next();
+                return true;
+            }
             switch (action ?? string.Empty)
             {
                 case "Next": Next(); return true;

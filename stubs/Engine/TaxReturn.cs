@@ -1,5 +1,6 @@
 // Stand-in for the native tax engine's document: one tax return made from a template, its forms
-// and their field values (tables keep one element per row), kept in an XML file.
+// and their field values (tables keep one element per row), its state and city group copies and
+// itemized fields (the total of their statement lines), kept in an XML file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -77,6 +78,8 @@ namespace TaxEngine
         /// <summary>The native document state: 0 when the document is ready, else busy.</summary>
         public short State { get; set; }
         public List<FormCopy> Forms { get; private set; }
+        /// <summary>The group copies of the return: its own template first, then the state and city ones added to it.</summary>
+        public List<ReturnTemplate> Groups { get; private set; }
         /// <summary>Engine-kept facts about the return (filings reported, transfer source…).</summary>
         public Dictionary<string, string> Properties { get; private set; }
 
@@ -87,6 +90,7 @@ namespace TaxEngine
             Template = template;
             Id = Guid.NewGuid().ToString();
             Forms = new List<FormCopy>();
+            Groups = new List<ReturnTemplate> { template };
             Properties = new Dictionary<string, string>();
         }
 
@@ -124,12 +128,56 @@ namespace TaxEngine
             return Forms.FirstOrDefault(f => f.Address == address);
         }
 
+        /// <summary>A form of one of the return's groups.</summary>
+        public FormTemplate FindForm(string address)
+        {
+            return Groups.Select(g => g.FindForm(address)).FirstOrDefault(f => f != null);
+        }
+
+        /// <summary>Adds a state or city group copy with its main form; false when the return has it.</summary>
+        public bool AddGroup(ReturnTemplate template)
+        {
+            if (Groups.Any(g => g.Id == template.Id))
+            {
+                return false;
+            }
+            Groups.Add(template);
+            Forms.Add(new FormCopy(template.Forms[0]));
+            Modified = true;
+            return true;
+        }
+
+        /// <summary>Removes an added group copy and its forms; the return's own group stays.</summary>
+        public bool RemoveGroup(string templateId)
+        {
+            ReturnTemplate group = Groups.Skip(1).FirstOrDefault(g => g.Id == templateId);
+            if (group == null)
+            {
+                return false;
+            }
+            Forms.RemoveAll(f => group.Forms.Contains(f.Template));
+            Groups.Remove(group);
+            Modified = true;
+            return true;
+        }
+
+        /// <summary>
+        /// The statement of an itemized field (added when the return has none yet); null when the
+        /// field is not itemized.
+        /// </summary>
+        public FormCopy Itemize(string address, int field)
+        {
+            FormTemplate form = FindForm(address);
+            string statement = form == null || field < 0 || field >= form.Fields.Count ? null : form.Fields[field].Itemize;
+            return statement == null ? null : AddForm(statement.Substring(0, statement.LastIndexOf('.')));
+        }
+
         public FormCopy AddForm(string address)
         {
             FormCopy form = GetForm(address);
             if (form == null)
             {
-                FormTemplate t = Template.FindForm(address);
+                FormTemplate t = FindForm(address);
                 if (t == null)
                 {
                     throw new ArgumentException("No form " + address + " in template " + Template.Id);
@@ -175,6 +223,22 @@ namespace TaxEngine
             {
                 handler(this, new FieldChangedEventArgs { FormAddress = address, FieldIndex = field, ElementIndex = element, Value = value });
             }
+            Totalize(form, field);
+        }
+
+        /// <summary>An itemized field gets the total of the lines of its statement column.</summary>
+        private void Totalize(FormCopy statement, int column)
+        {
+            string source = statement.Address + "." + statement.Template.Fields[column].Name;
+            foreach (FormCopy form in Forms.ToList())
+                for (int i = 0; i < form.Template.Fields.Count; i++)
+                {
+                    if (form.Template.Fields[i].Itemize != source) continue;
+                    decimal total = 0, v;
+                    for (int row = 0; row < statement.RowCount(statement.Template.Fields[column].Table); row++)
+                        if (decimal.TryParse(GetValue(statement.Address, column, row), NumberStyles.Number, CultureInfo.InvariantCulture, out v)) total += v;
+                    SetValue(form.Address, i, 0, total.ToString(CultureInfo.InvariantCulture));
+                }
         }
 
         /// <summary>Inserts an empty row before rowIndex; -1 appends it.</summary>
@@ -207,6 +271,7 @@ namespace TaxEngine
             }
             form.Rows[table] = Math.Max(1, rows - 1);
             Modified = true;
+            foreach (int f in form.TableFields(table)) Totalize(form, f);
             return true;
         }
 
@@ -337,6 +402,7 @@ namespace TaxEngine
             if (original != null) root.Add(new XAttribute("original", original));
             if (myPasswordHash != null) root.Add(new XAttribute("password", myPasswordHash));
             foreach (KeyValuePair<string, string> p in Properties) root.Add(new XElement("Property", new XAttribute("name", p.Key), p.Value));
+            foreach (ReturnTemplate group in Groups.Skip(1)) root.Add(new XElement("Group", new XAttribute("template", group.Id)));
             foreach (FormCopy form in Forms)
             {
                 XElement fe = new XElement("Form", new XAttribute("address", form.Address));
@@ -401,9 +467,10 @@ namespace TaxEngine
                 throw new PasswordRequiredException(path);
             }
             foreach (XElement p in root.Elements("Property")) r.Properties[(string)p.Attribute("name")] = p.Value;
+            foreach (XElement g in root.Elements("Group")) r.Groups.Add(data.FindTemplate((string)g.Attribute("template")));
             foreach (XElement fe in root.Elements("Form"))
             {
-                FormCopy form = new FormCopy(template.FindForm((string)fe.Attribute("address")));
+                FormCopy form = new FormCopy(r.FindForm((string)fe.Attribute("address")));
                 foreach (XElement t in fe.Elements("Table")) form.Rows[(int)t.Attribute("index")] = (int)t.Attribute("rows");
                 foreach (XElement v in fe.Elements("Value")) form.Values[FormCopy.Key((int)v.Attribute("field"), (int)v.Attribute("element"))] = v.Value;
                 r.Forms.Add(form);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Intuit.Dalvevik.Wte.Service.Forms;
+using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using SoldaRix;
 using Xunit;
 
@@ -68,6 +69,23 @@ namespace FormsInterview.Tests
                 ListViewItem refund = window.Values.Items.Cast<ListViewItem>().Single(i => i.Text == "Refund");
                 Assert.Equal("812", refund.SubItems[4].Text);
             }
+        }
+
+        [Fact]
+        public void ItemizedFieldTotalsTheLinesOfItsStatement()
+        {
+            // As 004's forms controller asks for the itemization of a field a form view raised.
+            Assert.Null(TaxDataModelService.Instance.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = "1040", FieldIndex = Field("1040", "Wages") }));
+            ItemizationDisplayEventArgs statement = TaxDataModelService.Instance.CreateItemization(new ItemizationDisplayEventArgs { FormAddress = "1040", FieldIndex = Field("1040", "Deductions") });
+            Assert.Equal("DedStmt", statement.FormAddress);
+
+            BrataNix.TpsFormInteractionModel model = new BrataNix.TpsFormInteractionModel();
+            model.PushFinalValue("DedStmt", Field("DedStmt", "Amount"), 0, "1200");
+            model.InsertTableRow("DedStmt", 0, -1);
+            model.PushFinalValue("DedStmt", Field("DedStmt", "Amount"), 1, "350.50");
+            Assert.Equal("1550.50", Value("1040", "Deductions"));
+            model.DeleteTableRow("DedStmt", 0, 0);
+            Assert.Equal(350.50m, Return.Total("deduction"));
         }
     }
 }

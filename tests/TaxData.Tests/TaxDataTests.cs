@@ -334,5 +334,33 @@ namespace TaxData.Tests
             Assert.Equal(AgencyFilingStatus.AgencyFilingTypes.Printed,
                 FilingService.Instance.GetAgencyFilings(new AgencyFilingsContext(myService.ActiveTaxReturnProject)).Filings);
         }
+
+        [Fact]
+        public void AddedStateIsKeptInTheReturnAndRemoveStateTakesItOut()
+        {
+            string file = PathOf("Doe.tax14");
+            TaxReturnProject project = NewReturn("S2009US1040PER");
+            Assert.Equal(GroupTemplate.AgencyScopeType.None, new GroupCopyPresenter(project).CopyAgencyScope);
+            // The interview's state step adds the state's group, as the engine does.
+            myEngine.Interview.Do("AddState:S2009STRES");
+            project = Save(project, file);
+            myService.DeleteTaxReturnProject(new TaxReturnProjectContext(project));
+            project = Open(file, null);
+
+            // As 004's remove-state command: enabled by the copies' scope, then the dialog removes the chosen one.
+            GroupCopyPresenter presenter = new GroupCopyPresenter(project);
+            Assert.Equal(GroupTemplate.AgencyScopeType.State, presenter.CopyAgencyScope);
+            Assert.NotNull(myEngine.ActiveReturn.GetForm("ST1"));
+            List<GroupCopy> removed = new List<GroupCopy>();
+            myService.GroupCopyRemoved += (s, e) => removed.Add(e.Copy);
+            ShowModal(new RemoveGroupCopyView(presenter), view =>
+            {
+                Find<ListBox>(view, l => true).SelectedIndex = 0;
+                Find<Button>(view, b => b.Text == "Remove").PerformClick();
+            });
+            Assert.Equal(new[] { "S2009STRES" }, removed.Select(c => c.Address));
+            Assert.Empty(presenter.RemovableCopies);
+            Assert.Null(myEngine.ActiveReturn.GetForm("ST1"));
+        }
     }
 }

@@ -378,7 +378,7 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
                 payer.PrimaryId = MainValue(r, "SSN");
                 info.Payer.Add(payer);
             }
-            info.Payee = GroupCopyOf(context.RuntimeId, r);
+            info.Payee = GroupCopyOf(context.RuntimeId, r.Template);
             return info;
         }
 
@@ -429,52 +429,77 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
 
         #region group and container copies
         /// <summary>
-        /// A return of the engine holds the one group of its template.
+        /// The group copies of a return: the group of its template first, then its state and city ones.
         /// </summary>
         public IList<GroupCopy> EnumerateGroupCopies(EnumerateGroupCopiesContext context)
         {
-            return new List<GroupCopy> { GroupCopyOf(context.RuntimeId, Find(context.TaxReturnProjectId, "EnumerateGroupCopies").Return) };
+            return Find(context.TaxReturnProjectId, "EnumerateGroupCopies").Return.Groups.Select(g => GroupCopyOf(context.RuntimeId, g)).ToList();
         }
 
+        /// <summary>
+        /// Adds the group copy of a template (a state or city return) to the open return; a group
+        /// it holds already is returned as it is.
+        /// </summary>
         public GroupCopy CreateGroupCopy(CreateGroupCopyContext context)
         {
-            TaxReturn r = Open(context.TaxReturnProjectId, "CreateGroupCopy").Return;
-            if (context.TemplateId != r.Template.Id)
+            Entry entry = Open(context.TaxReturnProjectId, "CreateGroupCopy");
+            ReturnTemplate template = EngineApp.Current.Data.FindTemplate(context.TemplateId);
+            if (template == null)
             {
-                throw Fail(ExceptonCodes.InvalidGroupTemplateId, "A return holds only the group of its template " + r.Template.Id, "CreateGroupCopy");
+                throw Fail(ExceptonCodes.InvalidGroupTemplateId, "No group template " + context.TemplateId, "CreateGroupCopy");
             }
-            return GroupCopyOf(context.RuntimeId, r);
+            GroupCopy copy = GroupCopyOf(context.RuntimeId, template);
+            EventHandler<GroupCopyEventArgs> handler = GroupCopyCreated;
+            if (entry.Return.AddGroup(template) && handler != null)
+            {
+                handler(this, new GroupCopyEventArgs(entry.Project, copy));
+            }
+            return copy;
         }
 
         public void RemoveGroupCopy(RemoveGroupCopyContext context)
         {
-            TaxReturn r = Open(context.TaxReturnProjectId, "RemoveGroupCopy").Return;
+            Entry entry = Open(context.TaxReturnProjectId, "RemoveGroupCopy");
+            TaxReturn r = entry.Return;
             if (context.GroupCopyAddress == r.Template.Id)
             {
                 throw Fail(ExceptonCodes.InvalidGroupCopyAddress, "The group of the return's own template cannot be removed.", "RemoveGroupCopy");
             }
-            throw Fail(ExceptonCodes.GroupCopyDoesNotExist, "No group copy " + context.GroupCopyAddress, "RemoveGroupCopy");
+            ReturnTemplate group = r.Groups.FirstOrDefault(g => g.Id == context.GroupCopyAddress);
+            if (group == null || !r.RemoveGroup(group.Id))
+            {
+                throw Fail(ExceptonCodes.GroupCopyDoesNotExist, "No group copy " + context.GroupCopyAddress, "RemoveGroupCopy");
+            }
+            EventHandler<GroupCopyEventArgs> handler = GroupCopyRemoved;
+            if (handler != null)
+            {
+                handler(this, new GroupCopyEventArgs(entry.Project, GroupCopyOf(context.RuntimeId, group)));
+            }
         }
 
         /// <summary>
-        /// The forms of the return (Primary: its main form only).
+        /// The forms of each group copy of the return (Primary: the group's main form only).
         /// </summary>
         public IList<ContainerCopyList> EnumerateContainerCopies(EnumerateContainerCopiesContext context)
         {
             TaxReturn r = Find(context.TaxReturnProjectId, "EnumerateContainerCopies").Return;
-            GroupCopy group = GroupCopyOf(context.RuntimeId, r);
             List<ContainerCopyList> result = new List<ContainerCopyList>();
-            if (context.ParentCopies.Count > 0 && !context.ParentCopies.Contains(group))
+            foreach (ReturnTemplate t in r.Groups)
             {
-                return result;
+                GroupCopy group = GroupCopyOf(context.RuntimeId, t);
+                if (context.ParentCopies.Count > 0 && !context.ParentCopies.Contains(group))
+                {
+                    continue;
+                }
+                ContainerCopyList list = new ContainerCopyList();
+                list.Parent = group;
+                IEnumerable<FormCopy> forms = r.Forms.Where(f => t.Forms.Contains(f.Template));
+                foreach (FormCopy form in context.Primary ? forms.Take(1) : forms)
+                {
+                    list.Containers.Add(ContainerCopyOf(context.RuntimeId, r, form));
+                }
+                result.Add(list);
             }
-            ContainerCopyList list = new ContainerCopyList();
-            list.Parent = group;
-            foreach (FormCopy form in context.Primary ? r.Forms.Take(1) : r.Forms)
-            {
-                list.Containers.Add(ContainerCopyOf(context.RuntimeId, r, form));
-            }
-            result.Add(list);
             return result;
         }
 
@@ -515,11 +540,14 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
         }
 
         /// <summary>
-        /// The engine's forms have no itemization statements, so there is none to show.
+        /// The statement of an itemized field of the open return (its first line); null when the
+        /// field is not itemized.
         /// </summary>
         public ItemizationDisplayEventArgs CreateItemization(ItemizationDisplayEventArgs args)
         {
-            return null;
+            TaxReturn r = EngineApp.Current.ActiveReturn;
+            FormCopy statement = r == null ? null : r.Itemize(args.FormAddress, args.FieldIndex);
+            return statement == null ? null : new ItemizationDisplayEventArgs { FormAddress = statement.Address };
         }
         #endregion
 
@@ -627,11 +655,11 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
             return group;
         }
 
-        private static GroupCopy GroupCopyOf(string runtimeId, TaxReturn r)
+        private static GroupCopy GroupCopyOf(string runtimeId, ReturnTemplate t)
         {
             GroupCopy group = new GroupCopy();
-            group.Address = r.Template.Id;
-            group.Template = GroupTemplateOf(runtimeId, r.Template);
+            group.Address = t.Id;
+            group.Template = GroupTemplateOf(runtimeId, t);
             return group;
         }
 

@@ -81,7 +81,7 @@ namespace BrataNix
         /// </summary>
         private static unsafe bool HybridFormPainter_IsTableHorizontal(HybridFormPainter* painter, int tableIndex)
         {
-            FormTemplate form = EngineApp.Current.ActiveReturn.Template.FindForm(NativeHeap.Get<string>((IntPtr)painter));
+            FormTemplate form = EngineApp.Current.ActiveReturn.FindForm(NativeHeap.Get<string>((IntPtr)painter));
             return form != null && form.HorizontalTables.Contains(tableIndex);
         }
 

@@ -103,7 +103,7 @@ namespace ManagedFacade
         {
             TaxReturn r = EngineApp.Current.ActiveReturn;
             int slash = formField.LastIndexOf('/');
-            FormTemplate form = r == null || slash < 0 ? null : r.Template.FindForm(formField.Substring(0, slash));
+            FormTemplate form = r == null || slash < 0 ? null : r.FindForm(formField.Substring(0, slash));
             int index = form == null ? -1 : form.FieldIndex(formField.Substring(slash + 1));
             return index < 0 ? null : r.GetValue(form.Address, index, 0);
         }
