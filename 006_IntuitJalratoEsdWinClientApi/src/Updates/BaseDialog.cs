@@ -64,6 +64,28 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             }
         }
 
+        /// <summary>
+        /// Shows a dialog of the update program and returns the answer that the program writes
+        /// back on the dialog data.
+        /// </summary>
+        protected DialogResult ShowDialogForAnswer(UXDialogType dialogType, IWin32Window owner)
+        {
+            try
+            {
+                DoShowDialog(dialogType, owner, true);
+                return DialogData.DialogResult;
+            }
+            catch (Exception ex)
+            {
+                mLog.Error(ex);
+                if (!(ex is BaseException))
+                {
+                    throw new GeneralException(ex.Message, ex);
+                }
+                throw;
+            }
+        }
+
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected DialogResult DoShowDialog(UXDialogType dialogType, IWin32Window owner, bool useSecondProcess, bool runAs = false)
         {

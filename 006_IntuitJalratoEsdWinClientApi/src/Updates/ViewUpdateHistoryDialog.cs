@@ -1,7 +1,5 @@
-using System;
 using System.Reflection;
 using System.Windows.Forms;
-using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
 
@@ -25,22 +23,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
 
         public DialogResult ShowDialog(IWin32Window owner)
         {
-            try
-            {
-                mLog.Method(MethodBase.GetCurrentMethod(), owner);
-                DoShowDialog(UXDialogType.ViewUpdateHistory, owner, true);
-                // The update program writes its answer back on the dialog data.
-                return DialogData.DialogResult;
-            }
-            catch (Exception ex)
-            {
-                mLog.Error(ex);
-                if (!(ex is BaseException))
-                {
-                    throw new GeneralException(ex.Message, ex);
-                }
-                throw;
-            }
+            mLog.Method(MethodBase.GetCurrentMethod(), owner);
+            return ShowDialogForAnswer(UXDialogType.ViewUpdateHistory, owner);
         }
     }
 }
