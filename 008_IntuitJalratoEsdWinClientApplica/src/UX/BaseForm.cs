@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.WinClient.Api;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
+using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 
 namespace Intuit.Jalrato.Esd.WinClient.Application.UX
 {
@@ -99,6 +100,36 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
             };
             mButtonPanel.Controls.Add(button);
             return button;
+        }
+
+        /// <summary>
+        /// Fills the body with a list of update activities and, below it, the error message of the
+        /// selected one.
+        /// </summary>
+        protected ListView AddActivityList(string[] columns, int[] widths)
+        {
+            ListView list = new ListView();
+            list.View = View.Details;
+            list.FullRowSelect = true;
+            list.HideSelection = false;
+            list.Dock = DockStyle.Fill;
+            for (int i = 0; i < columns.Length; i++)
+            {
+                list.Columns.Add(columns[i], widths[i]);
+            }
+            TextBox details = new TextBox();
+            details.Multiline = true;
+            details.ReadOnly = true;
+            details.Dock = DockStyle.Bottom;
+            details.Height = 60;
+            list.SelectedIndexChanged += delegate
+            {
+                details.Text = list.SelectedItems.Count > 0
+                    ? ((UpdateActivity)list.SelectedItems[0].Tag).ErrorMessage : "";
+            };
+            mBodyPanel.Controls.Add(list);
+            mBodyPanel.Controls.Add(details);
+            return list;
         }
 
         protected override void OnLoad(EventArgs e)

@@ -14,33 +14,13 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
     {
         private readonly bool mSkipConfirmation;
         private ListView mUpdatesListView;
-        private TextBox mDetailsTextBox;
 
         /// <param name="skipConfirmation">Close at once instead of showing the results.</param>
         public RecentUpdatesForm(bool skipConfirmation)
         {
             mSkipConfirmation = skipConfirmation;
             Text = "Recent Updates";
-            mUpdatesListView = new ListView();
-            mUpdatesListView.View = View.Details;
-            mUpdatesListView.FullRowSelect = true;
-            mUpdatesListView.HideSelection = false;
-            mUpdatesListView.Dock = DockStyle.Fill;
-            mUpdatesListView.Columns.Add("Update", 230);
-            mUpdatesListView.Columns.Add("Status", 90);
-            mUpdatesListView.Columns.Add("Date", 120);
-            mUpdatesListView.SelectedIndexChanged += delegate
-            {
-                mDetailsTextBox.Text = mUpdatesListView.SelectedItems.Count > 0
-                    ? ((UpdateActivity)mUpdatesListView.SelectedItems[0].Tag).ErrorMessage : "";
-            };
-            mDetailsTextBox = new TextBox();
-            mDetailsTextBox.Multiline = true;
-            mDetailsTextBox.ReadOnly = true;
-            mDetailsTextBox.Dock = DockStyle.Bottom;
-            mDetailsTextBox.Height = 60;
-            mBodyPanel.Controls.Add(mUpdatesListView);
-            mBodyPanel.Controls.Add(mDetailsTextBox);
+            mUpdatesListView = AddActivityList(new[] { "Update", "Status", "Date" }, new[] { 230, 90, 120 });
             AcceptButton = AddButton("Close", DialogResult.OK);
             ClientSize = new System.Drawing.Size(484, 360);
         }

@@ -12,33 +12,12 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
     public class ViewUpdateHistoryForm : BaseForm
     {
         private ListView mHistoryListView;
-        private TextBox mDetailsTextBox;
 
         public ViewUpdateHistoryForm()
         {
             Text = "Update History";
             mHeaderLabel.Text = "Update history";
-            mHistoryListView = new ListView();
-            mHistoryListView.View = View.Details;
-            mHistoryListView.FullRowSelect = true;
-            mHistoryListView.HideSelection = false;
-            mHistoryListView.Dock = DockStyle.Fill;
-            mHistoryListView.Columns.Add("Update", 200);
-            mHistoryListView.Columns.Add("Action", 70);
-            mHistoryListView.Columns.Add("Status", 80);
-            mHistoryListView.Columns.Add("Date", 110);
-            mHistoryListView.SelectedIndexChanged += delegate
-            {
-                mDetailsTextBox.Text = mHistoryListView.SelectedItems.Count > 0
-                    ? ((UpdateActivity)mHistoryListView.SelectedItems[0].Tag).ErrorMessage : "";
-            };
-            mDetailsTextBox = new TextBox();
-            mDetailsTextBox.Multiline = true;
-            mDetailsTextBox.ReadOnly = true;
-            mDetailsTextBox.Dock = DockStyle.Bottom;
-            mDetailsTextBox.Height = 60;
-            mBodyPanel.Controls.Add(mHistoryListView);
-            mBodyPanel.Controls.Add(mDetailsTextBox);
+            mHistoryListView = AddActivityList(new[] { "Update", "Action", "Status", "Date" }, new[] { 200, 70, 80, 110 });
             AcceptButton = AddButton("Close", DialogResult.OK);
             ClientSize = new System.Drawing.Size(520, 380);
         }
