@@ -15,14 +15,7 @@ namespace Infragistics.Win.FormattedLinkLabel
         public Infragistics.Win.Appearance Appearance
         {
             get { return appearance; }
-            set
-            {
-                appearance = value;
-                if (value != null)
-                {
-                    value.ApplyTo(this);
-                }
-            }
+            set { appearance = Infragistics.Win.Appearance.ApplyTo(value, this); }
         }
 
         public object Value

@@ -21,14 +21,7 @@ namespace Infragistics.Win.Misc
         public Infragistics.Win.Appearance Appearance
         {
             get { return appearance; }
-            set
-            {
-                appearance = value;
-                if (value != null)
-                {
-                    value.ApplyTo(this);
-                }
-            }
+            set { appearance = Infragistics.Win.Appearance.ApplyTo(value, this); }
         }
 
         public GroupBoxBorderStyle BorderStyle { get; set; }
@@ -54,10 +47,9 @@ namespace Infragistics.Win.Misc
             get { return appearance; }
             set
             {
-                appearance = value;
+                appearance = Infragistics.Win.Appearance.ApplyTo(value, this);
                 if (value != null)
                 {
-                    value.ApplyTo(this);
                     this.TextAlign = value.TextAlign;
                 }
             }

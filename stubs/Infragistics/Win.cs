@@ -32,22 +32,26 @@ namespace Infragistics.Win
         public string TextVAlignAsString { get; set; }
 
         /// <summary>
-        /// Copies the colour, background image and font size onto the control.
+        /// Copies the colour, background image and font size of an appearance (if any) onto the
+        /// control; returns the appearance, for the controls' Appearance setters.
         /// </summary>
-        internal void ApplyTo(Control control)
+        internal static Appearance ApplyTo(Appearance appearance, Control control)
         {
-            if (!BackColor.IsEmpty)
-                control.BackColor = BackColor;
-            else if (BackColorAlpha == Alpha.UseAlphaLevel || BackColorAlpha == Alpha.Transparent)
+            if (appearance == null)
+                return null;
+            if (!appearance.BackColor.IsEmpty)
+                control.BackColor = appearance.BackColor;
+            else if (appearance.BackColorAlpha == Alpha.UseAlphaLevel || appearance.BackColorAlpha == Alpha.Transparent)
                 control.BackColor = Color.Transparent;
-            if (ImageBackground != null)
+            if (appearance.ImageBackground != null)
             {
-                control.BackgroundImage = ImageBackground;
-                control.BackgroundImageLayout = ImageBackgroundStyle == ImageBackgroundStyle.Stretched ? ImageLayout.Stretch
-                    : ImageBackgroundStyle == ImageBackgroundStyle.Centered ? ImageLayout.Center : ImageLayout.Tile;
+                control.BackgroundImage = appearance.ImageBackground;
+                control.BackgroundImageLayout = appearance.ImageBackgroundStyle == ImageBackgroundStyle.Stretched ? ImageLayout.Stretch
+                    : appearance.ImageBackgroundStyle == ImageBackgroundStyle.Centered ? ImageLayout.Center : ImageLayout.Tile;
             }
-            if (fontData.SizeInPoints > 0)
-                control.Font = new Font(control.Font.FontFamily, fontData.SizeInPoints, control.Font.Style);
+            if (appearance.fontData.SizeInPoints > 0)
+                control.Font = new Font(control.Font.FontFamily, appearance.fontData.SizeInPoints, control.Font.Style);
+            return appearance;
         }
 
         /// <summary>

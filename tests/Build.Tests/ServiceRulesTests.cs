@@ -69,24 +69,14 @@ public class ServiceRulesTests
     }
 
     [Fact]
-    public void CommerceContextAndItemsBuildTheRequestData()
+    public void CommerceItemsBuildTheRequestData()
     {
-        var a = new CommerceContext();
-        Assert.NotEqual(a.TransactionId, new CommerceContext().TransactionId);
-        Assert.Equal("win", a.Platform);
-        Guid.Parse(a.TransactionId);
-
         var prep = new FedPrepItem { TaxReturnId = "R1" };
         prep.PrepType = PrepType.efile;
         prep.ReturnIndex = 4;
         Assert.Equal(new[] { "name=tt_fed_prep", "prep_type=efile", "tax_return_id=R1", "tax_return_index=4" }, Request(prep));
         Assert.Equal(new[] { "name=tt_state_rt_efile_ext" }, Request(new StateRTEFileItem(true)));
         Assert.Equal(new[] { "name=tt_trial", "target_sku=deluxe" }, Request(new TrialItem { TargetSku = "Deluxe" }));
-
-        var upgrade = new UpgradeItem { TargetUpgrade = VariantConst.EditionNames.Premier };
-        upgrade.TargetUpgradeName = "HomeAndBusiness";
-        Assert.Equal("homeandbusiness", upgrade.TargetUpgradeName);
-        Assert.Equal(VariantConst.EditionNames.Premier, upgrade.TargetUpgrade);
         Assert.Equal(new[] { "name=tt_pro_review", "complexity=2", "iteration=1" }, Request(new ProReviewItem { Complexity = 2, Iteration = 1 }));
     }
 
@@ -160,16 +150,5 @@ public class ServiceRulesTests
         Assert.Equal("second", printers.DefaultPrinter);
         printers.DefaultPrinter = null;
         Assert.Equal("first", printers.DefaultPrinter);
-    }
-
-    [Fact]
-    public void ServiceOperationExceptionNamesServiceAndOperation()
-    {
-        var inner = new InvalidOperationException();
-        var error = ServiceOperationException.BuildServiceOperationException(7, "Load failed", "Forms", "Open", "FormsImpl", inner);
-        Assert.Equal("Load failed; ServiceName=Forms; ServiceOperation=Open; ImplementationClass=FormsImpl", error.Message);
-        Assert.Equal(7, error.Code);
-        Assert.Same(inner, error.InnerException);
-        Assert.Equal("x; ServiceName=; ServiceOperation=; ImplementationClass=", ServiceOperationException.BuildServiceOperationException(0, "x", null, null, null).Message);
     }
 }

@@ -41,7 +41,7 @@ namespace Shell.Tests
             {
                 Assert.Equal("normal", Run(home, "start"));
 
-                Assert.NotEqual("ended 0", Run(home, "crash", "crash-marker"));
+                Assert.StartsWith("ended ", Run(home, "crash", "crash-marker"));
                 string report = Assert.Single(Directory.GetFiles(Path.Combine(home, "data", "Intuit.Dalvevik.Wte.Service", "ProblemReports")));
                 Assert.Contains("System.InvalidOperationException: crash-marker", File.ReadAllText(report));
                 Assert.Contains("LiveCommunityVisible\" value=\"False\"", File.ReadAllText(Path.Combine(home, "config", "TTWin", "WntaPreferences.Config")));

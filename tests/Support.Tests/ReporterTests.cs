@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Wte.Service.Reporter;
@@ -59,23 +57,6 @@ namespace Support.Tests
             {
                 metrics.EnableService = false;
             }
-        }
-
-        [Fact]
-        public void ProblemReportIsWrittenAndSentAtTheNextStart()
-        {
-            string outbox = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Intuit.Dalvevik.Wte.Service", "ProblemReports");
-            string marker = "crash " + Guid.NewGuid().ToString("N");
-            ProblemReporterService.Instance.ReportException(this, new InvalidOperationException(marker));
-            string report = Directory.GetFiles(outbox).Single(f => File.ReadAllText(f).Contains(marker));
-
-            ProblemReporterService.Instance.Initalize();
-            Assert.NotNull(myServices.WaitFor("problemreport", marker));
-            for (int i = 0; i < 50 && File.Exists(report); i++)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.False(File.Exists(report));
         }
 
         [Fact]

@@ -13,8 +13,8 @@ namespace Intuit.Dalvevik.Wte.Service.Community
     /// </summary>
     public class UrlParameters
     {
-        private static readonly Dictionary<string, string> ourZones = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private static string ourBaseUrl = string.Empty;
+        private static readonly Dictionary<string, string> myZones = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private static string myBaseUrl = string.Empty;
 
         public UrlParameters(string productId, VariantConst.EditionNames variant)
         {
@@ -29,7 +29,7 @@ namespace Intuit.Dalvevik.Wte.Service.Community
         /// </summary>
         public static void Initialize()
         {
-            ourBaseUrl = ConfigManager.GetString(ConfigConst.ProductUrlConfiguration, "LiveCommunityURL", string.Empty);
+            myBaseUrl = ConfigManager.GetString(ConfigConst.ProductUrlConfiguration, "LiveCommunityURL", string.Empty);
         }
 
         /// <summary>
@@ -37,9 +37,9 @@ namespace Intuit.Dalvevik.Wte.Service.Community
         /// </summary>
         public static void MapZone(string metaName, string zone)
         {
-            lock (ourZones)
+            lock (myZones)
             {
-                ourZones[metaName] = zone;
+                myZones[metaName] = zone;
             }
         }
 
@@ -59,12 +59,12 @@ namespace Intuit.Dalvevik.Wte.Service.Community
         {
             get
             {
-                lock (ourZones)
+                lock (myZones)
                 {
                     foreach (string tag in (UnprocessedTags ?? string.Empty).Split(',', ';'))
                     {
                         string zone;
-                        if (ourZones.TryGetValue(tag.Trim(), out zone))
+                        if (myZones.TryGetValue(tag.Trim(), out zone))
                         {
                             return zone;
                         }
@@ -79,11 +79,11 @@ namespace Intuit.Dalvevik.Wte.Service.Community
         /// </summary>
         public string ToUrl()
         {
-            if (string.IsNullOrEmpty(ourBaseUrl))
+            if (string.IsNullOrEmpty(myBaseUrl))
             {
                 return string.Empty;
             }
-            return ourBaseUrl + (ourBaseUrl.Contains("?") ? "&" : "?")
+            return myBaseUrl + (myBaseUrl.Contains("?") ? "&" : "?")
                 + "product=" + Uri.EscapeDataString(ProductId ?? string.Empty)
                 + "&edition=" + ProductVariantID
                 + "&formset=" + Uri.EscapeDataString(FormsetId ?? string.Empty)

@@ -14,7 +14,7 @@ namespace Intuit.Dalvevik.Wte.Service.DebitCard
     public class DebitCardService : IDebitCardService
     {
         private const string UrlKey = "DebitCardURL";
-        private static readonly DebitCardService ourInstance = new DebitCardService();
+        private static readonly DebitCardService myInstance = new DebitCardService();
 
         private DebitCardService()
         {
@@ -24,7 +24,7 @@ namespace Intuit.Dalvevik.Wte.Service.DebitCard
 
         public static DebitCardService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         public string Results { get; private set; }

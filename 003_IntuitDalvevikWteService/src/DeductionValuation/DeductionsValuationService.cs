@@ -9,7 +9,7 @@ namespace Intuit.Dalvevik.Wte.Service.DeductionValuation
     /// </summary>
     public class DeductionsValuationService : IDeductionsValuationInterface
     {
-        private static readonly DeductionsValuationService ourInstance = new DeductionsValuationService();
+        private static readonly DeductionsValuationService myInstance = new DeductionsValuationService();
 
         private DeductionsValuationService()
         {
@@ -17,7 +17,7 @@ namespace Intuit.Dalvevik.Wte.Service.DeductionValuation
 
         public static DeductionsValuationService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         private static IDeductionsValuationInterface Engine

@@ -25,7 +25,7 @@ namespace Intuit.Dalvevik.Wte.Service.Delivery
         public const string ApplicationIdKey = "Intuit.Dalvevik.Wte.Service.Delivery.ApplicationId";
         private const string Domain = "Wte";
         private const string NotDownloadedVersion = "0.0.0.0";
-        private static readonly eDelivery ourInstance = new eDelivery();
+        private static readonly eDelivery myInstance = new eDelivery();
         private readonly List<string> myPrefillStates = new List<string>();
         private readonly List<string> myNeedEntitlementStates = new List<string>();
         private bool myMinimalStartup;
@@ -33,7 +33,7 @@ namespace Intuit.Dalvevik.Wte.Service.Delivery
 
         public static IDeliveryService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         public IList<string> PrefillStates

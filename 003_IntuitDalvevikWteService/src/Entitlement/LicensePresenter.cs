@@ -10,7 +10,7 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
     /// </summary>
     public class LicensePresenter
     {
-        private static bool ourAccepted;
+        private static bool myAccepted;
 
         /// <summary>
         /// File beside the program that holds the licence agreement text.
@@ -19,7 +19,7 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
 
         public static bool IsShowLicense()
         {
-            return !ourAccepted;
+            return !myAccepted;
         }
 
         public string LicenseText
@@ -33,13 +33,13 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
 
         public DialogResult Accept()
         {
-            ourAccepted = true;
+            myAccepted = true;
             return DialogResult.OK;
         }
 
         public DialogResult Decline()
         {
-            ourAccepted = false;
+            myAccepted = false;
             return DialogResult.Cancel;
         }
     }

@@ -10,7 +10,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
     /// </summary>
     public class TaxForms : IForms
     {
-        private static TaxForms ourInstance;
+        private static TaxForms myInstance;
         private readonly IForms myForms;
 
         public event EventHandler<FormsDisplayEventArgs> DisplayForm;
@@ -37,14 +37,14 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
 
         public static TaxForms Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
             set
             {
-                if (ourInstance != null && ourInstance != value)
+                if (myInstance != null && myInstance != value)
                 {
-                    ourInstance.Detach();
+                    myInstance.Detach();
                 }
-                ourInstance = value;
+                myInstance = value;
             }
         }
 

@@ -30,10 +30,10 @@ namespace Intuit.Dalvevik.Wte.Service.Help
     /// </summary>
     public class HelpService : IHelpService
     {
-        private static EventHandler ourCreateHelpPopup;
-        private static EventHandler ourCloseHelpPopup;
-        private static EventHandler ourCreateHelpDialog;
-        private static EventHandler<FeedbackEventArgs> ourShowFeedbackDialog;
+        private static EventHandler myCreateHelpPopup;
+        private static EventHandler myCloseHelpPopup;
+        private static EventHandler myCreateHelpDialog;
+        private static EventHandler<FeedbackEventArgs> myShowFeedbackDialog;
 
         /// <summary>
         /// Raised before the create events, so open help windows move to the new topic.
@@ -47,26 +47,26 @@ namespace Intuit.Dalvevik.Wte.Service.Help
 
         public event EventHandler CreateHelpPopup
         {
-            add { ourCreateHelpPopup += value; }
-            remove { ourCreateHelpPopup -= value; }
+            add { myCreateHelpPopup += value; }
+            remove { myCreateHelpPopup -= value; }
         }
 
         public event EventHandler CloseHelpPopup
         {
-            add { ourCloseHelpPopup += value; }
-            remove { ourCloseHelpPopup -= value; }
+            add { myCloseHelpPopup += value; }
+            remove { myCloseHelpPopup -= value; }
         }
 
         public event EventHandler CreateHelpDialog
         {
-            add { ourCreateHelpDialog += value; }
-            remove { ourCreateHelpDialog -= value; }
+            add { myCreateHelpDialog += value; }
+            remove { myCreateHelpDialog -= value; }
         }
 
         public event EventHandler<FeedbackEventArgs> ShowFeedbackDialog
         {
-            add { ourShowFeedbackDialog += value; }
-            remove { ourShowFeedbackDialog -= value; }
+            add { myShowFeedbackDialog += value; }
+            remove { myShowFeedbackDialog -= value; }
         }
 
         /// <summary>
@@ -87,12 +87,12 @@ namespace Intuit.Dalvevik.Wte.Service.Help
             Raise(TopicChanged);
             if (showPopup)
             {
-                Raise(ourCreateHelpPopup);
+                Raise(myCreateHelpPopup);
             }
             else
             {
-                Raise(ourCloseHelpPopup);
-                Raise(ourCreateHelpDialog);
+                Raise(myCloseHelpPopup);
+                Raise(myCreateHelpDialog);
             }
         }
 
@@ -106,7 +106,7 @@ namespace Intuit.Dalvevik.Wte.Service.Help
             {
                 args.HelpContext = new FeedbackEventArgs.HelpContextInfo { HelpScreenId = CurrentTopic.ScreenId, ScreenType = CurrentTopic.Type.ToString() };
             }
-            EventHandler<FeedbackEventArgs> handler = ourShowFeedbackDialog;
+            EventHandler<FeedbackEventArgs> handler = myShowFeedbackDialog;
             if (handler != null)
             {
                 handler(null, args);

@@ -11,13 +11,13 @@ namespace Intuit.Dalvevik.Wte.Service.Reporter
     /// </summary>
     public class AlertService
     {
-        private static readonly AlertService ourInstance = new AlertService();
+        private static readonly AlertService myInstance = new AlertService();
         private SynchronizationContext myUiContext;
         private Thread myUiThread;
 
         public static AlertService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         public void Startup()

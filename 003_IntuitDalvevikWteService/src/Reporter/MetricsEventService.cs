@@ -16,7 +16,7 @@ namespace Intuit.Dalvevik.Wte.Service.Reporter
     public class MetricsEventService : IMetricsEventService
     {
         private const string ApplicationIdKey = "Intuit.Dalvevik.Wte.Service.Reporter.ApplicationId";
-        private static readonly MetricsEventService ourInstance = new MetricsEventService();
+        private static readonly MetricsEventService myInstance = new MetricsEventService();
         private readonly string mySessionId;
 
         private MetricsEventService()
@@ -26,7 +26,7 @@ namespace Intuit.Dalvevik.Wte.Service.Reporter
 
         public static IMetricsEventService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         public bool EnableService

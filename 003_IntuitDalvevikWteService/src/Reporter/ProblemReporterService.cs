@@ -15,11 +15,11 @@ namespace Intuit.Dalvevik.Wte.Service.Reporter
     /// </summary>
     public class ProblemReporterService
     {
-        private static readonly ProblemReporterService ourInstance = new ProblemReporterService();
+        private static readonly ProblemReporterService myInstance = new ProblemReporterService();
 
         public static ProblemReporterService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         internal static string Outbox

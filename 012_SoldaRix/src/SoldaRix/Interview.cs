@@ -19,7 +19,7 @@ namespace SoldaRix
     public class Interview : IInterview, IOutline, IInterviewHost
     {
         private static Interview myInstance = null;
-        private static readonly XmlSerializer ourCellReader = new XmlSerializer(typeof(Cell));
+        private static readonly XmlSerializer myCellReader = new XmlSerializer(typeof(Cell));
         private Dictionary<int, IntPtr> myControls = new Dictionary<int, IntPtr>();
         private bool myViewCreated;
 
@@ -104,7 +104,7 @@ namespace SoldaRix
                 string markup = TaxEngine.NativeHeap.Get<string>(control);
                 if (markup != null)
                 {
-                    Cell item = (Cell)ourCellReader.Deserialize(new StringReader("<Cell>" + markup + "</Cell>"));
+                    Cell item = (Cell)myCellReader.Deserialize(new StringReader("<Cell>" + markup + "</Cell>"));
                     layout.GetCurrentCell().ItemsList.AddRange(item.ItemsList);
                 }
             }

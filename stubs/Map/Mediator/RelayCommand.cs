@@ -5,40 +5,16 @@ using System.Windows.Input;
 
 namespace Intuit.Dalvevik.Map.Mediator
 {
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action myExecute;
-        private readonly Func<bool> myCanExecute;
-
         public RelayCommand(Action execute)
             : this(execute, null)
         {
         }
 
         public RelayCommand(Action execute, Func<bool> canExecute)
+            : base(execute == null ? null : (Action<object>)(p => execute()), canExecute == null ? null : (Predicate<object>)(p => canExecute()))
         {
-            if (execute == null)
-            {
-                throw new ArgumentNullException("execute");
-            }
-            myExecute = execute;
-            myCanExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return myCanExecute == null || myCanExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            myExecute();
         }
     }
 

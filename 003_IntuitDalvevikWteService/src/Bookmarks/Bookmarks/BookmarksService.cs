@@ -13,7 +13,7 @@ namespace Intuit.Dalvevik.Wte.Service.Bookmarks.Bookmarks
     /// </summary>
     public class BookmarksService : IBookmarks
     {
-        private static readonly BookmarksService ourInstance = new BookmarksService();
+        private static readonly BookmarksService myInstance = new BookmarksService();
         private readonly BookmarkList myList;
         private bool myCanAdd;
 
@@ -29,7 +29,7 @@ namespace Intuit.Dalvevik.Wte.Service.Bookmarks.Bookmarks
 
         public static BookmarksService Instance
         {
-            get { return ourInstance; }
+            get { return myInstance; }
         }
 
         public BookmarkList List

@@ -14,7 +14,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
     /// </summary>
     public class FormsService : IFormsService
     {
-        private static FormsService ourInstance;
+        private static FormsService myInstance;
         private readonly List<WpfFormView> myAutoClose = new List<WpfFormView>();
 
         public event EventHandler<EventArgs> CloseFormView;
@@ -23,12 +23,12 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
         {
             get
             {
-                if (ourInstance == null)
+                if (myInstance == null)
                 {
-                    ourInstance = new FormsService();
-                    Ioc.Register(ourInstance);
+                    myInstance = new FormsService();
+                    Ioc.Register(myInstance);
                 }
-                return ourInstance;
+                return myInstance;
             }
         }
 
