@@ -94,6 +94,12 @@ namespace Intuit.Dalvevik.Wte.UseCase.Bookmarks
                 myBookmarksWindow.Close();
             }
 
+            // The service's one control goes back from the window, so that the next window can
+            // show it.
+            if (myBookmarksWindow != null)
+            {
+                myBookmarksWindow.Content = null;
+            }
             myBookmarksWindow = null;
             State = BookmarksStates.Stopped;
         }

@@ -108,6 +108,7 @@ namespace TurboTax.ViewModel
             
             // Create the controller
             myBookmarksController= new BookmarksController();
+            myBookmarksController.BookmarksClosed += BookmarksClosedHandler;
 
             // The bookmarks start out unchecked
             BookmarksCheckedState = false;
@@ -116,6 +117,18 @@ namespace TurboTax.ViewModel
         public void Show()
         {
             BookmarksEnabledState = true;
+        }
+
+        /// <summary>
+        /// The user closed the bookmarks window: the menu's check follows it, and the side bar's
+        /// bookmarks close with it (the check is read back from the side bar).
+        /// </summary>
+        private void BookmarksClosedHandler(object sender, EventArgs e)
+        {
+            ISideBarHost sidebarHost = Ioc.TryResolve<ISideBarHost>();
+            if (sidebarHost != null)
+                sidebarHost.BookmarksVisibile = false;
+            BookmarksCheckedState = false;
         }
 
         /// <summary>
