@@ -613,8 +613,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
         public bool CanExecute(string messageKey, EventArgs args)
         {
             // Focus is looked up within the WPF control's focus scope. A focused WpfFormView
-            // ancestor takes priority. The legacy view answers only when the focus lies inside the
-            // control. Anything else yields false.
+            // ancestor takes priority. The shown interview view answers when the focus lies inside
+            // it (its screen's focused box). Anything else yields false.
             Visual focusedElement = FocusManager.GetFocusedElement(FocusManager.GetFocusScope(myInterviewUC)) as Visual;
             if (focusedElement != null)
             {
@@ -623,9 +623,9 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
                 {
                     return formView.CanExecute(messageKey);
                 }
-                else if (myInterviewView != null && myInterviewUC.IsAncestorOf(focusedElement))
+                else if (myInterviewUC.IsAncestorOf(focusedElement))
                 {
-                    return (myInterviewView as ICommandTarget).CanExecute(messageKey, args);
+                    return (myInterviewUC as ICommandTarget).CanExecute(messageKey, args);
                 }
             }
 
@@ -658,9 +658,9 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
                     formView.Execute(messageKey);
                     return true;
                 }
-                else if (myInterviewView != null && myInterviewUC.IsAncestorOf(focusedElement))
+                else if (myInterviewUC.IsAncestorOf(focusedElement))
                 {
-                    return (myInterviewView as ICommandTarget).Execute(messageKey, args);
+                    return (myInterviewUC as ICommandTarget).Execute(messageKey, args);
                 }
             }
 

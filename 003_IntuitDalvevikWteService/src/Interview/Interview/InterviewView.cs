@@ -169,16 +169,16 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
         /// <summary>The clipboard and undo commands act on the text box that has the focus.</summary>
         public bool CanExecute(string messageKey, EventArgs args)
         {
-            return FocusedBox() != null && EditCommand(messageKey, null);
+            return FocusedBox(this) != null && EditCommand(messageKey, null);
         }
 
         public bool Execute(string messageKey, EventArgs args)
         {
-            TextBoxBase box = FocusedBox();
+            TextBoxBase box = FocusedBox(this);
             return box != null && EditCommand(messageKey, box);
         }
 
-        private static bool EditCommand(string messageKey, TextBoxBase box)
+        internal static bool EditCommand(string messageKey, TextBoxBase box)
         {
             switch (messageKey)
             {
@@ -190,9 +190,9 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             }
         }
 
-        private TextBoxBase FocusedBox()
+        /// <summary>The text box that has the focus inside the control (also the WPF view's screen).</summary>
+        internal static TextBoxBase FocusedBox(Control control)
         {
-            Control control = this;
             while (control is ContainerControl && ((ContainerControl)control).ActiveControl != null)
             {
                 control = ((ContainerControl)control).ActiveControl;

@@ -1,16 +1,19 @@
+using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms.Integration;
+using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Wte.Service.Interview.Interview.ViewModel;
 
 namespace Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF
 {
     /// <summary>
     /// The WPF interview view: the step's title over its screen (the WinForms screen view, hosted),
-    /// following the InterviewViewModel that is its data context.
+    /// following the InterviewViewModel that is its data context. The Edit commands act on the
+    /// screen's focused box.
     /// </summary>
-    public class InterviewViewUC : UserControl
+    public class InterviewViewUC : UserControl, ICommandTarget
     {
         private readonly TextBlock myTitle = new TextBlock { FontSize = 16, FontWeight = FontWeights.Bold, Margin = new Thickness(8) };
         private readonly WindowsFormsHost myHost = new WindowsFormsHost();
@@ -59,6 +62,17 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF
             {
                 myScreen.ShowScreens(myModel.Screens);
             }
+        }
+
+        public bool CanExecute(string messageKey, EventArgs args)
+        {
+            return myScreen != null && InterviewView.FocusedBox(myScreen) != null && InterviewView.EditCommand(messageKey, null);
+        }
+
+        public bool Execute(string messageKey, EventArgs args)
+        {
+            System.Windows.Forms.TextBoxBase box = myScreen == null ? null : InterviewView.FocusedBox(myScreen);
+            return box != null && InterviewView.EditCommand(messageKey, box);
         }
     }
 }
