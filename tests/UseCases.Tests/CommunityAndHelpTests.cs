@@ -61,6 +61,12 @@ namespace UseCases.Tests
                 community.Open(new PanelWorkspaceProxy(panel));
                 Assert.False(community.IsClosed);
                 WaitFor(() => community.CurrentUrl.Length > 0);
+
+                // Forms mode stops it; back in the interview it starts again in the same panel.
+                community.Stop();
+                Assert.Empty(panel.Controls);
+                community.Start(new PanelWorkspaceProxy(panel));
+                WaitFor(() => panel.Controls.Count == 1 && panel.Controls[0].Visible);
             }
             finally
             {

@@ -298,13 +298,18 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
         public void ResumeInterview(IWorkspace dialogWorkspace)
         {
             myInterviewPresenter.ResumeEasyStep();
+            // Forms mode stopped the live community; the host starts it again as for a new view.
+            CreatedView(this, EventArgs.Empty);
         }
 
         public Panel LiveCommunityPanel
         {
             get
             {
-                // Null until the presenter has raised CreateView, and again after DestroyView.
+                // The side bar beside the shown interview holds the community. Without one, the
+                // legacy view's: null until the presenter has raised CreateView, and after DestroyView.
+                ISideBarHost sideBarHost = Ioc.TryResolve<ISideBarHost>();
+                if (sideBarHost != null) return sideBarHost.LiveCommunityPanel;
                 if (myInterviewView == null) return null;
                 return myInterviewView.LiveCommunityPanel;
             }

@@ -5,18 +5,20 @@ using System.Windows.Controls;
 using System.Windows.Forms.Integration;
 using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Wte.Service.Interview.Interview.ViewModel;
+using Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF.SideBar;
 
 namespace Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF
 {
     /// <summary>
-    /// The WPF interview view: the step's title over its screen (the WinForms screen view, hosted),
-    /// following the InterviewViewModel that is its data context. The Edit commands act on the
-    /// screen's focused box.
+    /// The WPF interview view: the step's title over its screen (the WinForms screen view, hosted)
+    /// with the side bar (bookmarks, live community) beside it, following the InterviewViewModel
+    /// that is its data context. The Edit commands act on the screen's focused box.
     /// </summary>
     public class InterviewViewUC : UserControl, ICommandTarget
     {
         private readonly TextBlock myTitle = new TextBlock { FontSize = 16, FontWeight = FontWeights.Bold, Margin = new Thickness(8) };
         private readonly WindowsFormsHost myHost = new WindowsFormsHost();
+        private readonly SideBarUC mySideBar = new SideBarUC();
         private InterviewViewModel myModel;
         private InterviewScreenView myScreen;
 
@@ -25,7 +27,9 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview.WPF
             myTitle.SetBinding(TextBlock.TextProperty, "Title");
             DockPanel.SetDock(myTitle, Dock.Top);
             DockPanel panel = new DockPanel();
+            DockPanel.SetDock(mySideBar, Dock.Right);
             panel.Children.Add(myTitle);
+            panel.Children.Add(mySideBar);
             panel.Children.Add(myHost);
             Content = panel;
             DataContextChanged += OnDataContextChanged;
