@@ -298,13 +298,18 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
         public void ResumeInterview(IWorkspace dialogWorkspace)
         {
             myInterviewPresenter.ResumeEasyStep();
+            // Forms mode stopped the live community; the host starts it again as for a new view.
+            CreatedView(this, EventArgs.Empty);
         }
 
         public Panel LiveCommunityPanel
         {
             get
             {
-                // Null until the presenter has raised CreateView, and again after DestroyView.
+                // The side bar beside the shown interview holds the community. Without one, the
+                // legacy view's: null until the presenter has raised CreateView, and after DestroyView.
+                ISideBarHost sideBarHost = Ioc.TryResolve<ISideBarHost>();
+                if (sideBarHost != null) return sideBarHost.LiveCommunityPanel;
                 if (myInterviewView == null) return null;
                 return myInterviewView.LiveCommunityPanel;
             }
@@ -613,8 +618,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
         public bool CanExecute(string messageKey, EventArgs args)
         {
             // Focus is looked up within the WPF control's focus scope. A focused WpfFormView
-            // ancestor takes priority. The legacy view answers only when the focus lies inside the
-            // control. Anything else yields false.
+            // ancestor takes priority. The shown interview view answers when the focus lies inside
+            // it (its screen's focused box). Anything else yields false.
             Visual focusedElement = FocusManager.GetFocusedElement(FocusManager.GetFocusScope(myInterviewUC)) as Visual;
             if (focusedElement != null)
             {
@@ -623,9 +628,9 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
                 {
                     return formView.CanExecute(messageKey);
                 }
-                else if (myInterviewView != null && myInterviewUC.IsAncestorOf(focusedElement))
+                else if (myInterviewUC.IsAncestorOf(focusedElement))
                 {
-                    return (myInterviewView as ICommandTarget).CanExecute(messageKey, args);
+                    return (myInterviewUC as ICommandTarget).CanExecute(messageKey, args);
                 }
             }
 
@@ -658,9 +663,9 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
                     formView.Execute(messageKey);
                     return true;
                 }
-                else if (myInterviewView != null && myInterviewUC.IsAncestorOf(focusedElement))
+                else if (myInterviewUC.IsAncestorOf(focusedElement))
                 {
-                    return (myInterviewView as ICommandTarget).Execute(messageKey, args);
+                    return (myInterviewUC as ICommandTarget).Execute(messageKey, args);
                 }
             }
 
