@@ -20,6 +20,9 @@ namespace TaxEngine
         void AppClosed();
         void Progress(string prompt, int current, int total);
         void CalculationsDone();
+        /// <summary>The engine shows a form (a linked copy) or the statement of an itemized field.</summary>
+        void DisplayForm(string formAddress, int fieldIndex, int elementIndex);
+        void DisplayItemization(string formAddress);
     }
 
     /// <summary>Command ids of the engine's command table (MFC's standard ids for the File menu).</summary>

@@ -31,6 +31,8 @@ namespace TaxEngine
         public int Table = -1;
         /// <summary>An itemized field: the "form.field" statement column whose lines it totals.</summary>
         public string Itemize;
+        /// <summary>A link field: the form whose copies a link from it adds and shows.</summary>
+        public string Link;
     }
 
     public sealed class FormTemplate
@@ -133,7 +135,8 @@ namespace TaxEngine
                             Sum = Names(fi.Attribute("sum")),
                             Join = Names(fi.Attribute("join")),
                             Table = (int?)fi.Attribute("table") ?? -1,
-                            Itemize = (string)fi.Attribute("itemize")
+                            Itemize = (string)fi.Attribute("itemize"),
+                            Link = (string)fi.Attribute("link")
                         });
                     }
                     template.Forms.Add(form);

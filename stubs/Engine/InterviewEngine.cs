@@ -242,9 +242,17 @@ namespace TaxEngine
         }
 
         /// <summary>Runs a button's action: Next, Back, Review, TopicList, Topic:name, Valuation,
-        /// AddState:template (adds that state's group to the open return, then goes on).</summary>
+        /// AddState:template (adds that state's group to the open return, then goes on),
+        /// Itemize:form.field (shows the statement of that itemized field).</summary>
         public bool Do(string action)
         {
+            if (action != null && action.StartsWith("Itemize:") && myApp.ActiveReturn != null && myApp.Host != null)
+            {
+                string[] field = action.Substring(8).Split('.');
+                FormCopy statement = myApp.ActiveReturn.Itemize(field[0], myApp.ActiveReturn.FindForm(field[0]).FieldIndex(field[1]));
+                myApp.Host.DisplayItemization(statement.Address);
+                return true;
+            }
             if (action != null && action.StartsWith("AddState:") && myApp.ActiveReturn != null)
             {
                 myApp.ActiveReturn.AddGroup(myApp.Data.FindTemplate(action.Substring(9)));

@@ -1,12 +1,17 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
+using Intuit.Dalvevik.Wte.Kernel;
+using Intuit.Dalvevik.Wte.Service.Interview;
 
 namespace Intuit.Dalvevik.Wte.Service.Forms
 {
     /// <summary>
     /// A form of the return as the list of its fields, each with its value; a table column gives
     /// one box per row. A changed box pushes its value to the form interaction model when it is
-    /// left.
+    /// left. It follows the View menu's zoom requests.
     /// </summary>
     public class FormFieldsView : UserControl
     {
@@ -15,6 +20,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
         private readonly Dictionary<FieldKey, TextBox> myBoxes = new Dictionary<FieldKey, TextBox>();
         private readonly Dictionary<TextBox, string> myValues = new Dictionary<TextBox, string>();
         private readonly ToolTip myTips = new ToolTip();
+        private readonly float myFontSize;
 
         private struct FieldKey
         {
@@ -29,6 +35,9 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
             myFields.AutoSize = true;
             AutoScroll = true;
             Controls.Add(myFields);
+            myFontSize = Font.Size;
+            ZoomLevel = 1;
+            ServiceMediator.EventMediator.Subscribe(Zoom.ZoomRequest, OnZoomRequest);
             if (myModel != null)
             {
                 myModel.FieldValueChanged += OnFieldValueChanged;
@@ -36,6 +45,9 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
         }
 
         public string FormAddress { get; private set; }
+
+        /// <summary>The size of the fields and their text (1 is 100 %).</summary>
+        public double ZoomLevel { get; private set; }
 
         /// <summary>Each box's tool tip shows the field's address (form, field, element).</summary>
         public bool ShowAddressToolTips { get; set; }
@@ -64,7 +76,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
                     name.AutoSize = true;
                     name.Text = field.ElementIndex == 0 ? field.FieldName : field.FieldName + " (" + (field.ElementIndex + 1) + ")";
                     TextBox box = new TextBox();
-                    box.Width = 200;
+                    box.Width = (int)(200 * ZoomLevel);
                     box.Tag = field;
                     box.Validated += OnBoxValidated;
                     if (ShowAddressToolTips)
@@ -117,6 +129,25 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
             }
         }
 
+        /// <summary>In and Out go by a tenth (not below a half), Reset back to 100 %, a specific amount is a percentage.</summary>
+        private void OnZoomRequest(object sender, EventArgs e)
+        {
+            ZoomEventArgs zoom = (ZoomEventArgs)e;
+            double level = 1;
+            switch (zoom.ZoomIndicator)
+            {
+                case ZoomType.In: level = ZoomLevel + 0.1; break;
+                case ZoomType.Out: level = Math.Max(0.5, ZoomLevel - 0.1); break;
+                case ZoomType.Specific: level = double.Parse(zoom.SpecificAmount.TrimEnd('%'), CultureInfo.InvariantCulture) / 100; break;
+            }
+            ZoomLevel = level;
+            Font = new Font(Font.FontFamily, (float)(myFontSize * level));
+            foreach (TextBox box in myBoxes.Values)
+            {
+                box.Width = (int)(200 * level);
+            }
+        }
+
         private void OnBoxValidated(object sender, System.EventArgs e)
         {
             TextBox box = (TextBox)sender;
@@ -133,6 +164,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
             if (disposing)
             {
                 myTips.Dispose();
+                ServiceMediator.EventMediator.Unsubscribe(Zoom.ZoomRequest, OnZoomRequest);
                 if (myModel != null)
                 {
                     myModel.FieldValueChanged -= OnFieldValueChanged;

@@ -73,6 +73,11 @@ namespace Intuit.Dalvevik.Wte.Service.Forms
         /// </summary>
         bool CanSortTable(string formAddress, int tableIndex);
 
+        /// <summary>
+        /// The field's place and what the Forms menu can do with it (its link, its quick zoom).
+        /// </summary>
+        FormsDisplayFieldContext GetFieldContext(string formAddress, int fieldIndex, int elementIndex);
+
         FieldCopyContextAttributes GetEditFieldAttributes(string formAddress, int fieldIndex, int elementIndex);
         /// <summary>
         /// Takes the attributes first and the field triple after, which is the reverse of the order

@@ -505,7 +505,8 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
 
         /// <summary>
         /// Adds the form of the context's template; a return holds one copy of each form, so an
-        /// existing copy is returned as it is.
+        /// existing copy is returned as it is. A copy for a link field (a dynamic link address) is
+        /// shown by the engine.
         /// </summary>
         public CreateContainerCopyContext CreateContainerCopy(CreateContainerCopyContext context)
         {
@@ -520,6 +521,10 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
                 throw Fail(ExceptonCodes.InvalidContainerTemplateId, e.Message, "CreateContainerCopy", e);
             }
             context.Copy = ContainerCopyOf(context.RuntimeId, r, form);
+            if (context.DynamicLinkAddress != null && EngineApp.Current.Host != null)
+            {
+                EngineApp.Current.Host.DisplayForm(form.Address, 0, 0);
+            }
             return context;
         }
 

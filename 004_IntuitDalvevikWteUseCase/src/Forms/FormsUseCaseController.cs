@@ -502,8 +502,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Forms
         }
 
         /// <summary>
-        /// This only creates the linked copy from DynamicLinkFormTemplateAddress. It does not open
-        /// it, and the returned context is discarded.
+        /// This only creates the linked copy from DynamicLinkFormTemplateAddress; the engine then
+        /// asks for it to be shown (TaxForms.DisplayForm), and the returned context is discarded.
         /// </summary>
         private void wpfView_RequestLinkForm(object sender, FormsDisplayEventArgs e)
         {

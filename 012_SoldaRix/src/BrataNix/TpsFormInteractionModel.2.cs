@@ -283,14 +283,49 @@ namespace BrataNix
             return fields[next];
         }
 
+        /// <summary>
+        /// The field's place, the form its link adds and the first value a calculated field comes
+        /// from (its quick zoom).
+        /// </summary>
+        public virtual FormsDisplayFieldContext GetFieldContext(string formAddress, int fieldIndex, int elementIndex)
+        {
+            FormsDisplayFieldContext context = new FormsDisplayFieldContext { FormCopyAddress = formAddress, FieldIndex = fieldIndex, ElementIndex = elementIndex, DisplayName = formAddress };
+            FormTemplate form = Return.FindForm(formAddress);
+            FieldTemplate field = form == null || fieldIndex < 0 || fieldIndex >= form.Fields.Count ? null : form.Fields[fieldIndex];
+            string source = field == null ? null : (field.Sum ?? field.Join ?? new string[0]).FirstOrDefault();
+            if (field != null)
+            {
+                context.FieldId = field.Name;
+                context.DynamicLinkFormTemplateAddress = field.Link;
+            }
+            if (source != null)
+            {
+                string[] at = source.Split('.');
+                context.QuickZoomLink = new FormsDisplayEventArgs { FormTemplateAddress = at[0], FieldIndex = Return.FindForm(at[0]).FieldIndex(at[1]), DisplayName = at[0] };
+            }
+            return context;
+        }
+
+        /// <summary>Guide Me: the interview step that asks for the active field.</summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool CanExecuteGuideMe()
         {
-            return false;
+            return GuideMeStep() != null;
         }
 
         public virtual void ExecuteGuideMe()
         {
+            InterviewDialog step = GuideMeStep();
+            if (step != null)
+            {
+                EngineApp.Current.Interview.JumpTo(step.MapId, step.Id);
+            }
+        }
+
+        private InterviewDialog GuideMeStep()
+        {
+            FormCopy form = myActiveContext == null ? null : Return.GetForm(myActiveContext.FormAddress);
+            return form == null || myActiveContext.FieldIndex >= form.Template.Fields.Count ? null : EngineApp.Current.Interview.FindField(form.Address, form.Template.Fields[myActiveContext.FieldIndex].Name);
         }
 
         private static FieldDescriptor Descriptor(string formAddress, int fieldIndex, int elementIndex)

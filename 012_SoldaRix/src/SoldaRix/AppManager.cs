@@ -229,6 +229,16 @@ namespace SoldaRix
                 Module1.SendRefundMonitorReset(null, 0);
                 Module1.RaiseRefreshFormErrors(null);
             }
+
+            public void DisplayForm(string formAddress, int fieldIndex, int elementIndex)
+            {
+                FormsImpl.Instance().FireDisplayForm(formAddress, fieldIndex, elementIndex);
+            }
+
+            public void DisplayItemization(string formAddress)
+            {
+                FormsImpl.Instance().FireDisplayItemization(formAddress);
+            }
         }
     }
 }

@@ -62,6 +62,26 @@ namespace SoldaRix
             }
         }
 
+        /// <summary>The engine shows a form of the return (a tab named by its address).</summary>
+        public void FireDisplayForm(string formAddress, int fieldIndex, int elementIndex)
+        {
+            EventHandler<FormsDisplayEventArgs> handler = DisplayForm;
+            if (handler != null)
+            {
+                handler(this, new FormsDisplayEventArgs { FormCopyAddress = formAddress, FieldIndex = fieldIndex, ElementIndex = elementIndex, DisplayName = formAddress });
+            }
+        }
+
+        /// <summary>The engine shows the statement of an itemized field.</summary>
+        public void FireDisplayItemization(string formAddress)
+        {
+            EventHandler<ItemizationDisplayEventArgs> handler = DisplayItemization;
+            if (handler != null)
+            {
+                handler(this, new ItemizationDisplayEventArgs { FormAddress = formAddress });
+            }
+        }
+
         /// <summary>
         /// The history worksheet: the name, and per year (elements 1 to 5) the filing status and
         /// the amounts at the history record's field numbers.

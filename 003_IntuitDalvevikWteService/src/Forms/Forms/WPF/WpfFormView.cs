@@ -102,7 +102,8 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
         /// <summary>
         /// The edit commands act on the field that has the focus: clipboard and undo on its box,
         /// table rows on its row of the form's table, supporting details, override and estimate
-        /// on the field.
+        /// on the field. So do the Forms menu's: the next error after it, its quick zoom, its link
+        /// and Guide Me to its interview step.
         /// </summary>
         public bool CanExecute(string messageKey, EventArgs args)
         {
@@ -112,6 +113,7 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
                 return false;
             }
             FieldCopyContextAttributes attributes = myInteractionModel.GetEditFieldAttributes(myFormAddress, field.FieldIndex, field.ElementIndex);
+            FormsDisplayFieldContext context = myInteractionModel.GetFieldContext(myFormAddress, field.FieldIndex, field.ElementIndex);
             switch (messageKey.Replace(Commands, string.Empty))
             {
                 case "EditCopy":
@@ -122,7 +124,13 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
                 case "EditItemize":
                 case "EditOverride":
                 case "EditEstimate":
+                case "FormsNextError":
                     return true;
+                case "FormsQuickZoom": return context.QuickZoomLink != null;
+                case "FormsLink": return !string.IsNullOrEmpty(context.DynamicLinkFormTemplateAddress);
+                case "EasyStepGuideMe":
+                    myInteractionModel.SetActiveContext(myFormAddress, field.FieldIndex, field.ElementIndex);
+                    return myInteractionModel.CanExecuteGuideMe();
                 case "EditInsertTableRow": return myInteractionModel.CanInsertTableRow(myFormAddress, 0, field.ElementIndex);
                 case "EditDeleteTableRow": return myInteractionModel.CanDeleteTableRow(myFormAddress, 0, field.ElementIndex);
                 case "EditSortTable": return myInteractionModel.CanSortTable(myFormAddress, 0);
@@ -141,8 +149,17 @@ namespace Intuit.Dalvevik.Wte.Service.Forms.Forms.WPF
             FieldDescriptor field = myFields.ActiveField;
             System.Windows.Forms.TextBox box = myFields.FieldBox(field.FieldIndex, field.ElementIndex);
             FieldCopyContextAttributes attributes = myInteractionModel.GetEditFieldAttributes(myFormAddress, field.FieldIndex, field.ElementIndex);
+            FormsDisplayFieldContext context = myInteractionModel.GetFieldContext(myFormAddress, field.FieldIndex, field.ElementIndex);
             switch (messageKey.Replace(Commands, string.Empty))
             {
+                case "FormsNextError": Raise(RequestNextFormError, Place()); break;
+                case "FormsQuickZoom": Raise(RequestDisplayForm, context.QuickZoomLink); break;
+                case "FormsLink":
+                    FormsDisplayEventArgs link = Place();
+                    link.DynamicLinkFormTemplateAddress = context.DynamicLinkFormTemplateAddress;
+                    Raise(RequestLinkForm, link);
+                    break;
+                case "EasyStepGuideMe": myInteractionModel.ExecuteGuideMe(); break;
                 case "EditCopy": box.Copy(); break;
                 case "EditCut": box.Cut(); break;
                 case "EditUndo": box.Undo(); break;
