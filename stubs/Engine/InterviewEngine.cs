@@ -44,6 +44,8 @@ namespace TaxEngine
         public string MapId;
         public string Id;
         public string Title;
+        /// <summary>For an import step, the source it imports from (its import attribute); else null.</summary>
+        public string Import;
         public List<InterviewControl> Controls = new List<InterviewControl>();
     }
 
@@ -65,6 +67,7 @@ namespace TaxEngine
         private readonly Dictionary<int, InterviewControl> myControls = new Dictionary<int, InterviewControl>();
         private readonly List<IntPtr> myBlocks = new List<IntPtr>();
         private List<InterviewTopic> myTopics;
+        private List<InterviewTopic> myMaps;
         private int myNextId = 1;
 
         public InterviewEngine(EngineApp app)
@@ -93,16 +96,43 @@ namespace TaxEngine
                     string list = Directory.Exists(ScriptFolder) ? Directory.GetFiles(ScriptFolder, "TP_*.xml").OrderBy(f => f).FirstOrDefault() : null;
                     foreach (XElement t in list == null ? new XElement[0] : XDocument.Load(list).Root.Elements("Topic"))
                     {
-                        InterviewTopic topic = new InterviewTopic { Name = (string)t.Attribute("name"), MapId = Path.GetFileName((string)t.Attribute("EntryPointMapID")) };
-                        foreach (XElement d in XDocument.Load(Path.Combine(ScriptFolder, topic.MapId)).Root.Elements("Dialog"))
-                        {
-                            topic.Dialogs.Add(Dialog(topic.MapId, (string)d.Attribute("id"), (string)d.Attribute("title"), d.Elements()));
-                        }
-                        myTopics.Add(topic);
+                        myTopics.Add(Map((string)t.Attribute("name"), Path.GetFileName((string)t.Attribute("EntryPointMapID"))));
                     }
                 }
                 return myTopics;
             }
+        }
+
+        /// <summary>Every entry point map of the script: the topics', then the ones only a jump reaches (imports, upgrade).</summary>
+        public IList<InterviewTopic> Maps
+        {
+            get
+            {
+                if (myMaps == null)
+                {
+                    myMaps = new List<InterviewTopic>(Topics);
+                    foreach (string file in Directory.Exists(ScriptFolder) ? Directory.GetFiles(ScriptFolder, "EP_*.xml").OrderBy(f => f) : Enumerable.Empty<string>())
+                    {
+                        if (!myMaps.Any(t => t.MapId == Path.GetFileName(file)))
+                        {
+                            myMaps.Add(Map(null, Path.GetFileName(file)));
+                        }
+                    }
+                }
+                return myMaps;
+            }
+        }
+
+        private InterviewTopic Map(string name, string mapId)
+        {
+            InterviewTopic map = new InterviewTopic { Name = name, MapId = mapId };
+            foreach (XElement d in XDocument.Load(Path.Combine(ScriptFolder, mapId)).Root.Elements("Dialog"))
+            {
+                InterviewDialog dialog = Dialog(mapId, (string)d.Attribute("id"), (string)d.Attribute("title"), d.Elements());
+                dialog.Import = (string)d.Attribute("import");
+                map.Dialogs.Add(dialog);
+            }
+            return map;
         }
 
         /// <summary>Shows the dialog the interview was at, or the first one.</summary>
@@ -154,10 +184,10 @@ namespace TaxEngine
             return true;
         }
 
-        /// <summary>Jumps to a dialog of an entry point map (its first one when dialogId is empty).</summary>
+        /// <summary>Jumps to a dialog of an entry point map (its first one when dialogId is empty); the map id may be written with the engine's backslash.</summary>
         public bool JumpTo(string mapId, string dialogId)
         {
-            InterviewTopic topic = Topics.FirstOrDefault(t => string.Equals(t.MapId, Path.GetFileName(mapId ?? ""), StringComparison.OrdinalIgnoreCase));
+            InterviewTopic topic = Maps.FirstOrDefault(t => string.Equals(t.MapId, Path.GetFileName((mapId ?? "").Replace('\\', '/')), StringComparison.OrdinalIgnoreCase));
             InterviewDialog dialog = topic == null ? null : string.IsNullOrEmpty(dialogId) ? topic.Dialogs[0] : topic.Dialogs.FirstOrDefault(d => d.Id == dialogId);
             if (dialog != null)
             {
@@ -213,7 +243,9 @@ namespace TaxEngine
 
         /// <summary>
         /// Writes an answer into the field the control is tied to, adding its form to the return on
-        /// first use; an institution list writes the name of the institution whose id it gets.
+        /// first use; an institution list writes the name of the institution whose id it gets. A
+        /// field written on an import step is recorded as imported from its source: the return's
+        /// property "Import.source" lists such fields as form.field, ';'-separated.
         /// </summary>
         public void SetValue(int id, string value)
         {
@@ -226,6 +258,15 @@ namespace TaxEngine
             XElement institution = c.Item.Elements("Institution").FirstOrDefault(i => (string)i.Attribute("Id") == value);
             r.AddForm(c.Form);
             r.SetValue(c.Form, r.Template.FindForm(c.Form).FieldIndex(c.Field), 0, institution == null ? value : institution.Value);
+            if (Current != null && Current.Import != null && Current.Controls.Contains(c))
+            {
+                string key = "Import." + Current.Import, field = c.Form + "." + c.Field, fields;
+                r.Properties.TryGetValue(key, out fields);
+                if (!(fields ?? string.Empty).Split(';').Contains(field))
+                {
+                    r.Properties[key] = string.IsNullOrEmpty(fields) ? field : fields + ";" + field;
+                }
+            }
             if (Host != null)
             {
                 Host.UpdateValues(c.Form);

@@ -123,6 +123,20 @@ namespace FormsInterview.Tests
         }
 
         [Fact]
+        public void ImportAndUpgradeJumpsLandOnTheirSteps()
+        {
+            // As the File menu's imports and forms mode publish JumpToEasyStep (013 EasyStepConst).
+            InterviewPresenter presenter = new InterviewPresenter();
+            presenter.Interview.Navigated += (s, e) => myTitle = e.Title;
+            presenter.StartEasyStep(EasyStepMode.Normal);
+            Func<string, string, string> jump = (map, step) => { presenter.JumpToEasyStep(map, step); return myTitle; };
+            Assert.Equal(new[] { "Import from your accounting software", "Import your W-2 from your employer's payroll partner", "Import from a data file", "Import from your easy start return" },
+                new[] { "ImportAcctgUpgrade", "ImportPipUpgrade", "ImportIdoUpgrade", "ImportEstimatedUpgrade" }.Select(step => jump(@"easystep\EP_UDI_IMPORT.xml", step)));
+            Assert.Equal("Upgrade to work in forms", jump(@"easystep\EP_UPGRADE_INTERVIEW.xml", "FormsUpgrade"));
+            Assert.Equal("Upgrade to import your easy start return", jump(@"easystep\EP_UPGRADE_INTERVIEW.xml", "ImportEstimatedUpgrade"));
+        }
+
+        [Fact]
         public void WinFormsViewShowsTheStepWithTheInstitutionPickerAndTheChartAsExternalContent()
         {
             InterviewPresenter presenter = new InterviewPresenter();

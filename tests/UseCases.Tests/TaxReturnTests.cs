@@ -4,6 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Intuit.Dalvevik.Wte.Service.Authentication;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
+using Intuit.Dalvevik.Wte.Service.Import;
+using Intuit.Dalvevik.Wte.Service.Interview;
+using Intuit.Dalvevik.Wte.Service.Interview.Interview;
+using Screens = Intuit.Dalvevik.Wte.Service.Interview.Screens.Screens;
 using Intuit.Dalvevik.Wte.Service.Print;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.UseCase;
@@ -192,6 +196,35 @@ namespace UseCases.Tests
                 Control view = chart.Controls.OfType<YearToYearChartView>().Single();
                 Assert.Equal("$5,000 more than last year", view.Controls.OfType<Label>().Single().Text);
             }
+        }
+
+        [Fact]
+        public void RemoveImportedDataListsAndRemovesWhatAnImportStepBroughtIn()
+        {
+            Publish(UseCaseCommands.NewTaxReturn, new NewTaxReturnEventArgs());
+            // File > Import > From Partner lands on its step, where the user types the W-2.
+            InterviewPresenter interview = new InterviewPresenter();
+            Screens screen = null;
+            interview.Interview.CreateInterviewControls += (s, e) => screen = e.InterviewScreens;
+            interview.StartEasyStep(EasyStepMode.Normal);
+            interview.JumpToEasyStep(@"easystep\EP_UDI_IMPORT.xml", "ImportPipUpgrade");
+            int[] boxes = screen.ScreenList[0].Grid.CellList.SelectMany(c => c.ItemsList).OfType<Intuit.Dalvevik.Wte.Service.Interview.Screens.TextBox>().Select(t => t.CoreControlId).ToArray();
+            interview.Interview.TextPushFinalValue(boxes[0], "Acme");
+            interview.Interview.TextPushFinalValue(boxes[1], "61000");
+            Set("Interest", "12");
+
+            string[] listed = null;
+            Program.WhenShown<RemoveImportView>(view =>
+            {
+                CheckedListBox list = view.Controls.OfType<CheckedListBox>().Single();
+                listed = list.Items.Cast<string>().ToArray();
+                list.SetItemChecked(0, true);
+                Program.Click(view.Controls.OfType<Button>().Single(b => b.Text == "Remove"));
+            });
+            myProgram.Controller.ShowRemoveImportDataView();
+            Assert.Equal(new[] { "Payroll partner" }, listed);
+            Assert.Equal("", Get("Wages"));
+            Assert.Equal("12", Get("Interest"));
         }
     }
 }

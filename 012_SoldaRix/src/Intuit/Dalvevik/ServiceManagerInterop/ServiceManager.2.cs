@@ -28,6 +28,7 @@ namespace Intuit.Dalvevik.ServiceManagerInterop
             Ioc.Register(SoldaRix.FilingPrintInterop.Instance());
             Ioc.Register(SoldaRix.Interview.Instance());
             Ioc.Register(SoldaRix.FormsImpl.Instance());
+            Ioc.Register(SoldaRix.ImportInterop.Instance());
             Ioc.Register(new BrataNix.TpsFormInteractionModel());
             if (ManagedFacadeBaseFunctions.myTkePropertyMapProvider == null)
             {
