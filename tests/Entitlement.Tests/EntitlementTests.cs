@@ -110,6 +110,11 @@ namespace Entitlement.Tests
             Assert.True(EntitlementPresenter.InvokePurchaseDialog(new TrialItem()).Entitled);
             Assert.False(myService.IsTrial());
             Assert.Equal(VariantConst.EditionNames.EasyStart, myService.EntitledEdition);
+            // The installed edition is the one prd.ini names; the transfer's upgrade pane asks for this one.
+            string ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "prd.ini");
+            File.WriteAllText(ini, "[Attributes]\r\nYearOverYear=1\r\n");
+            try { Assert.Equal(VariantConst.EditionNames.YearOverYear, myService.EntitledEdition); }
+            finally { File.Delete(ini); }
 
             myService.InitEntitlementService();
             Assert.False(myService.IsTrial());

@@ -8,6 +8,7 @@ using Intuit.Dalvevik.Wte.Service.Import;
 using Intuit.Dalvevik.Wte.Service.Interview;
 using Intuit.Dalvevik.Wte.Service.Interview.Interview;
 using Screens = Intuit.Dalvevik.Wte.Service.Interview.Screens.Screens;
+using ExternalContent = Intuit.Dalvevik.Wte.Service.Interview.Screens.ExternalContent;
 using Intuit.Dalvevik.Wte.Service.Print;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.UseCase;
@@ -196,6 +197,30 @@ namespace UseCases.Tests
                 Control view = chart.Controls.OfType<YearToYearChartView>().Single();
                 Assert.Equal("$5,000 more than last year", view.Controls.OfType<Label>().Single().Text);
             }
+        }
+
+        [Fact]
+        public void TransferStepNamesTheWizardAndItsTransferReachesTheProgram()
+        {
+            string prior = myProgram.PathOf("Roe 2008.py14");
+            SaveReturn("S2008US1040PER", prior, "LastName", "Roe");
+            Publish(UseCaseCommands.NewTaxReturn, new NewTaxReturnEventArgs());
+            InterviewPresenter interview = new InterviewPresenter();
+            Screens screen = null;
+            interview.Interview.CreateInterviewControls += (s, e) => screen = e.InterviewScreens;
+            interview.StartEasyStep(EasyStepMode.Normal);
+            interview.JumpToEasyStep(@"easystep\EP_PERSONAL.xml", "Transfer");
+            ExternalContent wizard = screen.ScreenList[0].Grid.CellList.SelectMany(c => c.ItemsList).OfType<ExternalContent>().Single();
+            Assert.Equal(typeof(TaxReturnUseCaseController).Assembly.GetName().Name, wizard.Assembly);
+            Assert.Equal("Intuit.Dalvevik.Wte.UseCase.TaxReturn.WPF.WpfTransferUserControl", wizard.ControlName);
+
+            // The wizard (WPF: it does not load here) publishes the transfer of the file picked in it.
+            bool transferred = false;
+            myProgram.Controller.TaxReturnTransferred += (s, e) => transferred = true;
+            myProgram.AlertAnswers.Enqueue(DialogResult.Yes);
+            Assert.Equal(true, Publish(UseCaseCommands.TransferTaxReturn, new TransferTaxReturnEventArgs(prior)));
+            Assert.True(transferred);
+            Assert.Equal("Roe", Get("LastName"));
         }
 
         [Fact]

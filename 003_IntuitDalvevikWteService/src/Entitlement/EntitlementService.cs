@@ -167,7 +167,7 @@ namespace Intuit.Dalvevik.Wte.Service.Entitlement
                 }
             }
             VariantConst.EditionNames[] order = { VariantConst.EditionNames.SmallBusiness, VariantConst.EditionNames.HomeAndBusiness,
-                VariantConst.EditionNames.Premier, VariantConst.EditionNames.Deluxe, VariantConst.EditionNames.Basic };
+                VariantConst.EditionNames.Premier, VariantConst.EditionNames.Deluxe, VariantConst.EditionNames.Basic, VariantConst.EditionNames.YearOverYear };
             foreach (VariantConst.EditionNames edition in order)
             {
                 if (flags.Contains(edition.ToString()))

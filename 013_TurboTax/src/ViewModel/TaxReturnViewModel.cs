@@ -63,6 +63,9 @@ namespace TurboTax.ViewModel
             myTaxReturnController = new TaxReturnUseCaseController();
             myTaxReturnController.TaxReturnCreated += TaxReturnCreatedHandler;
             myTaxReturnController.TaxReturnClosed += TaxReturnClosedHandler;
+            // A transferred return is followed as a created one: the interview shows its new data.
+            myTaxReturnController.TaxReturnTransferred += (sender, args) =>
+                TaxReturnCreatedHandler(sender, new TaxReturnCreatedEventArgs(args.TaxReturn, args.DisplayMode, null, TaxReturnMode.Normal));
             myTaxReturnController.TaxReturnSaved += (sender, args) => UpdateRecentFilesList();
             myHomeBaseController = new HomeBaseUseCaseController();
 

@@ -17,8 +17,8 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
     /// Shows an interview screen: each cell of its grid (row, column and span as the engine's
     /// layout gave them) gets WinForms controls for its items. Values are read from the interview
     /// and answers pushed back to it by control id; the institution list is folder 002's picker,
-    /// and external content is the control its assembly and name give, hosted in folder 002's
-    /// external content control.
+    /// and external content is the control its assembly and name give (a WPF one through an
+    /// element host), hosted in folder 002's external content control.
     /// </summary>
     public class InterviewScreenView : UserControl, IEasyStepResults
     {
@@ -239,7 +239,8 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             {
                 if (args.InterviewUserControl == null)
                 {
-                    args.InterviewUserControl = (UserControl)Assembly.Load(args.AssemblyName).CreateInstance(args.ControlName, false);
+                    object control = Assembly.Load(args.AssemblyName).CreateInstance(args.ControlName, false);
+                    args.InterviewUserControl = control == null || control is UserControl ? (UserControl)control : Hosted(control);
                 }
                 EasyStepUserControl step = args.InterviewUserControl as EasyStepUserControl;
                 if (step != null)
@@ -267,6 +268,14 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             ExternalContentControl host = new ExternalContentControl();
             host.SetMangedControl(args.InterviewUserControl);
             return Keep(content.CoreControlId, host);
+        }
+
+        /// <summary>WPF content (e.g. 004's transfer wizard) in a WinForms control, through an element host.</summary>
+        private static UserControl Hosted(object content)
+        {
+            UserControl control = new UserControl();
+            control.Controls.Add(new System.Windows.Forms.Integration.ElementHost { Dock = DockStyle.Fill, Child = (System.Windows.UIElement)content });
+            return control;
         }
 
         /// <summary>

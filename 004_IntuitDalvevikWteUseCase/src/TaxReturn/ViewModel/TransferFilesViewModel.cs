@@ -338,8 +338,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
 
         #region TransferLogicMethods
         /// <summary>
-        /// Credentials come first; if the password dialog is cancelled, nothing is read and no
-        /// progress is shown.
+        /// The controller asks for the password of a protected file; if that dialog is cancelled,
+        /// nothing is read and the pane stays.
         /// </summary>
         private void TransferReturn(string file)
         {
@@ -351,53 +351,50 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
             //    Make sure we forced the user's most recent screen entry!
             System.Windows.Forms.Application.DoEvents();
 
-            AuthenticationCredentialsData authenticationData = new AuthenticationCredentialsData();
-            if (TransferFileCredentials(file, ref authenticationData))
+            try
             {
-                try
+                //show progress bar
+                UseCaseMeditor.EventMediator.Publish(
+                    "Intuit.Dalvevik.Wte.UseCase.UseCaseEvents.Progress",
+                    this,
+                    new ProgressEventArgs("transfer", "Reading your Return..."));
+                // Through the tax return controller, which asks for the file's password, copies it
+                // into the open return and tells the program (TaxReturnTransferred). When it answers
+                // false, the pane stays as it is; the finally block still hides the progress bar.
+                if (true.Equals(UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TransferTaxReturn, this, new TransferTaxReturnEventArgs(file))))
                 {
-                    //show progress bar
-                    UseCaseMeditor.EventMediator.Publish(
-                        "Intuit.Dalvevik.Wte.UseCase.UseCaseEvents.Progress",
-                        this,
-                        new ProgressEventArgs("transfer", "Reading your Return..."));
-                    // When this returns false, the pane stays as it is and no alert is raised; the
-                    // finally block still hides the progress bar.
-                    if (TaxReturnPresenter.TransferReturn(file, authenticationData))
-                    {
-                        // A ProgressEventArgs with no arguments hides the progress bar, so it is
-                        // cleared before the animated progress pane appears.
-                        UseCaseMeditor.EventMediator.Publish(
-                            "Intuit.Dalvevik.Wte.UseCase.UseCaseEvents.Progress",
-                            this,
-                            new ProgressEventArgs());
-                        // The next browse dialog opens from this value.
-                        TaxReturnUseCaseController.DefaultDirectory = file;
-                        this.ShowTransferProgressUserControl();
-                        System.Windows.Forms.Application.DoEvents();
-                    }
-
-                }
-                catch (ServiceOperationException ex)
-                {
-                    // The alert names the file without its extension and carries the service's
-                    // legacy code. Other exception types propagate after the finally block runs.
-                    Logger.Instance().Error(ex);
-                    AlertEventArgs args = new AlertEventArgs(
-                        string.Format(UserPrompts.TransferFailed, Path.GetFileNameWithoutExtension(file)),
-                        System.Windows.Forms.MessageBoxButtons.OK,
-                        System.Windows.Forms.MessageBoxIcon.Hand);
-                    args.LegacyError = ex.LegacyCode;
-                    UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.AlertPrompt", this, args);
-                }
-                finally
-                {
-                    //hide the progress bar
+                    // A ProgressEventArgs with no arguments hides the progress bar, so it is
+                    // cleared before the animated progress pane appears.
                     UseCaseMeditor.EventMediator.Publish(
                         "Intuit.Dalvevik.Wte.UseCase.UseCaseEvents.Progress",
                         this,
                         new ProgressEventArgs());
+                    // The next browse dialog opens from this value.
+                    TaxReturnUseCaseController.DefaultDirectory = file;
+                    this.ShowTransferProgressUserControl();
+                    System.Windows.Forms.Application.DoEvents();
                 }
+
+            }
+            catch (ServiceOperationException ex)
+            {
+                // The alert names the file without its extension and carries the service's
+                // legacy code. Other exception types propagate after the finally block runs.
+                Logger.Instance().Error(ex);
+                AlertEventArgs args = new AlertEventArgs(
+                    string.Format(UserPrompts.TransferFailed, Path.GetFileNameWithoutExtension(file)),
+                    System.Windows.Forms.MessageBoxButtons.OK,
+                    System.Windows.Forms.MessageBoxIcon.Hand);
+                args.LegacyError = ex.LegacyCode;
+                UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.AlertPrompt", this, args);
+            }
+            finally
+            {
+                //hide the progress bar
+                UseCaseMeditor.EventMediator.Publish(
+                    "Intuit.Dalvevik.Wte.UseCase.UseCaseEvents.Progress",
+                    this,
+                    new ProgressEventArgs());
             }
 
         }
