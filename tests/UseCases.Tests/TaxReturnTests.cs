@@ -207,9 +207,13 @@ namespace UseCases.Tests
             Publish(UseCaseCommands.NewTaxReturn, new NewTaxReturnEventArgs());
             InterviewPresenter interview = new InterviewPresenter();
             Screens screen = null;
+            string title = null;
             interview.Interview.CreateInterviewControls += (s, e) => screen = e.InterviewScreens;
+            interview.Interview.Navigated += (s, e) => title = e.Title;
             interview.StartEasyStep(EasyStepMode.Normal);
+            string before = title;
             interview.JumpToEasyStep(@"easystep\EP_PERSONAL.xml", "Transfer");
+            Assert.Equal("Transfer last year's return", title);
             ExternalContent wizard = screen.ScreenList[0].Grid.CellList.SelectMany(c => c.ItemsList).OfType<ExternalContent>().Single();
             Assert.Equal(typeof(TaxReturnUseCaseController).Assembly.GetName().Name, wizard.Assembly);
             Assert.Equal("Intuit.Dalvevik.Wte.UseCase.TaxReturn.WPF.WpfTransferUserControl", wizard.ControlName);
@@ -221,6 +225,9 @@ namespace UseCases.Tests
             Assert.Equal(true, Publish(UseCaseCommands.TransferTaxReturn, new TransferTaxReturnEventArgs(prior)));
             Assert.True(transferred);
             Assert.Equal("Roe", Get("LastName"));
+            // The wizard's Back answers the step with the home page code: the interview goes back.
+            Intuit.Dalvevik.Map.Factory.Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.HomePage);
+            Assert.Equal(before, title);
         }
 
         [Fact]

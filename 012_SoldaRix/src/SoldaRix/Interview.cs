@@ -233,7 +233,8 @@ namespace SoldaRix
         }
 
         /// <summary>
-        /// A hosted control's result: true, done or enter moves on, back goes back.
+        /// A hosted control's result: true, done or enter moves on, back goes back (as does home
+        /// page, the transfer wizard's back).
         /// </summary>
         public void SetUserControlResultCode(int resultCode)
         {
@@ -245,6 +246,7 @@ namespace SoldaRix
                     Engine.Next();
                     break;
                 case EasyStepResultCodeType.Back:
+                case EasyStepResultCodeType.HomePage:
                     Engine.Back();
                     break;
             }

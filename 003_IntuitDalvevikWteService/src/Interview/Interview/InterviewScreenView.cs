@@ -270,10 +270,14 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             return Keep(content.CoreControlId, host);
         }
 
-        /// <summary>WPF content (e.g. 004's transfer wizard) in a WinForms control, through an element host.</summary>
+        /// <summary>
+        /// WPF content (e.g. 004's transfer wizard) in a WinForms control, through an element host;
+        /// the control has the external content control's designed size (490 x 373), as the WPF panes it
+        /// switches between have none of their own.
+        /// </summary>
         private static UserControl Hosted(object content)
         {
-            UserControl control = new UserControl();
+            UserControl control = new UserControl { Size = new System.Drawing.Size(490, 373) };
             control.Controls.Add(new System.Windows.Forms.Integration.ElementHost { Dock = DockStyle.Fill, Child = (System.Windows.UIElement)content });
             return control;
         }
