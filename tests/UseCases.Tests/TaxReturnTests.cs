@@ -4,6 +4,11 @@ using System.Linq;
 using System.Windows.Forms;
 using Intuit.Dalvevik.Wte.Service.Authentication;
 using Intuit.Dalvevik.Wte.Service.Entitlement;
+using Intuit.Dalvevik.Wte.Service.Import;
+using Intuit.Dalvevik.Wte.Service.Interview;
+using Intuit.Dalvevik.Wte.Service.Interview.Interview;
+using Screens = Intuit.Dalvevik.Wte.Service.Interview.Screens.Screens;
+using ExternalContent = Intuit.Dalvevik.Wte.Service.Interview.Screens.ExternalContent;
 using Intuit.Dalvevik.Wte.Service.Print;
 using Intuit.Dalvevik.Wte.Service.TaxDataModel;
 using Intuit.Dalvevik.Wte.UseCase;
@@ -192,6 +197,66 @@ namespace UseCases.Tests
                 Control view = chart.Controls.OfType<YearToYearChartView>().Single();
                 Assert.Equal("$5,000 more than last year", view.Controls.OfType<Label>().Single().Text);
             }
+        }
+
+        [Fact]
+        public void TransferStepNamesTheWizardAndItsTransferReachesTheProgram()
+        {
+            string prior = myProgram.PathOf("Roe 2008.py14");
+            SaveReturn("S2008US1040PER", prior, "LastName", "Roe");
+            Publish(UseCaseCommands.NewTaxReturn, new NewTaxReturnEventArgs());
+            InterviewPresenter interview = new InterviewPresenter();
+            Screens screen = null;
+            string title = null;
+            interview.Interview.CreateInterviewControls += (s, e) => screen = e.InterviewScreens;
+            interview.Interview.Navigated += (s, e) => title = e.Title;
+            interview.StartEasyStep(EasyStepMode.Normal);
+            string before = title;
+            interview.JumpToEasyStep(@"easystep\EP_PERSONAL.xml", "Transfer");
+            Assert.Equal("Transfer last year's return", title);
+            ExternalContent wizard = screen.ScreenList[0].Grid.CellList.SelectMany(c => c.ItemsList).OfType<ExternalContent>().Single();
+            Assert.Equal(typeof(TaxReturnUseCaseController).Assembly.GetName().Name, wizard.Assembly);
+            Assert.Equal("Intuit.Dalvevik.Wte.UseCase.TaxReturn.WPF.WpfTransferUserControl", wizard.ControlName);
+
+            // The wizard (WPF: it does not load here) publishes the transfer of the file picked in it.
+            bool transferred = false;
+            myProgram.Controller.TaxReturnTransferred += (s, e) => transferred = true;
+            myProgram.AlertAnswers.Enqueue(DialogResult.Yes);
+            Assert.Equal(true, Publish(UseCaseCommands.TransferTaxReturn, new TransferTaxReturnEventArgs(prior)));
+            Assert.True(transferred);
+            Assert.Equal("Roe", Get("LastName"));
+            // The wizard's Back answers the step with the home page code: the interview goes back.
+            Intuit.Dalvevik.Map.Factory.Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.HomePage);
+            Assert.Equal(before, title);
+        }
+
+        [Fact]
+        public void RemoveImportedDataListsAndRemovesWhatAnImportStepBroughtIn()
+        {
+            Publish(UseCaseCommands.NewTaxReturn, new NewTaxReturnEventArgs());
+            // File > Import > From Partner lands on its step, where the user types the W-2.
+            InterviewPresenter interview = new InterviewPresenter();
+            Screens screen = null;
+            interview.Interview.CreateInterviewControls += (s, e) => screen = e.InterviewScreens;
+            interview.StartEasyStep(EasyStepMode.Normal);
+            interview.JumpToEasyStep(@"easystep\EP_UDI_IMPORT.xml", "ImportPipUpgrade");
+            int[] boxes = screen.ScreenList[0].Grid.CellList.SelectMany(c => c.ItemsList).OfType<Intuit.Dalvevik.Wte.Service.Interview.Screens.TextBox>().Select(t => t.CoreControlId).ToArray();
+            interview.Interview.TextPushFinalValue(boxes[0], "Acme");
+            interview.Interview.TextPushFinalValue(boxes[1], "61000");
+            Set("Interest", "12");
+
+            string[] listed = null;
+            Program.WhenShown<RemoveImportView>(view =>
+            {
+                CheckedListBox list = view.Controls.OfType<CheckedListBox>().Single();
+                listed = list.Items.Cast<string>().ToArray();
+                list.SetItemChecked(0, true);
+                Program.Click(view.Controls.OfType<Button>().Single(b => b.Text == "Remove"));
+            });
+            myProgram.Controller.ShowRemoveImportDataView();
+            Assert.Equal(new[] { "Payroll partner" }, listed);
+            Assert.Equal("", Get("Wages"));
+            Assert.Equal("12", Get("Interest"));
         }
     }
 }
