@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,15 +19,53 @@ namespace Support.Tests
         public DeliveryTests()
         {
             Environment.SetEnvironmentVariable("ESD_DATA_DIR", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("ESD_PROGRAM_DIR", Path.GetTempPath());
+            Environment.SetEnvironmentVariable("ESD_PROGRAM_DIR", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../013_TurboTax/bin/Debug/net48")));
         }
 
         [Fact]
-        public void ManualUpdateGoesThroughTheUpdateClient()
+        public void ManualUpdateStartsTheUpdaterAndTheUpdateProgram()
         {
-            List<string> shown = CloseFormsWhile(() => eDelivery.Instance.ManualUpdate(null, false));
+            // No update server here: the update program tells that the check failed; the user ends it.
+            string log = Path.Combine(Environment.GetEnvironmentVariable("ESD_DATA_DIR"), "Logs", "Intuit.Jalrato.Esd.WinClient.Application.Update.log");
+            DateTime deadline = DateTime.Now.AddSeconds(60);
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                if (File.Exists(log) && File.ReadAllText(log).Contains("showing ConnectionFailedForm"))
+                {
+                    EndChildren("AlsaRior.exe");
+                }
+                else if (DateTime.Now > deadline)
+                {
+                    Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close());
+                }
+            };
+            timer.Start();
+            using (timer)
+            {
+                eDelivery.Instance.ManualUpdate(null, false);
+            }
             Assert.Contains("Tax Return 2009", eDelivery.Instance.GetInstalledList().VersionList.Select(v => v.ModuleName));
-            Assert.Contains(shown, text => text.Contains("The update service cannot be reached now"));
+            Assert.Contains("Entered UXUpdateWorkflow", File.ReadAllText(log));
+        }
+
+        private static void EndChildren(string program)
+        {
+            string me = Process.GetCurrentProcess().Id.ToString();
+            foreach (string proc in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+            {
+                try
+                {
+                    if (File.ReadAllText(proc + "/stat").Split(' ')[3] == me && File.ReadAllText(proc + "/cmdline").Contains(program))
+                    {
+                        Process.GetProcessById(int.Parse(Path.GetFileName(proc))).Kill();
+                    }
+                }
+                catch (IOException)
+                {
+                    // ended meanwhile
+                }
+            }
         }
 
         [Fact]
