@@ -84,7 +84,7 @@ namespace FormsInterview.Tests
             interview.CreateInterviewControls += (s, e) => myScreen = e.InterviewScreens;
             interview.Navigated += (s, e) => myTitle = e.Title;
             List<EZStepNavigationEventArgs> steps = new List<EZStepNavigationEventArgs>();
-            ServiceMediator.EventMediator.Subscribe(Navigation.NavigationNotification, (s, e) => steps.Add((EZStepNavigationEventArgs)e));
+            ServiceMediator.EventMediator.Subscribe(Navigation.NavigationNotification, (s, e) => steps.AddRange(new[] { e }.OfType<EZStepNavigationEventArgs>()));
             int views = 0;
             presenter.CreateView += (s, e) => views++;
 

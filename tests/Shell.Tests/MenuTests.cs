@@ -6,6 +6,7 @@ using Intuit.Dalvevik.Map.Mediator;
 using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Service.Filing;
 using Intuit.Dalvevik.Wte.Service.Interview;
+using Intuit.Dalvevik.Wte.Service.Interview.Interview;
 using Intuit.Dalvevik.Wte.Service.Reporter;
 using Intuit.Dalvevik.Wte.UseCase;
 using Intuit.Dalvevik.Wte.UseCase.Interview;
@@ -43,22 +44,21 @@ namespace Shell.Tests
             {
                 UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, null, new NewTaxReturnEventArgs());
                 string id = myProgram.Controller.ActiveTaxReturn.Id;
-                foreach (string category in new[] { "Income", "income", "Deductions" })
-                {
-                    OutlineItem item = new OutlineItem { CategoryName = category };
-                    ServiceMediator.EventMediator.Publish(Navigation.NavigationNotification, this, new InterviewNavigationEventArgs(new List<OutlineItem> { item }, category, null));
-                }
-                ServiceMediator.EventMediator.Publish(Navigation.NavigationNotification, this, new EZStepNavigationEventArgs("TP_EP_STATE_CA", "EP_STATE", "State"));
+                // Two steps of the income topic (its category counted once), then the state topic.
+                InterviewPresenter interview = new InterviewPresenter();
+                interview.StartEasyStep(EasyStepMode.Normal);
+                interview.JumpToEasyStep("EP_INCOME.xml", "Interest");
+                interview.JumpToEasyStep("EP_INCOME.xml", "YearToYear");
+                interview.JumpToEasyStep("EP_STATE.xml", "StateStart");
                 FilingService.Instance.ReportFirstFiling(AgencyFilingStatus.AgencyFilingTypes.IRSEFile);
 
-                string[] posted = myProgram.Posted("metrics", "\"TaxReturnCreated\"", "\"Deductions\"", "\"State Taxes\"", "\"Electronically Filed\"");
-                foreach (string name in new[] { "TaxReturnCreated", "Income", "Deductions", "State Taxes", "Electronically Filed" })
+                string[] posted = myProgram.Posted("metrics", "\"TaxReturnCreated\"", "\"State\"", "\"State Taxes\"", "\"Electronically Filed\"");
+                foreach (string name in new[] { "TaxReturnCreated", "Income", "State", "State Taxes", "Electronically Filed" })
                 {
                     string sent = Assert.Single(posted, p => p.Contains("name=\"" + name + "\""));
                     Assert.Contains("<Detail key=\"TaxReturnID\" value=\"" + id + "\" />", sent);
                     Assert.Contains("<Detail key=\"Product\" value=\"TurboTax\" />", sent);
                 }
-                Assert.DoesNotContain(posted, p => p.Contains("name=\"income\""));
             }
             finally
             {

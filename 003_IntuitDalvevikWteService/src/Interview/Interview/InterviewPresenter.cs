@@ -103,8 +103,15 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
             Raise(SwitchToInterview, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Tells where the interview went: the path to the current outline item with the title and
+        /// the community tags, then, for a step, its topic and entry point.
+        /// </summary>
         private void OnNavigated(object sender, NavigationChangeEventArgs e)
         {
+            IOutline outline = Ioc.TryResolve<IOutline>();
+            ServiceMediator.EventMediator.Publish(Navigation.NavigationNotification, this, new InterviewNavigationEventArgs(
+                outline == null ? null : outline.CurrentItemHierarchy, e.Title, e.LiveCommunityTags));
             EZStepChangeEventArgs step = e as EZStepChangeEventArgs;
             if (step != null)
             {
