@@ -509,7 +509,8 @@ namespace TurboTax.ViewModel
         {
             get
             {
-                return UserPrompts.ExitAppMenuText + " " + EntitlementPresenter.EditionTitle;
+                // WPF marks the access key with "_" where the resource has "&".
+                return UserPrompts.ExitAppMenuText.Replace("&", "_") + " " + EntitlementPresenter.EditionTitle;
             }
             set
             {

@@ -174,14 +174,6 @@ namespace TurboTax.ViewModel
             myTaxReturnController.UpdateRecentFilesMenuItem(myRecentFilesMenu, MruMenuVisibility != Visibility.Visible);
         }
 
-        /// <summary>
-        /// The header of Remove State: the state or state-and-city wording of the open return.
-        /// </summary>
-        public string RemoveStateMenuText
-        {
-            get { return myTaxReturnController == null ? string.Empty : myTaxReturnController.RemoveGroupCopyPrompt(); }
-        }
-
         #region Controller events
 
         /// <summary>
@@ -201,7 +193,6 @@ namespace TurboTax.ViewModel
                 new SwitchActiveModeEventArgs(SwitchActiveModeEventArgs.Mode.Interview, args.Mode));
             OnPropertyChanged("HasActiveReturn");
             OnPropertyChanged("ActiveTaxReturn");
-            OnPropertyChanged("RemoveStateMenuText");
             UpdateRecentFilesList();
         }
 
