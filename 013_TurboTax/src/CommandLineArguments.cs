@@ -134,8 +134,8 @@ namespace TurboTax
                     }
                 }
 
-                // The flag is set to false and stored before the open starts. If the open crashes,
-                // the next launch sees the failure and asks the user.
+                // The flag is set to false and stored before the open starts, and true once the open
+                // succeeds. If the open crashes, the next launch sees the failure and asks the user.
                 if (doRecovery == true)
                 {
                     // Invalidate previous recovery attempt
@@ -144,7 +144,12 @@ namespace TurboTax
 
                     UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this, recoveryArgs);
                     OpenTaxReturnEventArgs recoveryOpenTaxReturnArgs = new OpenTaxReturnEventArgs(recoveryProjectContext);
-                    UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, recoveryOpenTaxReturnArgs);
+                    object opened = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, recoveryOpenTaxReturnArgs);
+                    if (opened is bool && (bool)opened)
+                    {
+                        config.SetBoolean(AppConst.RecoverFileSuccessful, true);
+                        Intuit.Dalvevik.Map.ConfigManager.Instance.StoreConfiguration(Intuit.Dalvevik.Wte.Kernel.Config.ConfigConst.WntaPreferences, config);
+                    }
                     // After a recovery the command-line file is not opened, even if one was given.
                     return;
                 }

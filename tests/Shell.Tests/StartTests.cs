@@ -72,14 +72,15 @@ namespace Shell.Tests
             new CommandLineArguments(new string[0]).ProcessCommandLineArguments();
             Assert.Empty(myProgram.Alerts);
             Assert.Equal("Unsaved", FirstName());
-            Assert.False(ConfigManager.GetBoolean(ConfigConst.WntaPreferences, AppConst.RecoverFileSuccessful, true));
+            Assert.True(ConfigManager.GetBoolean(ConfigConst.WntaPreferences, AppConst.RecoverFileSuccessful, false));
 
-            // That recovery was not reported as done: the next one asks, naming the file and the program.
+            // A recovery that ended the program left the flag false: the next one asks, naming the file and the program.
             myProgram.AlertAnswers.Enqueue(DialogResult.No);
             UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.RequestExit, null, EventArgs.Empty);
             string named = SavedReturn("Named", "Cy");
             EngineApp.Current.CloseReturn();
             File.WriteAllText(EngineApp.Current.RecoveryPath, recovery);
+            ConfigManager.SetBoolean(ConfigConst.WntaPreferences, AppConst.RecoverFileSuccessful, false);
             myProgram.Alerts.Clear();
             myProgram.AlertAnswers.Clear();
             myProgram.AlertAnswers.Enqueue(DialogResult.No);
