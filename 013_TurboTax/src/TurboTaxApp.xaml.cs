@@ -102,7 +102,10 @@ namespace TurboTax
                         return;
 
                     case SingleInstance.SingleInstanceStates.RunningAsDifferentUser:
-                        AlertEventArgs args = new AlertEventArgs(UserPrompts.AlreadyRunningDifferenceUser)
+                        // The prompt names the program ({0}), as the recovery prompt does.
+                        string productTitle = ConfigManager.GetStringUsingXPath(ConfigConst.WntaConfiguration,
+                            "Intuit.Dalvevik.Wte.UseCase.Startup.ProductResources", AppConst.ProductTitleXPath, string.Empty);
+                        AlertEventArgs args = new AlertEventArgs(string.Format(UserPrompts.AlreadyRunningDifferenceUser, productTitle))
                         {
                             Caption = UserPrompts.AlreadyRunningCaption,
                             Icon = MessageBoxIcon.Asterisk,
