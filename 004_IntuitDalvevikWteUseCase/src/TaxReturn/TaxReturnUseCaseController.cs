@@ -181,7 +181,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
 
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturn, SaveTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TaxReturnClosing, TaxReturnClosingHandler);
-            // Note the pairing: CloseTaxReturn asks whether closing may go ahead
+            // Note the pairing: TaxReturnClosing asks whether closing may go ahead
             // (TaxReturnClosingHandler), and TaxReturnClosed performs the close
             // (CloseTaxReturnHandler).
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TaxReturnClosed, CloseTaxReturnHandler);

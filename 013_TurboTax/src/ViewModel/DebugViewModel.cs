@@ -329,7 +329,7 @@ namespace TurboTax.ViewModel
         private void ExecuteUpgrade()
         {
             // Moves up one edition from the current entitlement. Any edition not listed, including
-            // the top one, leaves the target at None and shows no dialog.
+            // the top one, leaves the target at Undefined and shows no dialog.
             UpgradeItem upg = new UpgradeItem();
             VariantConst.EditionNames targetUpgrade = VariantConst.EditionNames.Undefined;
             VariantConst.EditionNames initialEdition = EntitlementService.Instance.EntitledEdition;
@@ -357,7 +357,7 @@ namespace TurboTax.ViewModel
             {
                 Logger.Instance().Trace(String.Format("target = {0}; ExecuteUpgrade function; DebugViewModel", targetUpgrade.ToString()));
             }
-            // None means no next edition exists, so the purchase dialog is skipped.
+            // Undefined means no next edition exists, so the purchase dialog is skipped.
             if (targetUpgrade != VariantConst.EditionNames.Undefined)
             {
                 upg.TargetUpgrade = targetUpgrade;
