@@ -44,12 +44,14 @@ namespace Shell.Tests
             {
                 UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, null, new NewTaxReturnEventArgs());
                 string id = myProgram.Controller.ActiveTaxReturn.Id;
-                // Two steps of the income topic (its category counted once), then the state topic.
+                // Two steps of the income topic (its category counted once), then two of the state
+                // topic (its topic counted once).
                 InterviewPresenter interview = new InterviewPresenter();
                 interview.StartEasyStep(EasyStepMode.Normal);
                 interview.JumpToEasyStep("EP_INCOME.xml", "Interest");
                 interview.JumpToEasyStep("EP_INCOME.xml", "YearToYear");
                 interview.JumpToEasyStep("EP_STATE.xml", "StateStart");
+                interview.JumpToEasyStep("EP_STATE.xml", "StateTransfer");
                 FilingService.Instance.ReportFirstFiling(AgencyFilingStatus.AgencyFilingTypes.IRSEFile);
 
                 string[] posted = myProgram.Posted("metrics", "\"TaxReturnCreated\"", "\"State\"", "\"State Taxes\"", "\"Electronically Filed\"");

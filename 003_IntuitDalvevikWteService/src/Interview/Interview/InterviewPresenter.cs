@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Wte.Kernel;
 using Intuit.Dalvevik.Wte.Service.Help;
@@ -14,6 +16,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
     public class InterviewPresenter
     {
         private IInterview myInterview;
+        private string myPlace;
 
         public event EventHandler<EventArgs> CreateView;
         public event EventHandler<EventArgs> DestroyView;
@@ -104,14 +107,20 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Interview
         }
 
         /// <summary>
-        /// Tells where the interview went: the path to the current outline item with the title and
-        /// the community tags, then, for a step, its topic and entry point.
+        /// Tells where the interview went: when it entered another topic of the outline (as the
+        /// outline tree tells it), the path to the current item with the title and the community
+        /// tags; then, for a step, its topic and entry point.
         /// </summary>
         private void OnNavigated(object sender, NavigationChangeEventArgs e)
         {
             IOutline outline = Ioc.TryResolve<IOutline>();
-            ServiceMediator.EventMediator.Publish(Navigation.NavigationNotification, this, new InterviewNavigationEventArgs(
-                outline == null ? null : outline.CurrentItemHierarchy, e.Title, e.LiveCommunityTags));
+            ICollection<OutlineItem> path = outline == null ? null : outline.CurrentItemHierarchy;
+            string place = path == null ? null : path.Select(i => i.Identifier).FirstOrDefault();
+            if (place != myPlace)
+            {
+                myPlace = place;
+                ServiceMediator.EventMediator.Publish(Navigation.NavigationNotification, this, new InterviewNavigationEventArgs(path, e.Title, e.LiveCommunityTags));
+            }
             EZStepChangeEventArgs step = e as EZStepChangeEventArgs;
             if (step != null)
             {
