@@ -328,17 +328,17 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
       private bool CompareMembers(EZStepBookmarkElement right)
       {
         bool passed = true;
-        if (!this.EntryPointMapId.Equals(right.EntryPointMapId))
+        if (!string.Equals(this.EntryPointMapId, right.EntryPointMapId))
         {
           return false;
         }
 
-        if (!this.EntryPointId.Equals(right.EntryPointId))
+        if (!string.Equals(this.EntryPointId, right.EntryPointId))
         {
           return false;
         }
 
-        if (!this.FormSetId.Equals(right.FormSetId))
+        if (!string.Equals(this.FormSetId, right.FormSetId))
         {
           return false;
         }
@@ -487,7 +487,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
       private bool CompareMembers(FormFieldElement right)
       {
         bool passed = true;
-        if (!this.Identifier.Equals(right.Identifier))
+        if (!string.Equals(this.Identifier, right.Identifier))
         {
           return false;
         }
@@ -796,7 +796,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
       {
         bool passed = true;
 
-        if (!this.TopicId.Equals(right.TopicId))
+        if (!string.Equals(this.TopicId, right.TopicId))
         {
           return false;
         }
@@ -806,7 +806,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview
           return false;
         }
 
-        if (!this.FormSetId.Equals(right.FormSetId))
+        if (!string.Equals(this.FormSetId, right.FormSetId))
         {
           return false;
         }
