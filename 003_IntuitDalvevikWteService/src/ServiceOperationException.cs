@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Text;
 
 
@@ -95,6 +96,30 @@ namespace Intuit.Dalvevik.Wte.Service
             Exception innerException)
             : base(message, innerException)
         {
+        }
+
+        protected ServiceOperationException(
+            SerializationInfo info,
+            StreamingContext context)
+            : base(info, context)
+        {
+            myServiceName = info.GetString("ServiceName");
+            myServiceImplementationTypeName = info.GetString("ServiceImplementation");
+            myServiceMethod = info.GetString("ServiceOperation");
+            myCode = info.GetInt32("Code");
+            myLegacyCode = info.GetInt32("LegacyCode");
+        }
+
+        public override void GetObjectData(
+            SerializationInfo info,
+            StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ServiceName", myServiceName);
+            info.AddValue("ServiceImplementation", myServiceImplementationTypeName);
+            info.AddValue("ServiceOperation", myServiceMethod);
+            info.AddValue("Code", myCode);
+            info.AddValue("LegacyCode", myLegacyCode);
         }
 
         public string ServiceName

@@ -29,6 +29,12 @@ namespace Intuit.Dalvevik.Wte.Service.Authentication
             : base(message, innerException) { }
 
         /// <summary>
+        /// Constructor used when the exception is deserialized
+        /// </summary>
+        protected AuthenticationServiceOperationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
+
+        /// <summary>
         /// Build an exception of this type.
         /// </summary>
         /// <param name="code">Error code</param>
