@@ -23,8 +23,7 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
     }
 
     /// <summary>
-    /// Static, so it holds only the last source passed to StartListening; with more than one
-    /// service, events are delivered as coming from that last one.
+    /// Static, so it holds only the last source passed to StartListening.
     /// </summary>
     static ITaxDataModelService myService;
     /// <summary>
@@ -35,7 +34,7 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
     {
       ITaxDataModelService service = (ITaxDataModelService)source;
 
-      // Must be set before subscribing, because the handler below reads it when delivering events.
+      // Records the most recent source.
       myService = service;
 
       // WeakEventManager calls this once per source when its first listener is added.
@@ -44,9 +43,9 @@ namespace Intuit.Dalvevik.Wte.Service.TaxDataModel
 
     private void service_CalcsCompleteOnContainer(object sender, ContainerCopyEventArgs e)
     {
-      // Delivers with the stored service as sender rather than the event sender, so listeners
-      // registered against that service are found.
-      DeliverEvent(myService, e);
+      // Delivers with the service that raised the event as sender, so listeners registered
+      // against that service are found.
+      DeliverEvent(sender, e);
     }
 
     /// <summary>
