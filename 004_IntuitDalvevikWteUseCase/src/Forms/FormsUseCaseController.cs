@@ -182,6 +182,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Forms
             // The service is looked up through the mediator rather than taken from
             // myTaxDataModelService. The same lookup in StopOpenForms must return the same
             // instance for the handler to detach.
+            taxService.CalcsComplete -= taxService_CalcsComplete;
             taxService.CalcsComplete += taxService_CalcsComplete;
         }
 
