@@ -56,6 +56,10 @@ namespace Intuit.Dalvevik.Wte.UseCase.Help
             {
                 this.HelpService = new HelpService();
             }
+            this.HelpService.CreateHelpPopup -= new EventHandler(HelpService_CreateHelpPopup);
+            this.HelpService.CloseHelpPopup -= new EventHandler(HelpService_CloseHelpPopup);
+            this.HelpService.CreateHelpDialog -= new EventHandler(HelpService_CreateHelpDialog);
+            this.HelpService.ShowFeedbackDialog -= new EventHandler<FeedbackEventArgs>(HelpService_ShowFeedbackDialog);
             this.HelpService.CreateHelpPopup += new EventHandler(HelpService_CreateHelpPopup);
             this.HelpService.CloseHelpPopup += new EventHandler(HelpService_CloseHelpPopup);
             this.HelpService.CreateHelpDialog += new EventHandler(HelpService_CreateHelpDialog);
