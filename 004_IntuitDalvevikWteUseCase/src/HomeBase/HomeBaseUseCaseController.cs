@@ -249,15 +249,15 @@ namespace Intuit.Dalvevik.Wte.UseCase.HomeBase
         {
             get
             {
-                // Requires Start to have run, because Stop sets myHomeBaseUC to null. If
+                // Before Start or after Stop myHomeBaseUC is null. In that case, or if
                 // DataContext is not a HomeBaseViewModel, reads return null and writes are
                 // dropped.
-                HomeBaseViewModel _vm = this.myHomeBaseUC.DataContext as HomeBaseViewModel;
+                HomeBaseViewModel _vm = (this.myHomeBaseUC != null) ? this.myHomeBaseUC.DataContext as HomeBaseViewModel : null;
                 return (_vm != null) ? _vm.ViewContent : null;
             }
             set
             {
-                HomeBaseViewModel _vm = this.myHomeBaseUC.DataContext as HomeBaseViewModel;
+                HomeBaseViewModel _vm = (this.myHomeBaseUC != null) ? this.myHomeBaseUC.DataContext as HomeBaseViewModel : null;
                 if (_vm != null)
                 {
                     _vm.ViewContent = value;
