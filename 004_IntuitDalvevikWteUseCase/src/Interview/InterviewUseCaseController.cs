@@ -42,7 +42,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
         private InterviewAssets myInterviewAssets;
         private bool mySwitchToSplitMode;
         private bool mySplitViewEnabled;
-        private bool myEnableSearch;
+        private bool myEnableSearch = true;
         private IWorkspace myDialogWorkspace;        
         private InterviewView myInterviewView;
         private InterviewPresenter myInterviewPresenter;
@@ -392,7 +392,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
             }
             // Set after the view exists, so the setter pushes the value into both the view and the
             // presenter.
-            EnableSearch = true;
+            EnableSearch = myEnableSearch;
 
             // Set the initial size first so the browser constructor knows its actual expended size.
             // This will solve the scroll bar problem
@@ -464,7 +464,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.Interview
                 myDialogWorkspace = null;
             }
 
-            if (myInterviewView!= null)
+            if (myInterviewPresenter != null)
             {
                 myInterviewPresenter.CreateView -= myInterviewPresenter_CreateView;
                 myInterviewPresenter.DestroyView -= myInterviewPresenter_DestroyView;
