@@ -62,7 +62,9 @@ namespace UseCases.Tests
                 Assert.False(community.IsClosed);
                 WaitFor(() => community.CurrentUrl.Length > 0);
 
-                // Forms mode stops it; back in the interview it starts again in the same panel.
+                // Forms mode stops it; back in the interview it starts again in the same panel,
+                // shown minimized when it was minimized.
+                community.Minimize();
                 community.Stop();
                 Assert.Empty(panel.Controls);
                 community.Start(new PanelWorkspaceProxy(panel));

@@ -159,9 +159,14 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
         void myPresenter_InitialPulseChecked(object sender, ConnectivityChangedEventArgs e)
         {
             
-            // The result is ignored if the state left ACTIVE while the check ran. Offline switches
-            // to silent monitoring, which keeps the view hidden.
-            if (myState == ControlState.ACTIVE)
+            // The result is ignored if the state left ACTIVE or MINIMIZED while the check ran.
+            // Offline switches to silent monitoring, which keeps the view hidden; a remembered
+            // minimization is reapplied by Resume once connectivity returns.
+            if (myState == ControlState.MINIMIZED && !e.Connected)
+            {
+                myState = ControlState.ACTIVE;
+            }
+            if (myState == ControlState.ACTIVE || myState == ControlState.MINIMIZED)
             {
                 if (e.Connected)
                 {
@@ -503,9 +508,11 @@ namespace Intuit.Dalvevik.Wte.UseCase.LiveCommunity
             if (variantId != VariantConst.EditionNames.Undefined)
             { 
                 // Wait on the Live Community until after upgrade
+                IWorkspace workspace = myWorkspace;
+                Stop();
                 myState = ControlState.STOPPED;
                 // Initialize the Live Community
-                this.Start(myWorkspace);
+                this.Start(workspace);
                 // Update the product reference to the new edition
                 this.myPresenter.Parameters.ProductVariantID = variantId;
             }
