@@ -980,10 +980,14 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             try
             {
                 // Configure the context for saving the project.
-                PersistTaxReturnProjectContext persistentContext = new PersistTaxReturnProjectContext(this.ActiveTaxReturn, fileName);
+                PersistTaxReturnProjectContext persistentContext = new PersistTaxReturnProjectContext(activeReturn, fileName);
                 // make sure persistencename is set
-                this.ActiveTaxReturn = this.myTaxService.PersistTaxReturnProject(persistentContext);                
-                this.TaxReturnSavedEvent(this, new TaxReturnSavedEventArgs(this.ActiveTaxReturn));
+                TaxReturnProject savedReturn = this.myTaxService.PersistTaxReturnProject(persistentContext);
+                if (object.ReferenceEquals(activeReturn, this.ActiveTaxReturn))
+                {
+                    this.ActiveTaxReturn = savedReturn;
+                }
+                this.TaxReturnSavedEvent(this, new TaxReturnSavedEventArgs(savedReturn));
                 
                 // reset the base for all file dialogs to be the last place the user saved a file 
                 DefaultDirectory = persistentContext.PersistenceName;
@@ -1419,7 +1423,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                         saveDialog.InitialDirectory = DefaultDirectory;
                         // Example: "C:\Returns\Doe J.tax" becomes "C:\Returns\Paperwork For Doe
                         // J.tax.pdf", and a bare "Doe J" becomes "Paperwork For Doe J.pdf".
-                        saveDialog.FileName = fileName.Replace(shortFileName, "Paperwork For " + shortFileName + ".pdf");
+                        saveDialog.FileName = string.IsNullOrEmpty(shortFileName) ? string.Empty : fileName.Replace(shortFileName, "Paperwork For " + shortFileName + ".pdf");
                         saveDialog.Filter = UserPrompts.SavePDFDialogFilter;
                         CommonDialogPromptProxy dialogProxy = new CommonDialogPromptProxy(saveDialog);
 
