@@ -411,7 +411,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
         }
 
         /// <summary>
-        /// Returns false only when the password dialog is cancelled. A FileNotFoundException is
+        /// Returns false only when the password dialog is cancelled or gives no result. A FileNotFoundException is
         /// logged and the method still returns true. Any other authentication result continues with
         /// the credentials passed in.
         /// </summary>
@@ -429,7 +429,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn.ViewModel
                     PromptForCredentialsView promptView = new PromptForCredentialsView(presenter);
                     IDialogPrompt dialogPrompt = new FormDialogPromptProxy(promptView);
                     object response = UseCaseMeditor.CommandMediator.Publish("Intuit.Dalvevik.Wte.UseCase.Commands.DialogPrompt", dialogPrompt, new EventArgs());
-                    if (DialogResult.Cancel == (DialogResult)response)
+                    if (response == null || DialogResult.Cancel == (DialogResult)response)
                     {
                         okToContinue = false;
                     }
