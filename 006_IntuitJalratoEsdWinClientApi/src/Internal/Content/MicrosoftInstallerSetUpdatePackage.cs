@@ -30,13 +30,18 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
       }
 
 		/// <summary>
-		/// Only the first product that applies gets installed. If none applies, products[0] throws.
+		/// Only the first product that applies gets installed. If none applies, nothing is installed.
 		/// </summary>
 		public override void Install(bool userSolicited, IWin32Window ownerWindow, out bool userCanceled)
       {
          userCanceled = false;
 
          List<MsiInfo> products = GetProductsToInstall();
+         if(products.Count == 0)
+         {
+            mLog.Debug("No MSI product to install");
+            return;
+         }
 
          var msiInstallProvider = new MsiInstallProvider(GetFilesSubDirectory());
          msiInstallProvider.Product = products[0];
