@@ -1194,7 +1194,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                     // checking the application id in this case
                     + "   AND al.DeliveryTargetDomain = " 
                         + SqlFormatter.FormatString(deliveryTarget.Domain)
-                    + "   AND al.DeliveryTargetParentName IS NULL"
+                    + "   AND al.DeliveryTargetParentName" + (deliveryTarget.ParentName != null
+                                          ? " = " + SqlFormatter.FormatString(deliveryTarget.ParentName)
+                                          : " IS NULL")
                     + "   AND al.DeliveryTargetName = " + SqlFormatter.FormatString(deliveryTarget.Name)
                     + "   AND al.DeliveryTargetVersion = " + SqlFormatter.FormatString(deliveryTarget.Version);
 
@@ -2254,7 +2256,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                 {
                     return "S-1-22-1-" + WindowsIdentity.GetCurrent().Token;
                 }
-                return WindowsIdentity.GetCurrent().Owner.ToString();
+                return WindowsIdentity.GetCurrent().User.ToString();
             }
             else
             {
