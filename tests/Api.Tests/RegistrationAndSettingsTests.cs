@@ -66,6 +66,14 @@ public class RegistrationAndSettingsTests
         Assert.Throws<ApplicationNotRegisteredException>(() => ConfigurationManager.GetSettings("NoSuchApp"));
         RegistrationManager.Unregister(appId, "Help");
         Assert.Throws<ComponentNotRegisteredException>(() => ConfigurationManager.GetSettings(appId, "Help"));
+
+        // A component registered again after its removal can be removed again.
+        ApplicationDescriptor app = ApplicationDescriptor.FromDatabase(appId);
+        app.Components.Add(new ComponentDescriptor("Help", "TEST", "Help", null, "1.0"));
+        RegistrationManager.Register(app);
+        ConfigurationManager.GetSettings(appId, "Help").AutoUpdateSetting = AutomaticUpdateSetting.AutoCheck;
+        RegistrationManager.Unregister(appId, "Help");
+        Assert.Throws<ComponentNotRegisteredException>(() => ConfigurationManager.GetSettings(appId, "Help"));
     }
 
     [Fact]

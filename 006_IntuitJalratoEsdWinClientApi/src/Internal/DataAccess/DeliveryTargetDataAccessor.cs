@@ -338,7 +338,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                sqlStatement +=
                   "UPDATE DeliveryTarget " +
                     " SET Unregistered = 1 " +
-                    " WHERE Id = (SELECT DeliveryTargetId FROM Component " +
+                    " WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component " +
                       "   WHERE ApplicationId = " + SqlFormatter.FormatString(applicationId) + 
                       "    AND ComponentId = " + SqlFormatter.FormatString(oldComponent.GetComponentId()) + ");";
             }
@@ -384,7 +384,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                      " Name = " + SqlFormatter.FormatString(newComponent.Name) + ", " +
                      " DisplayName = " + SqlFormatter.FormatString(newComponent.DisplayName) + ", " +
                      " Version = " + SqlFormatter.FormatString(newComponent.Version) + " " + 
-                     " WHERE Id = (SELECT DeliveryTargetId FROM Component " + 
+                     " WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component " + 
                      "   WHERE ApplicationId = " + SqlFormatter.FormatString(applicationId) + 
                      "    AND ComponentId = " + SqlFormatter.FormatString(newComponent.GetComponentId()) + ");";
                   sqlStatement +=
@@ -497,7 +497,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
          String sqlStatement = "" +
             "UPDATE DeliveryTarget " +
             "SET Unregistered = 1 " +
-            " WHERE Id = (SELECT DeliveryTargetId FROM Component " +
+            " WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component " +
             "   WHERE ApplicationId = " + SqlFormatter.FormatString(applicationId) + 
             "    AND ComponentId = " + SqlFormatter.FormatString(componentId) +
             ");";
@@ -827,7 +827,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
          String sqlStatement = "" +
             "UPDATE DeliveryTarget " +
             " SET " + phaseColumn + " = " + SqlFormatter.FormatBoolean(supported) +
-            "  WHERE Unregistered = 0 AND Id = (SELECT DeliveryTargetId FROM Component " +
+            "  WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component " +
             "   WHERE ComponentId = " + SqlFormatter.FormatString(componentId) +
             "    AND ApplicationId = " + SqlFormatter.FormatString(applicationId) + ");";
 
@@ -864,7 +864,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
          // is used.
          String sqlStatement = "" +
             "SELECT LastServerCheck, Id FROM DeliveryTarget " +
-            " WHERE Unregistered = 0 AND Id = (SELECT DeliveryTargetId FROM Component " +
+            " WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component " +
             "   WHERE ComponentId = " + SqlFormatter.FormatString(componentId) +
             "    AND ApplicationId = " + SqlFormatter.FormatString(applicationId) + ");";
 
@@ -918,7 +918,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
          String sqlStatement = ""
             + "UPDATE DeliveryTarget "
             + " SET LastServerCheck = " + SqlFormatter.FormatDateTime(lastServerCheck)
-            + "  WHERE Unregistered = 0 AND Id = (SELECT DeliveryTargetId FROM Component "
+            + "  WHERE Unregistered = 0 AND Id IN (SELECT DeliveryTargetId FROM Component "
             + "   WHERE ComponentId = " + SqlFormatter.FormatString(componentId)
             + "    AND ApplicationId = " + SqlFormatter.FormatString(applicationId) + ");";
 
@@ -1582,7 +1582,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
          }
 
          List<AutomaticUpdateSetting> settings = new List<AutomaticUpdateSetting>();
-         String[] stringArray = s.Split(new Char[] {','});
+         String[] stringArray = s.Split(new Char[] {','}, StringSplitOptions.RemoveEmptyEntries);
          for (Int32 i = 0; i < stringArray.Length; i++)
          {
             AutomaticUpdateSetting setting = (AutomaticUpdateSetting)Enum.Parse(typeof(AutomaticUpdateSetting), stringArray[i], true);
