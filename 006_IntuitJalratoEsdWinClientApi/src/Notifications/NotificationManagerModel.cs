@@ -280,10 +280,21 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Notifications
                 try
                 {
                     mLog.Method(MethodBase.GetCurrentMethod());
-                    // When no component list was given, mComponentIds is null, and the
-                    // ReadOnlyCollection constructor then throws ArgumentNullException, which is
-                    // surfaced as GeneralException.
-                    ReadOnlyCollection<string> readOnlyComponents = new ReadOnlyCollection<string>(this.mComponentIds);
+                    // When no component list was given, mComponentIds is null, and the enabled
+                    // components of the application are returned instead.
+                    List<string> componentIds = this.mComponentIds;
+                    if (componentIds == null)
+                    {
+                        componentIds = new List<string>();
+                        foreach (ComponentDescriptor component in ApplicationDescriptor.FromDatabase(this.mApplicationId).Components)
+                        {
+                            if (component.GetEnabled())
+                            {
+                                componentIds.Add(component.GetComponentId());
+                            }
+                        }
+                    }
+                    ReadOnlyCollection<string> readOnlyComponents = new ReadOnlyCollection<string>(componentIds);
                     return readOnlyComponents;
                 }
                 catch (Exception ex)
