@@ -386,9 +386,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
             try
             {
                 mLog.Method(MethodBase.GetCurrentMethod());
-                // The diagnostics settings are not carried over, and the same settings object is
-                // shared rather than deep-copied.
-                ReporterSettingsDescriptor copy = new ReporterSettingsDescriptor(mProblemReporterSettings, mProductName, mVersion);
+                // The same settings objects are shared rather than deep-copied.
+                ReporterSettingsDescriptor copy = new ReporterSettingsDescriptor(mProblemReporterSettings, mDiagnosticsReporterSettings, mProductName, mVersion);
                 return copy;
             }
             catch(Exception ex)
