@@ -33,6 +33,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected InvisibleForm mCallingThreadBlockerForm;
         private bool mCallingThreadBlocked;
+        private bool mCallingThreadBlockerFormLoaded;
         private UXDialogData mDialogData;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -174,6 +175,13 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             {
                 try
                 {
+                    lock (this)
+                    {
+                        mCallingThreadBlocked = true;
+                        mCallingThreadBlockerFormLoaded = false;
+                        mCallingThreadBlockerForm = new InvisibleForm();
+                        mCallingThreadBlockerForm.Load += new EventHandler(OnCallingThreadBlockerFormLoad);
+                    }
                     cProcess = new Process();
                     cProcess.EnableRaisingEvents = true;
                     cProcess.Exited += new EventHandler(OnDialogClosed);
@@ -182,6 +190,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
                 }
                 catch (Win32Exception myWin32Exception)
                 {
+                    lock (this)
+                    {
+                        mCallingThreadBlocked = false;
+                    }
                     if (myWin32Exception.NativeErrorCode == 1223)
                     {
                         // ERROR_CANCELLED: the user clicked no on the UAC dialog as seen this MSDN page:
@@ -196,8 +208,6 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
                 // Notice, we can ONLY block AFTER OUR SPAWNED PROCESS HAS STARTED OR WE ENTER AN INFINITE LOOP FOR ERROR RECOVERY -YUCK!
                 // Specifically, we can't throw while we're blocked or the InvisibleForm will spin forever as it gets notifications from
                 // windows OS to close..
-                mCallingThreadBlocked = true;
-                mCallingThreadBlockerForm = new InvisibleForm();
                 mCallingThreadBlockerForm.Text = DialogData.DisplayName + " - Updater";
                 return (DialogData.OwnerHandle != IntPtr.Zero)
                     ? mCallingThreadBlockerForm.ShowDialog(new Win32Window(DialogData.OwnerHandle))
@@ -247,6 +257,12 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
                     }
 
                     mCallingThreadBlocked = false;
+
+                    // If the form has not loaded yet, it closes itself when it loads.
+                    if (!mCallingThreadBlockerFormLoaded)
+                    {
+                        return;
+                    }
                 }
 
                 if (mCallingThreadBlockerForm.InvokeRequired)
@@ -266,6 +282,19 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
                 // re-throw (no reason to continue)
                 throw;
             }
+        }
+
+        private void OnCallingThreadBlockerFormLoad(System.Object sender, EventArgs e)
+        {
+            lock (this)
+            {
+                mCallingThreadBlockerFormLoaded = true;
+                if (mCallingThreadBlocked)
+                {
+                    return;
+                }
+            }
+            mCallingThreadBlockerForm.Close();
         }
 
         // I foresee concurrency issues with a static variable with the possibility of feature requests to allow multiple
