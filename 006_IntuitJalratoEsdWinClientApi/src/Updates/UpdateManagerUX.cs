@@ -31,22 +31,28 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
             InternetSecurityManager ism = new InternetSecurityManager();
             // The trusted list is changed only when Internet Explorer Enhanced Security is turned
             // on. Otherwise this returns and the browser configuration is left as it is.
-            if (!ism.IsInternetExplorerEnhancedSecurityEnabled())
+            try
             {
-                return;
+                if (!ism.IsInternetExplorerEnhancedSecurityEnabled())
+                {
+                    return;
+                }
+
+                // trust the executables
+                List<string> executables = new List<string>();
+                // Both the host process executable and the updater executable are added, since both of
+                // them reach out to the update service.
+                executables.Add(Process.GetCurrentProcess().ProcessName + ".exe");
+                executables.Add("AlsaRior.exe");
+
+                // This runs once per application domain, the first time the type is used. An exception
+                // thrown here is logged and not rethrown, so the type stays usable.
+                ism.AddExecutablesToInternetExplorerTrustedList(executables.ToArray());
             }
-
-            // trust the executables
-            List<string> executables = new List<string>();
-            // Both the host process executable and the updater executable are added, since both of
-            // them reach out to the update service.
-            executables.Add(Process.GetCurrentProcess().ProcessName + ".exe");
-            executables.Add("AlsaRior.exe");
-
-            // This runs once per application domain, the first time the type is used. An exception
-            // thrown here surfaces as a TypeInitializationException on every later use of the
-            // type.
-            ism.AddExecutablesToInternetExplorerTrustedList(executables.ToArray());
+            catch(Exception ex)
+            {
+                mLog.Error(ex);
+            }
         }
 
         /// <summary>
