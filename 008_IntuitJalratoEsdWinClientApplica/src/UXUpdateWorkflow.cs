@@ -905,6 +905,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 				{
 					// The cancel button was likely clicked.
 					ExitThread();
+					return;
 				}
 			}
 
