@@ -33,9 +33,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.AlsaRioConfig
             {
                 String fullName = FusionComApiInterop.GetAssemblyFullName(nextNativeAssemblyName);
                 AssemblyName nextAssemblyName = new AssemblyName(fullName);
-                // Add throws on a duplicate key, so two entries with the same Version, for example
-                // different processor architectures, abort the whole search.
-                versions2Assemblies.Add(nextAssemblyName.Version, nextAssemblyName);
+                // Entries sharing a Version, for example different processor architectures,
+                // keep only the first one found.
+                if (!versions2Assemblies.ContainsKey(nextAssemblyName.Version))
+                    versions2Assemblies.Add(nextAssemblyName.Version, nextAssemblyName);
             }
 
             return versions2Assemblies;
