@@ -115,9 +115,12 @@ namespace Engine.Tests
                 using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
                 red.Save(file);
             }
+            // The second control already has the image's size, so loading it raises no resize.
+            foreach (Size? startSize in new Size?[] { null, new Size(20, 10) })
             using (Form form = new Form())
             {
                 EZCLRControls.zezCLRGraphicControl control = new EZCLRControls.zezCLRGraphicControl();
+                if (startSize.HasValue) control.Size = startSize.Value;
                 form.Controls.Add(control);
                 form.Show();
                 control.ImageFilepath = file;

@@ -86,9 +86,10 @@ namespace EZCLRControls
                             System.Drawing.Image localImage = System.Drawing.Image.FromFile(m_strFilepath);
                             // Setting the size here raises Resize when the size changes, which
                             // rebuilds the buffer at the new size. If the size stays the same, the
-                            // existing buffer is reused.
+                            // existing buffer is reused, or created here if there is none yet.
                             m_imgLocal = localImage; this.Width = localImage.Width;
                             this.Height = m_imgLocal.Height;
+                            if (m_OffscreenContext == null) zezCLRGraphicControl_Resize(this, EventArgs.Empty);
                             // Inform the paint handler that the image should be repainted
                             RefreshDisplay();
                         }
