@@ -22,8 +22,8 @@ namespace TurboTax
         }
 
         /// <summary>
-        /// Each typed chunk must parse as a positive integer. So "0", "-" and letters are rejected,
-        /// while "10" is accepted one digit at a time.
+        /// Each typed chunk must parse as a positive integer, or as zero after an existing digit.
+        /// So a leading "0", "-" and letters are rejected, while "10" is accepted one digit at a time.
         /// </summary>
         private void duration_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
@@ -33,7 +33,8 @@ namespace TurboTax
 
                 if (Int32.TryParse(e.Text, out value))
                 {
-                    if (value > 0)
+                    TextBox box = sender as TextBox;
+                    if (value > 0 || (value == 0 && box != null && box.CaretIndex > 0))
                     {
                         base.OnPreviewTextInput(e);
                         return;
