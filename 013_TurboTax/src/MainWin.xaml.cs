@@ -133,7 +133,7 @@ namespace TurboTax
             MainWindowPosition.PersistPosition(this);
 
             // Invoke the view model's close callback, given close was requested
-            e.Cancel = myMainViewModel.Closing();
+            e.Cancel = !myMainViewModel.Closing();
         }
 
         #region IMainView Members

@@ -207,12 +207,16 @@ namespace TurboTax.ViewModel
                 // unsubscribes from progress events.
                 if (closeApproved == null)
                 {
-                    returnValue  = false;
+                    returnValue  = true;
                     BookmarksVM.Stop();
                     InterviewVM.Stop();
                     //Shut down the C++ app
                     SoldaRix.AppManager.Instance().CloseApp();
                     Main_OnAppClosed();
+                }
+                else
+                {
+                    returnValue = false;
                 }
 
             }
