@@ -338,13 +338,13 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 {
                     case ExceptonCodes.InvalidGroupTemplateId:
                         StringBuilder prompt = new StringBuilder();
-                        _ = prompt.AppendFormat(UserPrompts.InvalidGroupTemplate, args.TaxReturnTemplate);
-                        _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
+                        prompt.AppendFormat(UserPrompts.InvalidGroupTemplate, args.TaxReturnTemplate);
+                        UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(prompt.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
                     case ExceptonCodes.InvalidTaxReturnProjectId:
-                        _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
+                        UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(UserPrompts.FailCreateReturnUnknownReason, MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
@@ -368,7 +368,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                     if (!Directory.Exists(baseDir))
                     {
                         // The folder is created on first use.
-                        _ = Directory.CreateDirectory(baseDir);
+                        Directory.CreateDirectory(baseDir);
                     }
                 }
                 catch (NotSupportedException ex)
@@ -549,10 +549,10 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                     switch ((ExceptonCodes)ex.Code)
                     {
                         case ExceptonCodes.InvalidGroupTemplateId:
-                            _ = prompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplate);
-                            _ = prompt.AppendLine();
-                            _ = prompt.AppendLine();
-                            _ = prompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplateSuggestion);
+                            prompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplate);
+                            prompt.AppendLine();
+                            prompt.AppendLine();
+                            prompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplateSuggestion);
                             eventArgs.Prompt = prompt.ToString();
                             eventArgs.Buttons = MessageBoxButtons.OK;
                             eventArgs.Icon = MessageBoxIcon.Warning;
@@ -580,7 +580,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                         default:
                             break;
                     }
-                    _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, eventArgs);
+                    UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, eventArgs);
                     // Every service error other than authentication ends the open. The previous
                     // return stays active.
                     return false;
@@ -601,7 +601,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             DeleteTaxReturnEventArgs args = ea as DeleteTaxReturnEventArgs;
 
             //delete all informations of a tax return
-            _ = TaxReturnService.Instance.DeleteReturn(args.FileName, args.TemplateId);
+            TaxReturnService.Instance.DeleteReturn(args.FileName, args.TemplateId);
 
             if (args.FileDelete)
             {
@@ -734,7 +734,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
         {
             ModifyCredentialsView view = new ModifyCredentialsView();
             IDialogPrompt dialogProxy = new FormDialogPromptProxy(view);
-            _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
         }
 
         /// <summary>
@@ -774,7 +774,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
         {
             RemoveImportView view = new RemoveImportView();
             IDialogPrompt dialogProxy = new FormDialogPromptProxy(view);
-            _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
         }
 
         private bool PromptAndTransferTaxReturn()
@@ -866,36 +866,36 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                     string returnType = taxPayerInfo.Payee.Template.ReturnType;
 
                     StringBuilder defaultSaveName = new StringBuilder(defaultFileNamePattern);
-                    _ = defaultSaveName.Replace("{LastName}", lastName);
+                    defaultSaveName.Replace("{LastName}", lastName);
                     // The underscore forms add a leading space only when the value is non-empty,
                     // so missing parts leave no stray spaces. Example: the pattern
                     // "{LastName}{_FirstInitial}{_BusinessName}" with LastName "Doe", FirstName
                     // "Jane" and no business name gives "Doe J".
-                    _ = defaultSaveName.Replace("{_LastName}", string.IsNullOrEmpty(lastName) ? "" : " " + lastName);
-                    _ = defaultSaveName.Replace("{FirstName}", firstName);
-                    _ = defaultSaveName.Replace("{_FirstName}", string.IsNullOrEmpty(firstName) ? "" : " " + firstName);
-                    _ = defaultSaveName.Replace("{FirstInitial}", firstInitial);
-                    _ = defaultSaveName.Replace("{_FirstInitial}", string.IsNullOrEmpty(firstInitial) ? "" : " " + firstInitial);
-                    _ = defaultSaveName.Replace("{BusinessName}", businessName);
-                    _ = defaultSaveName.Replace("{_BusinessName}", string.IsNullOrEmpty(businessName) ? "" : " " + businessName);
-                    _ = defaultSaveName.Replace("{ReturnName}", returnName);
-                    _ = defaultSaveName.Replace("{ReturnType}", returnType);
-                    _ = defaultSaveName.Replace("{_ReturnType}", string.IsNullOrEmpty(returnType) ? "" : " " + returnType);
-                    _ = defaultSaveName.Replace("{TaxYear}", taxYear);
+                    defaultSaveName.Replace("{_LastName}", string.IsNullOrEmpty(lastName) ? "" : " " + lastName);
+                    defaultSaveName.Replace("{FirstName}", firstName);
+                    defaultSaveName.Replace("{_FirstName}", string.IsNullOrEmpty(firstName) ? "" : " " + firstName);
+                    defaultSaveName.Replace("{FirstInitial}", firstInitial);
+                    defaultSaveName.Replace("{_FirstInitial}", string.IsNullOrEmpty(firstInitial) ? "" : " " + firstInitial);
+                    defaultSaveName.Replace("{BusinessName}", businessName);
+                    defaultSaveName.Replace("{_BusinessName}", string.IsNullOrEmpty(businessName) ? "" : " " + businessName);
+                    defaultSaveName.Replace("{ReturnName}", returnName);
+                    defaultSaveName.Replace("{ReturnType}", returnType);
+                    defaultSaveName.Replace("{_ReturnType}", string.IsNullOrEmpty(returnType) ? "" : " " + returnType);
+                    defaultSaveName.Replace("{TaxYear}", taxYear);
 
                     // Characters Windows does not allow in file names are handled after
                     // substitution, so both the pattern and the payer data are covered. "/"
                     // becomes " & ", so "Doe/Roe" gives "Doe & Roe". Dropping "\" keeps the name
                     // from pointing into a subfolder.
-                    _ = defaultSaveName.Replace(@"\", "");
-                    _ = defaultSaveName.Replace("/", " & ");
-                    _ = defaultSaveName.Replace(":", "");
-                    _ = defaultSaveName.Replace("*", "");
-                    _ = defaultSaveName.Replace("?", "");
-                    _ = defaultSaveName.Replace("\"", "");
-                    _ = defaultSaveName.Replace("<", "");
-                    _ = defaultSaveName.Replace(">", "");
-                    _ = defaultSaveName.Replace("|", "");
+                    defaultSaveName.Replace(@"\", "");
+                    defaultSaveName.Replace("/", " & ");
+                    defaultSaveName.Replace(":", "");
+                    defaultSaveName.Replace("*", "");
+                    defaultSaveName.Replace("?", "");
+                    defaultSaveName.Replace("\"", "");
+                    defaultSaveName.Replace("<", "");
+                    defaultSaveName.Replace(">", "");
+                    defaultSaveName.Replace("|", "");
 
                     defaultSaveDirectory = defaultSaveName.ToString();
                 }
@@ -1002,24 +1002,24 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 StringBuilder prompt = new StringBuilder();
                 // The alert reads SaveFailed, a blank line, then the reason. Example: for a full
                 // disk it is SaveFailed, two new lines, then SaveDiskFull.
-                _ = prompt.AppendFormat("{0}{1}{2}", UserPrompts.SaveFailed, Environment.NewLine, Environment.NewLine);
+                prompt.AppendFormat("{0}{1}{2}", UserPrompts.SaveFailed, Environment.NewLine, Environment.NewLine);
 
                 switch ((ExceptonCodes)ex.Code)
                 {
                     case ExceptonCodes.ReadOnly:
-                        _ = prompt.AppendFormat("{0}", UserPrompts.SaveReadOnlyFile);
+                        prompt.AppendFormat("{0}", UserPrompts.SaveReadOnlyFile);
                         break;
                     case ExceptonCodes.Full:
-                        _ = prompt.AppendFormat("{0}", UserPrompts.SaveDiskFull);
+                        prompt.AppendFormat("{0}", UserPrompts.SaveDiskFull);
                         break;
                     default:
-                        _ = prompt.AppendFormat("{0}", UserPrompts.FailSaveReturnUnkownReason);
+                        prompt.AppendFormat("{0}", UserPrompts.FailSaveReturnUnkownReason);
                         break;
                 }
 
                 eventArgs.Prompt = prompt.ToString();
 
-                _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, eventArgs);
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, eventArgs);
 
                 return false;
             }
@@ -1199,7 +1199,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             // be sure to notify the interested parties if the close was allowed
             if (cancel == null)
             {
-                _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosed, this, new TaxReturnClosedEventArgs(true));
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosed, this, new TaxReturnClosedEventArgs(true));
             }
 
             return cancel;
@@ -1342,7 +1342,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             }
 
             IDialogPrompt dialogProxy = new FormDialogPromptProxy(view);
-            _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
             // Returns true whatever the user chose in the dialog.
             return true;
         }
@@ -1362,7 +1362,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
             // A new context means the dialog opens with the default form set.
             SavePDFView view = new SavePDFView(false, requestContext.SelectedFormSet);
             IDialogPrompt dialogProxy = new FormDialogPromptProxy(view);
-            _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
             return true;
         }
 
@@ -1374,7 +1374,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
 
             SavePDFView view = new SavePDFView(printPresenter, false, context.SelectedFormSet);
             IDialogPrompt dialogProxy = new FormDialogPromptProxy(view);
-            _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
 
             return true;
         }
@@ -1498,7 +1498,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
                 GroupCopyPresenter presenter = new GroupCopyPresenter(ActiveTaxReturn);
                 RemoveGroupCopyView view = new RemoveGroupCopyView(presenter);
                 FormDialogPromptProxy dialogProxy = new FormDialogPromptProxy(view);
-                _ = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialogProxy, new EventArgs());
             }
         }
         #endregion PGI specific: Remove state-filed return
@@ -1514,7 +1514,7 @@ namespace Intuit.Dalvevik.Wte.UseCase.TaxReturn
         {
             IMenuItem item = new ToolStripMenuItemProxy(sender);
             // This goes through the same save prompts as File Open.
-            _ = this.OpenTaxReturnHandler(this, new OpenTaxReturnEventArgs(item.Tag as string));
+            this.OpenTaxReturnHandler(this, new OpenTaxReturnEventArgs(item.Tag as string));
         }
 
         /// <summary>
