@@ -6,7 +6,7 @@ using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion;
 using Intuit.Jalrato.Esd.WinClient.Api.Notifications;
 using Xunit;
 
-// Notifications built from catalog rows and their per-user read state (U5), and the catalog
+// Notifications built from catalog rows and their per-user read state, and the catalog
 // conversion per package type that they rest on.
 public class NotificationTests
 {

@@ -8,8 +8,8 @@ using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Xunit;
 
-// Registration (with its activity), application and component settings (U3), and the set-up
-// query of the update facade (U4).
+// Registration (with its activity), application and component settings, and the set-up
+// query of the update facade.
 public class RegistrationAndSettingsTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using Intuit.Jalrato.Esd.Core.Specific.RestartManager;
 using Intuit.Jalrato.Esd.WinClient.Api;
 using Xunit;
 
-// Restart registration (U7): the request reaches the operating system's restart registration.
+// Restart registration: the request reaches the operating system's restart registration.
 public class RestartTests
 {
     [Fact]

@@ -22,8 +22,8 @@ using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Xunit;
 
 // The update engine against the loopback update server and the installer record: check, download
-// and install (U1), start-up and recent-update queries (U4), diagnostics upload (U6), the elevated
-// helper over IPC (U13), and the applicability, download, retry and upload rules they rest on.
+// and install, start-up and recent-update queries, diagnostics upload, the elevated
+// helper over IPC, and the applicability, download, retry and upload rules they rest on.
 public class UpdateEngineTests
 {
     [Fact]

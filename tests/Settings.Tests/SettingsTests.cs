@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using Intuit.Jalrato.Esd.WinClient.Application.ConfigUX;
 using Xunit;
 
-// U10 through folder 007's settings window, run as its Program runs it; WinForms, so under Xvfb.
+// The machine-wide update-service settings through folder 007's settings window, run as its Program runs it; WinForms, so under Xvfb.
 public class SettingsTests
 {
     static readonly string Data = Path.Combine(Path.GetTempPath(), "SettingsTests-" + Guid.NewGuid());

@@ -6,7 +6,7 @@ using Xunit;
 namespace Shell.Tests
 {
     /// <summary>
-    /// The crash handling of the program (T15), its App code run in CrashHost.exe, whose process
+    /// The crash handling of the program, its App code run in CrashHost.exe, whose process
     /// the handler ends.
     /// </summary>
     public class CrashTests

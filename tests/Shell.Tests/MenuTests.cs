@@ -17,9 +17,9 @@ using Xunit;
 namespace Shell.Tests
 {
     /// <summary>
-    /// The parts of the menus' jobs that load without WPF: metrics (T16), the Edit menu's routing
-    /// (T9), the View menu's check marks (T10), the Online menu's problem report (T14), the debug
-    /// URL list (T17) and the splash (T1).
+    /// The parts of the menus' jobs that load without WPF: metrics, the Edit menu's routing,
+    /// the View menu's check marks, the Online menu's problem report, the debug
+    /// URL list and the splash.
     /// </summary>
     [Collection("program")]
     public class MenuTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Shell.Tests
 {
     /// <summary>
-    /// The program's command line (T2), as MainWin processes it once the window has loaded.
+    /// The program's command line, as MainWin processes it once the window has loaded.
     /// </summary>
     [Collection("program")]
     public class StartTests

@@ -23,7 +23,7 @@ public class UpdateUITests
         Environment.SetEnvironmentVariable("ESD_PROGRAM_DIR", AppDomain.CurrentDomain.BaseDirectory);
     }
 
-    // U1 from its start: the host's dialog runs the updater, the updater runs the update program
+    // The update dialog from its start: the host's dialog runs the updater, the updater runs the update program
     // over IPC, and the update program's result comes back (no updates: it ends without a window).
     [Fact]
     public void AHostsUpdateDialogRunsTheUpdaterAndTheUpdateProgramAndGetsItsResult()
@@ -39,7 +39,7 @@ public class UpdateUITests
         }
     }
 
-    // U1: check, list, licence agreement, download and install, results, status back to the host.
+    // The update workflow: check, list, licence agreement, download and install, results, status back to the host.
     [Fact]
     public void TheWorkflowChecksListsAsksForTheEulaInstallsAndReportsInstallCompleted()
     {
@@ -153,7 +153,7 @@ public class UpdateUITests
         }
     }
 
-    // U2: the setup dialog changes the application's settings; its answer reaches the host.
+    // The setup dialog changes the application's settings; its answer reaches the host.
     [Fact]
     public void TheSetupDialogSavesTheUsersChoices()
     {
@@ -191,7 +191,7 @@ public class UpdateUITests
         Assert.Equal(expected, dialog.Data.DialogResult);
     }
 
-    // U11: "elevate" only reports admin rights, as the exit code.
+    // "elevate" only reports admin rights, as the exit code.
     [Fact]
     public void ElevateReturnsWhetherTheUserIsAnAdministrator()
     {
@@ -203,7 +203,7 @@ public class UpdateUITests
         }
     }
 
-    // U12: an update program that crashes logs the error as an activity and sends a problem report.
+    // An update program that crashes logs the error as an activity and sends a problem report.
     [Fact]
     public void ACrashOfTheUpdateProgramIsLoggedAndReported()
     {
