@@ -5,7 +5,7 @@ using System.Reflection;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
-using IData = System.Xml;
+using System.Xml;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api
 {
@@ -174,12 +174,12 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
       /// the Destination node is missing, Destination is left null even though the public contract
       /// forbids that.
       /// </summary>
-      internal static ProblemReporterSettingsDescriptor InitializeFromXml(IData.XmlNode root)
+      internal static ProblemReporterSettingsDescriptor InitializeFromXml(XmlNode root)
       {
          ProblemReporterSettingsDescriptor retVal = new ProblemReporterSettingsDescriptor();
-         foreach(IData.XmlNode node in root.ChildNodes)
+         foreach(XmlNode node in root.ChildNodes)
          {
-            if(node.NodeType == IData.XmlNodeType.Comment)
+            if(node.NodeType == XmlNodeType.Comment)
             {
                mLog.Debug(String.Format(CultureInfo.InvariantCulture, "Ignoring comment: '{0}'", node.InnerText));
                continue;
