@@ -193,7 +193,7 @@ namespace Intuit.Dalvevik.Wte.InterviewControlLibrary
                 else if (myFiList.ContainsKey(this.mySelectedFiName))
                 {
                     // The id is copied only for an exact key match.
-                    this.mySelectedFi = (string)myFiList[this.mySelectedFiName];
+                    this.mySelectedFi = myFiList[this.mySelectedFiName];
                 }
                 else
                 {
