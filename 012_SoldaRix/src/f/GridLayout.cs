@@ -1,104 +1,137 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Intuit.Dalvevik.Wte.Service.Interface.ScreenTypeDefinitions;
+using System.Windows;
+using System.Windows.Controls;
 using Intuit.Dalvevik.Wte.Service.Interview.Screens;
-
 
 namespace f
 {
-	/// <summary>
-	/// Rows are created lazily; myCurrentRowNum is the index of myCurrentRow in myGridRows once a
-	/// row exists.
-	/// </summary>
-	public class GridLayout
-	{
-		public GridLayout()
-		{
-this.myGridRows = new List<GridRow>(); this.myCurrentRow = ((GridRow)(null)); this.myCurrentRowNum = 0;
-		}
+    /// <summary>
+    /// Rows are created on demand and indexed from zero. The current row number always matches the
+    /// current row after the first append.
+    /// </summary>
+    public class GridLayout
+    {
+        private List<GridRow> myGridRows;
 
-		/// <summary>
-		/// return a pointer to the nth row, or null if there is no nth row
-		/// </summary>
-		/// <param name="nth"></param>
-		/// <returns></returns>
-		public GridRow GetNthRow(int nth)
-{
-// A negative nth is not checked and makes the list indexer throw.
-if (nth < this.myGridRows.Count) { return this.myGridRows[nth];
-}
- return null;
-		}
+        private GridRow myCurrentRow;
 
-		/// <summary>
-		/// given a control, insert into the grid layout
-		/// </summary>
-		/// <param name="pControl"></param>
-		public unsafe void Append(zinControlBase* pControl)
-{
-// The first control always lands in row 0, column 0, whatever its position type.
-if (null == this.myCurrentRow) { this.SetCurrentRow(0); this.myCurrentRow.Append(pControl, 0);
- }
- else { switch (Module1.fwy(pControl)) { case (zinAttDialogControlBase.ControlPosition_t.ctTerminalEntry): this.SetCurrentRow(this.myGridRows.Count); this.myCurrentRow.Append(pControl); break;
- case (zinAttDialogControlBase.ControlPosition_t.ctShortQSet): 
-							this.SetCurrentRow(0);
-							this.myCurrentRow.Append(pControl);
-							break;
-						
- // Opens the row below the current one and keeps the current cell's column, or column 0 when the
- // row has no current cell.
- case (zinAttDialogControlBase.ControlPosition_t.ctLongQSet): Cell currentCell = this.myCurrentRow.GetCurrentCell();
-							int col = (null != currentCell) ? currentCell.Col : 0;
-							this.SetCurrentRow(this.myCurrentRowNum + 1);
-							this.myCurrentRow.Append(pControl, col);
-							break;
-						
- default: this.myCurrentRow.Append(pControl); break;
- }
- };
-		}
+        private int myCurrentRowNum;
 
-		/// <summary>
-		/// return the current cell
-		/// </summary>
-		/// <returns></returns>
-		public Cell GetCurrentCell()
-{
-Cell cell;
- GridRow row = this.myCurrentRow; if (null == row) { return null;
- }
- cell = row.GetCurrentCell(); if (null == cell) { return null;
- }
- // The row number is written onto the returned cell, so each call overwrites Row on that shared
- // cell.
- cell.Row = this.myCurrentRowNum;
- return cell;
-		}
 
-		public GridRow NewRow()
-{
-GridRow newrow = new GridRow(); this.myGridRows.Add(newrow);
- return newrow;
-		}
 
-		public void SetCurrentRow(int row)
-{
-// Asking for a row past the end appends rows until that index exists, leaving the last one
-// current.
-if (row == this.myCurrentRowNum) { if (null == this.myCurrentRow) { GridRow row2 = new GridRow(); this.myGridRows.Add(row2); this.myCurrentRow = row2;
- }
- }
- else { if (this.myGridRows.Count <= row) { while(this.myGridRows.Count <= row) { GridRow row3 = new GridRow(); this.myGridRows.Add(row3); this.myCurrentRow = row3;
- }
- }
- else { this.myCurrentRow = this.myGridRows[row];
- } }
- this.myCurrentRowNum = row;
-		}
+        public GridLayout()
+        {
+            myGridRows = new List<GridRow>();
+            myCurrentRow = null;
+            myCurrentRowNum = 0;
+        }
 
-		private List<GridRow> myGridRows;
-		private GridRow myCurrentRow;
-		private int myCurrentRowNum;
-	}
+        public GridRow GetNthRow(int nth)
+        {
+            if (nth < myGridRows.Count)
+            {
+                return myGridRows[nth];
+            }
+
+            return null;
+        }
+
+        public unsafe void Append(zinControlBase* pControl)
+        {
+            // The first control always starts at row 0, column 0, whatever its layout.
+            if (myCurrentRow == null)
+            {
+                SetCurrentRow(0);
+                myCurrentRow.Append(pControl, 0);
+                return;
+            }
+
+            switch ((LAYOUT)pControl->layout)
+            {
+                case LAYOUT.LAYOUT_LINE_END:
+                    SetCurrentRow(myGridRows.Count);
+                    myCurrentRow.Append(pControl);
+                    break;
+
+                case LAYOUT.LAYOUT_LIST_SOURCE_START:
+                    // List sources return to the top row and take a new column there, so each list
+                    // forms its own column.
+                    SetCurrentRow(0);
+                    myCurrentRow.Append(pControl);
+                    break;
+
+                case LAYOUT.LAYOUT_LIST_STACKED:
+                    // A stacked control keeps the column of the control above it and goes one row
+                    // down.
+                    int column = myCurrentRow.GetCurrentCell() == null ? 0 : myCurrentRow.GetCurrentCell().Col;
+                    SetCurrentRow(myCurrentRowNum + 1);
+                    myCurrentRow.Append(pControl, column);
+                    break;
+
+                default:
+                    myCurrentRow.Append(pControl);
+                    break;
+            }
+        }
+        
+        public Cell GetCurrentCell()
+        {
+            if (myCurrentRow == null)
+            {
+                return null;
+            }
+
+            Cell retcell = myCurrentRow.GetCurrentCell();
+            if (null == retcell)
+            {
+                return null;
+            }
+            // The row number is stored on the cell only when it is read here.
+            retcell.Row = myCurrentRowNum;
+
+            return retcell;
+        }
+        
+
+        public GridRow NewRow()
+        {
+            GridRow row = new GridRow();
+            myGridRows.Add(row);
+            return row;
+        }
+
+        public void SetCurrentRow(int row)
+        {
+            // Row 0 is the initial row number, so the first call must create the row instead of
+            // treating it as already current.
+            if (row == myCurrentRowNum)
+            {
+                if (myCurrentRow == null)
+                {
+                    myCurrentRow = NewRow();
+                }
+
+                return;
+            }
+
+            int numRows = myGridRows.Count;
+            if (row < numRows)
+            {
+                myCurrentRow = GetNthRow(row);
+            }
+            else
+            {
+                int max = row + 1;
+                // Missing rows up to the target are created in order, so the row list has no gaps.
+                for (; numRows < max; numRows++)
+                {
+                    myCurrentRow = NewRow();
+                }
+            }
+
+            myCurrentRowNum = row;
+        }
+    }
 }
