@@ -4,7 +4,7 @@ namespace Intuit.Dalvevik.Wte.Service.Interview.Screens {
     using System.Xml.Serialization;
 
     // The schema classes of the interview screen xsd that Screen and Cell name. Shapes follow the
-    // enums of the same xsd output (Screens.2.cs): If/Else choices, Grid of Cells, EngineButtons,
+    // enums of the same xsd output (ScreenEnums.cs): If/Else choices, Grid of Cells, EngineButtons,
     // LandingTable, MultiColumnUI, RadioGroup and TextBox attributes. The engine's control id
     // (CoreControlId, as on Button and CheckBox) is on every control the interview reads or sets;
     // an institution list holds its institutions, external content names its control.
