@@ -310,11 +310,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates
 
             // The TypeFilterLevel property is new to Security Update for the .NET Framework (MS05-055).
             // This property was added to address serialization vulnerabilities inherited from .NET remoting technologies.
-            // setting the filter level to full allows us to invoke methods remotely that have parameters passed by reference
-            // as discussed in this msdn forum thread: 
-            // http://forums.microsoft.com/msdn/ShowPost.aspx?PostID=175330&SiteID=1
+            // The channel is open to every local user, so the filter level stays low: the update program passes only
+            // plain serializable values, and no object or delegate is deserialized from a caller.
             BinaryServerFormatterSinkProvider cFormatter = new BinaryServerFormatterSinkProvider();
-            cFormatter.TypeFilterLevel = TypeFilterLevel.Full;
+            cFormatter.TypeFilterLevel = TypeFilterLevel.Low;
 
             // Two-way, so that the update assembly run in this process reaches the object as well.
             mServerChannel = new IpcChannel(cProps, new BinaryClientFormatterSinkProvider(), cFormatter);

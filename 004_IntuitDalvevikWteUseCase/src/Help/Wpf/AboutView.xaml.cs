@@ -27,8 +27,6 @@ namespace Intuit.Dalvevik.Wte.UseCase.Help.Wpf
         public AboutView()
         {
             InitializeComponent();
-            // The XAML binds to this window's own properties, which only forward to the presenter.
-            DataContext = this;
             // The presenter must load everything before the bindings first read it. The privacy
             // box exists only after InitializeComponent.
             myPresenter = new AboutPresenter();
@@ -37,6 +35,8 @@ namespace Intuit.Dalvevik.Wte.UseCase.Help.Wpf
             myPresenter.LoadPrivacyInfoFile(myPrivacyRichTextBox);
             myPresenter.GatherExternalVersionDetails();
             myPresenter.GatherInternalVersionDetails();
+            // The XAML binds to this window's own properties, which only forward to the presenter.
+            DataContext = this;
             // Registered once loading is done, on the document the box then holds. Links raise
             // RequestNavigate only because IsDocumentEnabled is set in the XAML.
             myPrivacyRichTextBox.Document.AddHandler(Hyperlink.RequestNavigateEvent, new RequestNavigateEventHandler(HandleHyperlinkClick));
